@@ -1,0 +1,12 @@
+using LanvaRia.Libraries;
+using Newtonsoft.Json;
+
+namespace LanvaRia.Libraries.RapidMail
+{
+    /// <summary>
+    /// Declares no members, so Newtonsoft serialises an instance as an empty object.
+    /// </summary>
+    public class ApiUsers
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using LanvaRia.Libraries;
+using Newtonsoft.Json;
+
+namespace LanvaRia.Libraries.RapidMail
+{
+    class TrxEmails
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace SelreNex
+{
+    class CL_Hilfsklassen
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace SelreNex
+{
+    public class LizenzResponse
+    {
+        public string checkresult { get; set; }
+        public string license { get; set; }
+    }
+}

@@ -1,0 +1,1389 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.ServiceProcess;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using SelreNex.Dialogs;
+using SelreNex.Entities;
+using SelreNex.Entities.Permission;
+using SelreNex.Logger;
+using DevExpress.Utils;
+using DevExpress.Utils.Design;
+using DevExpress.Utils.Svg;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Views.Base;
+using SelreNex.CL_Newsletter;
+using Cobra.Common;
+using Cobra.Common.Commands.Extern.Classes;
+using Cobra.Common.Commands.Extern.Interfaces;
+using Cobra.Common.Database;
+using Cobra.Common.Database.Schema;
+using Cobra.Common.Permissions.Interfaces;
+using Cobra.Common.ProtocolParser.Interfaces;
+using Cobra.Common.UnitOfWorkManagement;
+using SelreNex.LanvaRia.Libraries;
+using DevExpress.Xpo;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using FieldInfo = Cobra.Common.Database.Schema.FieldInfo;
+
+namespace SelreNex.staticFunctions
+{
+  /// <summary>
+  /// Static helpers that share the static uow and uowSDB fields. Every call that assigns them
+  /// changes what later calls see.
+  /// </summary>
+  public class Functions
+  {
+    private static IARXLogger logger;
+    public static string loggerSettingsPath;
+    public static string loggerName;
+    public static bool permissionModule = false;
+    /// <summary>
+    /// Runs during static initialisation, when Functions is first touched. IsAD() turns any failure
+    /// into false, so if the system database is not reachable at that moment, adActive stays false
+    /// for the rest of the process.
+    /// </summary>
+    public static bool adActive = Functions.IsAD();
+    private static CobraUnitOfWork uowSDB;
+    public static bool isLicenced = false;
+    private static CobraUnitOfWork uow;
+
+    /// <summary>
+    /// Created once and cached, so loggerSettingsPath and loggerName must be set before the first
+    /// read. If construction throws, null is returned and the field stays null, so the next read
+    /// tries again.
+    /// </summary>
+    public static IARXLogger Logger
+    {
+      get
+      {
+        try
+        {
+          if (Functions.logger == null)
+            Functions.logger = (IARXLogger) new GALROZALogger(Functions.loggerSettingsPath, Functions.loggerName);
+          return Functions.logger;
+        }
+        catch (Exception ex)
+        {
+          return (IARXLogger) null;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Single quotes in the short name are doubled before it is wrapped in quotes, and {ID} is
+    /// inserted quoted too. "WHERE U={SHORTNAME} AND I={ID}" with short name AB'C and id 42 gives
+    /// "WHERE U='AB''C' AND I='42'". A null short name yields ''.
+    /// </summary>
+    public static string ReplaceUcPlaceholder(string query, CobraUnitOfWork uow, int id)
+    {
+      if (string.IsNullOrEmpty(query))
+        return query;
+      query = query?.Replace("{SHORTNAME}", "'" + uow.UserShortName?.Replace("'", "''") + "'");
+      query = query?.Replace("{ID}", string.Format("'{0}'", (object) id));
+      return query;
+    }
+
+    public static byte[] ImageToBytes(Image img, ImageFormat format = null)
+    {
+      if (img == null)
+        throw new ArgumentNullException(nameof (img));
+      using (MemoryStream memoryStream = new MemoryStream())
+      {
+        img.Save((Stream) memoryStream, format ?? ImageFormat.Png);
+        return memoryStream.ToArray();
+      }
+    }
+
+    public static byte[] SvgImageToBytes(SvgImage svgImage, int width = 16, int height = 16)
+    {
+      using (MemoryStream memoryStream = new MemoryStream())
+      {
+        svgImage.Save((Stream) memoryStream);
+        return memoryStream.ToArray();
+      }
+    }
+
+    /// <summary>
+    /// Clearing under SourceCopy makes the transparent fill replace pixel values. SourceOver is
+    /// restored before rendering so the SVG blends over that transparent background.
+    /// </summary>
+    public static Bitmap RenderSvgToBitmap(SvgImage svgImage, int width, int height)
+    {
+      Bitmap svgToBitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+      using (Graphics graphics = Graphics.FromImage((Image) svgToBitmap))
+      {
+        graphics.CompositingMode = CompositingMode.SourceCopy;
+        graphics.Clear(Color.Transparent);
+        graphics.CompositingMode = CompositingMode.SourceOver;
+        svgImage.RenderToGraphics(graphics, (ISvgPaletteProvider) null, 0.5, DefaultBoolean.Default);
+      }
+      return svgToBitmap;
+    }
+
+    /// <summary>
+    /// Entries are matched on the major version of cobra.exe. A true value also requires an equal
+    /// minor, while a false value accepts any minor. With cobra.exe at 12.3, {12.1:true, 12.3:true}
+    /// returns true on the second entry, {12.0:false} returns true, and an empty dictionary returns
+    /// false.
+    /// </summary>
+    public static bool CheckCompatibleCobraVersion(Dictionary<Version, bool> versions)
+    {
+      // ProgramPath is joined without a separator, so it must end with one. A ProductVersion that
+      // Version cannot parse throws here.
+      Version version1 = new Version(FileVersionInfo.GetVersionInfo(CobraMain.ProgramPath + "cobra.exe").ProductVersion);
+      foreach (KeyValuePair<Version, bool> keyValuePair in versions)
+      {
+        if (keyValuePair.Key.Major == version1.Major)
+        {
+          if (keyValuePair.Value)
+          {
+            // A minor mismatch keeps searching, so a later entry with the same major can still
+            // match.
+            if (keyValuePair.Key.Minor != version1.Minor)
+              continue;
+            return true;
+          }
+          return true;
+        }
+      }
+      return false;
+    }
+
+    /// <summary>
+    /// Sets the shared Functions.uow to the default unit of work as a side effect. TABLE_NAME is
+    /// matched in any schema, and any error yields false.
+    /// </summary>
+    public static bool DoesTableExist(string tableName)
+    {
+      try
+      {
+        Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+        int result;
+        return int.TryParse(((Session) Functions.uow).ExecuteScalar("IF EXISTS (SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tableName) SELECT 1 ELSE SELECT 0", new string[1]
+        {
+          "@tableName"
+        }, new object[1]
+        {
+          (object) tableName
+        })?.ToString(), out result) && result == 1;
+      }
+      catch
+      {
+        return false;
+      }
+    }
+
+    /// <summary>
+    /// Only stored procedures in the dbo schema count. Unlike DoesTableExist, database errors
+    /// propagate.
+    /// </summary>
+    public static bool DoesProcedureExists(string procedureName)
+    {
+      Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+      return Convert.ToInt32(((Session) Functions.uow).ExecuteScalar("SELECT \r\n    CASE \r\n        WHEN OBJECT_ID('dbo.' + @procedureName, 'P') IS NOT NULL THEN CAST(1 AS BIT) \r\n        ELSE CAST(0 AS BIT) \r\n    END AS ProcedureExists;", new string[1]
+      {
+        "@procedureName"
+      }, new object[1]
+      {
+        (object) procedureName
+      })) == 1;
+    }
+
+    /// <summary>
+    /// Matching is case-insensitive via ToLower, and a null name throws. Unknown type names return
+    /// null.
+    /// </summary>
+    public static Type SetDatataype(string name)
+    {
+      switch (name.ToLower())
+      {
+        case "nvarchar":
+        case "varchar":
+        case "text":
+        case "char":
+        case "nchar":
+        case "xml":
+        case "string":
+        case "system.string":
+          return typeof (string);
+        case "boolean":
+        case "bool":
+        case "bit":
+        case "system.boolean":
+          return typeof (bool);
+        case "datetime":
+        case "time":
+        case "date":
+        case "smalldatetime":
+        case "datetime2":
+          return typeof (DateTime);
+        case "smallint":
+        case "tinyint":
+        case "int":
+        case "bigint":
+        case "number":
+        case "system.int32":
+          return typeof (int);
+        case "real":
+        case "float":
+        case "double":
+          return typeof (double);
+        case "decimal":
+        case "numeric":
+        case "money":
+        case "smallmoney":
+          return typeof (Decimal);
+        case "image":
+        case "binary":
+        case "varbinary":
+        case "timestamp":
+        case "rowversion":
+          return typeof (byte[]);
+        case "uniqueidentifier":
+          return typeof (Guid);
+        case "sql_variant":
+          return typeof (object);
+        default:
+          return (Type) null;
+      }
+    }
+
+    /// <summary>
+    /// Functions.uow is shared by every method here, and most of them overwrite it with
+    /// DefaultUnitOfWork. A unit of work set here therefore only lasts until the next such call.
+    /// </summary>
+    public static void setFunctionUnitofWork(CobraUnitOfWork unitOfWork) => Functions.uow = unitOfWork;
+
+    /// <summary>
+    /// Blank paths and paths without a directory part come back unchanged. Otherwise the directory
+    /// part is searched for again, starting at an offset equal to its own length; only if found is
+    /// the path cut at that index plus the file name's length.
+    /// </summary>
+    public static string FixDuplicatePath(string path)
+    {
+      if (string.IsNullOrWhiteSpace(path))
+        return path;
+      string directoryName = Path.GetDirectoryName(path);
+      if (string.IsNullOrEmpty(directoryName))
+        return path;
+      int startIndex = path.IndexOf(directoryName, directoryName.Length);
+      return startIndex != -1 ? path.Substring(0, startIndex + Path.GetFileName(path).Length) : path;
+    }
+
+    /// <summary>
+    /// Null stays null. "Müßig" becomes "Muessig"; other non-ASCII letters are left as they are.
+    /// </summary>
+    public static string replaceUmlauts(string value) => value?.Replace("ä", "ae")?.Replace("Ä", "Ae")?.Replace("ö", "oe")?.Replace("Ö", "Oe")?.Replace("ü", "ue")?.Replace("Ü", "Ue")?.Replace("ß", "ss");
+
+    /// <summary>
+    /// AD counts as active only when exactly one AP_Settings row has DisableAD set to the string
+    /// 'False'. A missing row, two rows or any failure give false.
+    /// </summary>
+    public static bool IsAD()
+    {
+      try
+      {
+        CobraUnitOfWork systemDb = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
+        return systemDb.ExecuteScalar("SELECT COUNT(*) FROM [" + systemDb.DatabaseName + "].[dbo].[AP_Settings] WHERE [PROPERTY_NAME]='ADSettings/Security/DisableAD' AND [PROPERTY_VALUE]='False'").ToString() == "1";
+      }
+      catch
+      {
+        return false;
+      }
+    }
+
+    /// <summary>
+    /// Reads the shared Functions.uow as it was last assigned, not the default unit of work, and
+    /// throws if it was never assigned. Convert.ToBoolean accepts a bool or a "True"/"False"
+    /// string; other values throw.
+    /// </summary>
+    public static bool checkDMSInUse() => Convert.ToBoolean(Functions.uow.ExecuteScalar("SELECT PropertyValue FROM  [" + Functions.uow.DatabaseName + "].[dbo].[DMS_SETTINGS] WHERE PropertyName = 'IsActive'"));
+
+    /// <summary>
+    /// Failures are shown in a message box and count as not a system administrator.
+    /// </summary>
+    public static bool IsSystemverwalter()
+    {
+      bool systemverwalter = false;
+      try
+      {
+        IPermissionController permissionController = CobraMain.Container.ResolveType<IPermissionController>();
+        if (permissionController.CurrentUserIsSysAdmin || permissionController.CurrentUserIsTempSysAdmin)
+          systemverwalter = true;
+      }
+      catch (Exception ex)
+      {
+        XtraMessageBox.Show(ex.Message, nameof (IsSystemverwalter), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+      }
+      return systemverwalter;
+    }
+
+    /// <summary>
+    /// Same test as IsAD() on the given system unit of work, but errors propagate.
+    /// </summary>
+    public static bool IsAD(CobraUnitOfWork uoWSys) => uoWSys.ExecuteScalar("SELECT COUNT(*) FROM [" + uoWSys.DatabaseName + "].[dbo].[AP_Settings] WHERE [PROPERTY_NAME]='ADSettings/Security/DisableAD' AND [PROPERTY_VALUE]='False'").ToString() == "1";
+
+    /// <summary>
+    /// The setting holds comma-separated short names, compared trimmed and case-insensitively. For
+    /// example, "ABC, xyz" licenses user XYZ.
+    /// </summary>
+    public static bool IsCurUserLicenced(string setting)
+    {
+      Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+      foreach (string str in Functions.readSetting(setting).Split(','))
+      {
+        if (Functions.uow.UserShortName.ToLower().Equals(str.Trim().ToLower()))
+          return true;
+      }
+      return false;
+    }
+
+    /// <summary>
+    /// Returns the raw scalar, or null when the key is missing or only has a NULL value. The second
+    /// query has no NULL filter, so with duplicate keys it returns whichever row comes first.
+    /// Errors propagate.
+    /// </summary>
+    public static object ReadSetting(string key)
+    {
+      Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+      return !(((Session) Functions.uow).ExecuteScalar("SELECT COUNT(*) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key AND PROPERTY_VALUE is not null", new string[1]
+      {
+        "@key"
+      }, new object[1]
+      {
+        (object) key
+      }).ToString() == "0") ? ((Session) Functions.uow).ExecuteScalar("SELECT PROPERTY_VALUE FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
+      {
+        "@key"
+      }, new object[1]
+      {
+        (object) key
+      }) : (object) null;
+    }
+
+    public static void SaveSetting(string key, string value) => Functions.saveSetting(key, value);
+
+    /// <summary>
+    /// Distinguishes two outcomes: "" when the key is missing or its value is NULL, and null when a
+    /// query throws.
+    /// </summary>
+    public static string readSetting(string key)
+    {
+      try
+      {
+        Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+        string empty = string.Empty;
+        return !(((Session) Functions.uow).ExecuteScalar("SELECT COUNT(*) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key AND PROPERTY_VALUE is not null", new string[1]
+        {
+          "@key"
+        }, new object[1]
+        {
+          (object) key
+        }).ToString() == "0") ? ((Session) Functions.uow).ExecuteScalar("SELECT PROPERTY_VALUE FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
+        {
+          "@key"
+        }, new object[1]
+        {
+          (object) key
+        }).ToString() : empty;
+      }
+      catch
+      {
+        return (string) null;
+      }
+    }
+
+    /// <summary>
+    /// Updates every row with this key when at least one exists; otherwise inserts one row with
+    /// SCOPE 'Database'. Errors propagate.
+    /// </summary>
+    public static void saveSetting(string key, string value)
+    {
+      Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+      if (!Convert.ToBoolean(((Session) Functions.uow).ExecuteScalar("SELECT Count([ID]) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
+      {
+        "@key"
+      }, new object[1]
+      {
+        (object) key
+      })))
+        ((Session) Functions.uow).ExecuteQuery("INSERT INTO [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] (PROPERTY_NAME, PROPERTY_VALUE, SCOPE) values (@key, @value, 'Database')", new string[2]
+        {
+          "@key",
+          "@value"
+        }, new object[2]
+        {
+          (object) key,
+          (object) value
+        });
+      else
+        ((Session) Functions.uow).ExecuteQuery("UPDATE [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] set PROPERTY_VALUE = @value WHERE PROPERTY_NAME = @key", new string[2]
+        {
+          "@key",
+          "@value"
+        }, new object[2]
+        {
+          (object) key,
+          (object) value
+        });
+    }
+
+    /// <summary>
+    /// Hover and pressed states use progressively darker greys. AllowFocus false keeps the button
+    /// from taking focus from the editor in use.
+    /// </summary>
+    public static void setButtonsettings(SimpleButton button)
+    {
+      button.BorderStyle = BorderStyles.NoBorder;
+      button.Appearance.BackColor = Color.FromArgb(240, 240, 240);
+      button.AppearanceHovered.BackColor = Color.FromArgb(203, 202, 202);
+      button.AppearancePressed.BackColor = Color.FromArgb(186, 186, 185);
+      button.AllowFocus = false;
+    }
+
+    /// <summary>
+    /// All three states share one colour, so the button shows no hover or press feedback.
+    /// </summary>
+    public static void setblancbutton(SimpleButton button)
+    {
+      button.BorderStyle = BorderStyles.NoBorder;
+      button.Appearance.BackColor = Color.FromArgb(240, 240, 240);
+      button.AppearanceHovered.BackColor = Color.FromArgb(240, 240, 240);
+      button.AppearancePressed.BackColor = Color.FromArgb(240, 240, 240);
+      button.AllowFocus = false;
+    }
+
+    public static void jumpToAdress(int addressID)
+    {
+      try
+      {
+        CobraMain.Container.ResolveType<ICobraProtocolParser>().ProceedCobraURL(string.Format("cobra://goto/ADDRESSES/ID={0}", (object) addressID));
+      }
+      catch (Exception ex)
+      {
+        CobraMain.Logger.Error((object) ex);
+      }
+    }
+
+    /// <summary>
+    /// Validates with the api-key header and returns only a bool; rate-limit values come from
+    /// CheckThrottle.
+    /// </summary>
+    public static async Task<bool> CheckTrottle(string validationUrl, string token) => await Functions.IsApiKeyValid(validationUrl, "api-key", token);
+
+    public static async Task<bool> ValidateWithOAuth(string validationUrl, string token) => await Functions.IsApiKeyValid(validationUrl, "Bearer", token);
+
+    public static async Task<bool> ValidateWithOAuth(string validationUrl, string token, bool silent) => await Functions.IsApiKeyValid(validationUrl, "Bearer", token, silent);
+
+    public static async Task<bool> ValidateWithApiKey(string validationUrl, string token) => await Functions.IsApiKeyValid(validationUrl, "api-key", token);
+
+    public static async Task<bool> ValidateWithApiKey(string validationUrl, string token, bool silent) => await Functions.IsApiKeyValid(validationUrl, "api-key", token, silent);
+
+    public static async Task<bool> ValidateWithApiKey(List<string> validationUrls, string token, bool silent) => await Functions.IsApiKeyValid(validationUrls, "api-key", token, silent);
+
+    /// <summary>
+    /// ASCII encoding turns non-ASCII characters into '?'. For example, "user" and "key" give
+    /// "dXNlcjprZXk=".
+    /// </summary>
+    public static async Task<bool> ValidateWithBasicAuth(string validationUrl, string username, string apiKey)
+    {
+      string credentials = Convert.ToBase64String(Encoding.ASCII.GetBytes(username + ":" + apiKey));
+      return await Functions.IsApiKeyValid(validationUrl, "Basic", credentials);
+    }
+
+    public static async Task<bool> ValidateWithBasicAuth(
+      string validationUrl,
+      string username,
+      string apiKey,
+      bool silent)
+    {
+      string credentials = Convert.ToBase64String(Encoding.ASCII.GetBytes(username + ":" + apiKey));
+      return await Functions.IsApiKeyValid(validationUrl, "Basic", credentials, silent);
+    }
+
+    public static async Task<bool> ValidateWithXApiToken(string validationUrl, string apiToken) => await Functions.IsApiKeyValid(validationUrl, "X-API-Token", apiToken);
+
+    public static async Task<bool> ValidateWithXApiToken(string validationUrl, string apiToken, bool silent) => await Functions.IsApiKeyValid(validationUrl, "X-API-Token", apiToken, silent);
+
+    public static async Task<bool> IsApiKeyValid(
+      string validationUrl,
+      string authType,
+      string credentials)
+    {
+      return await Functions.IsApiKeyValid(validationUrl, authType, credentials, false);
+    }
+
+    /// <summary>
+    /// Bearer and Basic go into the Authorization header with a JSON Accept header; api-key and
+    /// X-API-Token become custom headers. Any other authType gets a client without credentials.
+    /// Callers own and dispose the returned client.
+    /// </summary>
+    private static HttpClient SetCredentials(string authType, string credentials)
+    {
+      HttpClient credentials1 = new HttpClient();
+      if (authType == "Bearer" || authType == "Basic")
+      {
+        credentials1.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(authType, credentials);
+        credentials1.DefaultRequestHeaders.Accept.Clear();
+        credentials1.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+      }
+      else if (authType == "api-key")
+        credentials1.DefaultRequestHeaders.Add("api-key", credentials);
+      else if (authType == "X-API-Token")
+        credentials1.DefaultRequestHeaders.Add("X-API-Token", credentials);
+      return credentials1;
+    }
+
+    /// <summary>
+    /// Returns null for any non-success status except 429, and on any exception. A 429 response is
+    /// read like a success, so the limits are still reported while the key is throttled.
+    /// </summary>
+    public static async Task<Throttle> CheckThrottle(
+      string validationUrl,
+      string authType,
+      string credentials)
+    {
+      using (HttpClient client = Functions.SetCredentials(authType, credentials))
+      {
+        try
+        {
+          HttpResponseMessage response = await client.GetAsync(validationUrl);
+          if (!response.IsSuccessStatusCode)
+          {
+            if ((int) response.StatusCode != 429)
+            {
+              await response.Content.ReadAsStringAsync();
+              return (Throttle) null;
+            }
+          }
+          int currentRemaining;
+          // GetValues throws when a header is absent, which lands in the catch and returns null. A
+          // value that does not parse leaves that field at 0.
+          int.TryParse(response.Headers.GetValues("x-sib-ratelimit-remaining").FirstOrDefault(), out currentRemaining);
+          int currentLimit;
+          int.TryParse(response.Headers.GetValues("x-sib-ratelimit-limit").FirstOrDefault(), out currentLimit);
+          int resetTime;
+          int.TryParse(response.Headers.GetValues("x-sib-ratelimit-reset").FirstOrDefault(), out resetTime);
+          return new Throttle() { Limit = currentLimit, Remaining = currentRemaining, Reset = resetTime };
+        }
+        catch (Exception ex)
+        {
+          return (Throttle) null;
+        }
+      }
+    }
+
+    /// <summary>
+    /// A non-success status shows the response body via SetInfoBox unless silent. Network errors
+    /// and invalid URLs show a connection dialog unless silent. Both cases return false.
+    /// </summary>
+    public static async Task<bool> IsApiKeyValid(
+      string validationUrl,
+      string authType,
+      string credentials,
+      bool silent)
+    {
+      using (HttpClient client = Functions.SetCredentials(authType, credentials))
+      {
+        try
+        {
+          HttpResponseMessage response = await client.GetAsync(validationUrl);
+          if (response.IsSuccessStatusCode)
+            return true;
+          string message = await response.Content.ReadAsStringAsync();
+          Functions.SetInfoBox(silent, message);
+          return false;
+        }
+        catch (Exception ex)
+        {
+          if (!silent)
+            DlgMessage.Show("Verbindung", "Fehler bei der Überprüfung des API-Keys: " + ex.Message, MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
+          return false;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Every URL is requested in order, even after one succeeds, and any single success makes the
+    /// key valid. An exception on any URL ends the loop and returns false, even if an earlier URL
+    /// succeeded.
+    /// </summary>
+    public static async Task<bool> IsApiKeyValid(
+      List<string> validationUrls,
+      string authType,
+      string credentials,
+      bool silent)
+    {
+      using (HttpClient client = Functions.SetHttpClient(authType, credentials))
+      {
+        try
+        {
+          List<APiValidation> valid = new List<APiValidation>();
+          foreach (string URL in validationUrls)
+          {
+            HttpResponseMessage response = await client.GetAsync(URL);
+            string content = await response.Content.ReadAsStringAsync();
+            valid.Add(new APiValidation()
+            {
+              Url = URL,
+              Success = response.IsSuccessStatusCode,
+              Content = content
+            });
+          }
+          // With an empty list nothing succeeds and FirstOrDefault is null, so the Content read
+          // throws into the catch below and false is returned.
+          if (valid.Any<APiValidation>((Func<APiValidation, bool>) (x => x.Success)))
+            return true;
+          APiValidation invalid = valid.FirstOrDefault<APiValidation>((Func<APiValidation, bool>) (x => !x.Success));
+          Functions.SetInfoBox(silent, invalid.Content);
+          return false;
+        }
+        catch (Exception ex)
+        {
+          if (!silent)
+            DlgMessage.Show("Verbindung", "Fehler bei der Überprüfung des API-Keys: " + ex.Message, MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
+          return false;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Builds the same headers as SetCredentials; the caller disposes the client.
+    /// </summary>
+    private static HttpClient SetHttpClient(string authType, string credentials)
+    {
+      HttpClient httpClient = new HttpClient();
+      if (authType == "Bearer" || authType == "Basic")
+      {
+        httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(authType, credentials);
+        httpClient.DefaultRequestHeaders.Accept.Clear();
+        httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+      }
+      else if (authType == "api-key")
+        httpClient.DefaultRequestHeaders.Add("api-key", credentials);
+      else if (authType == "X-API-Token")
+        httpClient.DefaultRequestHeaders.Add("X-API-Token", credentials);
+      return httpClient;
+    }
+
+    /// <summary>
+    /// Nothing is shown when silent. A body containing "IP" anywhere (case-sensitive) is parsed as
+    /// APIMessage JSON. A body that is not JSON throws out of here into the caller's catch.
+    /// </summary>
+    private static void SetInfoBox(bool silent, string content)
+    {
+      if (silent)
+        return;
+      string text = "die Angegebenen Accountdaten sind nicht valide.\nBitte korrigieren Sie die Eingaben in der Konfiguration ";
+      if (content.Contains("IP"))
+      {
+        text = JsonConvert.DeserializeObject<APIMessage>(content).Message;
+        // Extracts the first dotted quad whose parts are each 0–255. Without a match, the message
+        // taken from the JSON is shown as is.
+        Match match = Regex.Match(text, "\\b(?:(?:25[0-5]|2[0-4]\\d|1\\d\\d|[1-9]?\\d)\\.){3}(?:25[0-5]|2[0-4]\\d|1\\d\\d|[1-9]?\\d)\\b");
+        if (match.Success)
+        {
+          string ipadress = match.Value;
+          text = "Die Sperrung unbekannter IP-Adressen ist aktiviert. Eine nicht registrierte IP-Adresse " + ipadress + " wurde erkannt.\r\nBesuchen Sie <href=https://app.brevo.com/security/authorised_ips>https://app.brevo.com/security/authorised_ips</href>, um Änderungen vorzunehmen.";
+        }
+      }
+      else if (content.Contains("Corporate user"))
+        text = "Der angegebene API-Zugang gehört zu einem Hauptkonto eines Brevo-Enterprise-Accounts. Bitte hinterlegen Sie den API-Zugang einer Unterorganisation in der Konfiguration.";
+      DlgMessage.Show("Verbindung", text, MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
+    }
+
+    /// <summary>
+    /// Compares the two values as integers for the named column only, so "9" sorts before "10".
+    /// Null converts to 0, and a non-numeric string throws FormatException.
+    /// </summary>
+    public static void SetNumericSort(CustomColumnSortEventArgs e, string columnName)
+    {
+      if (!(e.Column.FieldName == columnName))
+        return;
+      int int32_1 = Convert.ToInt32(e.Value1);
+      int int32_2 = Convert.ToInt32(e.Value2);
+      e.Result = int32_1.CompareTo(int32_2);
+      e.Handled = true;
+    }
+
+    public static EditorButton SetEditorButton(Image image, string tooltip = null)
+    {
+      EditorButton editorButton = new EditorButton(ButtonPredefines.Glyph);
+      editorButton.ImageOptions.Image = image;
+      if (!string.IsNullOrEmpty(tooltip))
+        editorButton.ToolTip = tooltip;
+      return editorButton;
+    }
+
+    /// <summary>
+    /// Accepts '#' followed by exactly 3, 4, 6 or 8 hex digits in either case. "#fff" and
+    /// "#12AB34CD" pass; "#12345" and "fff" fail.
+    /// </summary>
+    public static bool IsValidHexColor(string input)
+    {
+      if (string.IsNullOrWhiteSpace(input))
+        return false;
+      return new Regex("^#(?:[0-9A-Fa-f]{3}|[0-9A-Fa-f]{4}|[0-9A-Fa-f]{6}|[0-9A-Fa-f]{8})$").IsMatch(input);
+    }
+
+    /// <summary>
+    /// AP_TABLES has no database prefix, so it is looked up in the default unit of work's database.
+    /// Returns null for an empty name or no match.
+    /// </summary>
+    public static TableInfo GetTableByLogicalName(string logicalName)
+    {
+      if (string.IsNullOrEmpty(logicalName))
+        return (TableInfo) null;
+      CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+      object obj = ((Session) uow).ExecuteScalar("SELECT ID FROM [AP_TABLES] WHERE LOGICAL_NAME = @logicalName", new string[1]
+      {
+        "@logicalName"
+      }, new object[1]
+      {
+        (object) logicalName
+      });
+      return obj == null ? (TableInfo) null : ((Session) uow).GetObjectByKey<TableInfo>(obj);
+    }
+
+    /// <summary>
+    /// The table is picked by TOP 1 without ORDER BY, so duplicate logical table names resolve to
+    /// an unspecified one.
+    /// </summary>
+    public static FieldInfo GetFieldByLogicalNameAndTableName(
+      string logicalName,
+      string tableName)
+    {
+      if (string.IsNullOrEmpty(logicalName) || string.IsNullOrEmpty(tableName))
+        return (FieldInfo) null;
+      CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+      object obj = ((Session) uow).ExecuteScalar("SELECT ID  FROM [AP_FIELDINFOS] where LOGICAL_NAME = @logicaName and TABLE_ID = (SELECT TOP 1 ID FROM AP_TABLES WHERE LOGICAL_NAME = @tableName)", new string[2]
+      {
+        "@logicaName",
+        "@tableName"
+      }, new object[2]
+      {
+        (object) logicalName,
+        (object) tableName
+      });
+      return obj == null ? (FieldInfo) null : ((Session) uow).GetObjectByKey<FieldInfo>(obj);
+    }
+
+    /// <summary>
+    /// The name is embedded as a literal with single quotes doubled. Any error is swallowed,
+    /// returning the fields read so far, possibly none.
+    /// </summary>
+    public static List<FieldInfo> GetFieldListByLogicalTableName(
+      string tableName)
+    {
+      List<FieldInfo> fieldListByLogicalTableName = new List<FieldInfo>();
+      if (string.IsNullOrEmpty(tableName))
+        return fieldListByLogicalTableName;
+      CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+      try
+      {
+        using (SqlDataReader sqlDataReader = uow.ExecuteReader("SELECT ID FROM [AP_FIELDINFOS] where TABLE_ID = (SELECT TOP 1 ID FROM AP_TABLES WHERE LOGICAL_NAME = '" + tableName.Replace("'", "''") + "')"))
+        {
+          while (sqlDataReader.Read())
+          {
+            string objectIdAsString = sqlDataReader["ID"].ToString();
+            if (!string.IsNullOrEmpty(objectIdAsString))
+            {
+              FieldInfo objectByKey = ((Session) uow).GetObjectByKey<FieldInfo>((object) objectIdAsString);
+              if (objectByKey != null)
+                fieldListByLogicalTableName.Add(objectByKey);
+            }
+          }
+        }
+      }
+      catch
+      {
+      }
+      return fieldListByLogicalTableName;
+    }
+
+    /// <summary>
+    /// Returns 1 when there is no XML. The incoming databaseCount is always overwritten, so its
+    /// value on entry never matters.
+    /// </summary>
+    public static int SetAutoSyncSettingsEdits(
+      int databaseCount,
+      AutoSyncXML _autoSyncXml,
+      List<ButtonEdit> serverList,
+      TextEdit txtAutoSyncUserName,
+      ButtonEdit beAutoSyncPassword,
+      CheckEdit cbAdlogin)
+    {
+      if (_autoSyncXml == null)
+        return 1;
+      // A failing Decrypt skips the remaining assignments, leaving cbAdlogin untouched.
+      try
+      {
+        txtAutoSyncUserName.Text = _autoSyncXml.UserName;
+        if (!string.IsNullOrEmpty(_autoSyncXml.password))
+          beAutoSyncPassword.EditValue = (object) CL_Secure_Password.Decrypt(_autoSyncXml.password);
+        cbAdlogin.Checked = _autoSyncXml.Adlogin;
+      }
+      catch
+      {
+      }
+      databaseCount = 1;
+      int index = 0;
+      if (_autoSyncXml.DataBase.Count != 0)
+      {
+        try
+        {
+          foreach (string str in _autoSyncXml.DataBase)
+          {
+            // The slot index only advances for non-empty entries, so an empty entry's edit is
+            // reused by the next entry. Entries beyond serverList throw
+            // ArgumentOutOfRangeException into the empty catch, which also skips the recount
+            // below.
+            ButtonEdit server = serverList[index];
+            server.Text = str;
+            if (!string.IsNullOrEmpty(server.Text))
+            {
+              server.Visible = true;
+              server.Enabled = true;
+              ++index;
+              ++databaseCount;
+            }
+          }
+          // The result is the number of edits that hold text, including text set before this call,
+          // not the counter above. For ["s1", "", "s2"] and three empty edits, edits 0 and 1 get
+          // s1 and s2, and 2 is returned.
+          databaseCount = serverList.Where<ButtonEdit>((Func<ButtonEdit, bool>) (x => !string.IsNullOrEmpty(x.Text))).Count<ButtonEdit>();
+        }
+        catch
+        {
+        }
+      }
+      return databaseCount;
+    }
+
+    /// <summary>
+    /// PermissionSettings may be a Dictionary keyed by CL_Newsletter or a List of
+    /// PermissionMapping; any other type yields no groups. The flag is true only when the first
+    /// group named "Konfigurator" (case-sensitive) is Selected.
+    /// </summary>
+    public static void ShowSettingsCMD(
+      object PermissionSettings,
+      bool isSysAdmin,
+      RibbonGroup grpSettings,
+      CobraUnitOfWork Uow,
+      IARXLogger logger,
+      bool permissionSystem)
+    {
+      bool flag = false;
+      if (PermissionSettings != null)
+      {
+        List<PermissionMapping> permissionMappingList = (List<PermissionMapping>) null;
+        if (PermissionSettings is Dictionary<CL_Newsletter.CL_Newsletter, PermissionMapping> permissionSettings)
+          permissionMappingList = permissionSettings.Values.ToList<PermissionMapping>();
+        else if (PermissionSettings is List<PermissionMapping> permissionMappingList1)
+          permissionMappingList = permissionMappingList1;
+        try
+        {
+          List<PermissionGroup> list = (permissionMappingList != null ? permissionMappingList.Where<PermissionMapping>((Func<PermissionMapping, bool>) (mapping => mapping?.permissionGroups != null)).SelectMany<PermissionMapping, PermissionGroup>((Func<PermissionMapping, IEnumerable<PermissionGroup>>) (mapping => mapping.permissionGroups)).ToList<PermissionGroup>() : (List<PermissionGroup>) null) ?? new List<PermissionGroup>();
+          flag = list.Any<PermissionGroup>((Func<PermissionGroup, bool>) (x => x.Name.Equals("Konfigurator"))) && list.FirstOrDefault<PermissionGroup>((Func<PermissionGroup, bool>) (x => x.Name.Equals("Konfigurator"))).Selected;
+        }
+        catch (Exception ex)
+        {
+          // A group with a null Name throws in Equals and ends here, leaving the flag false.
+          logger.Debug((object) ex);
+        }
+      }
+      // The flag is computed even without a ribbon group, but nothing is changed then.
+      if (grpSettings == null)
+        return;
+      logger.Debug((object) "Newsletter Ribbon wird eingeblendet:");
+      logger.Debug((object) ("Benutzer: " + Uow.UserShortName + ", Datenbank: " + Uow.DatabaseName));
+      foreach (IExternalCommand externalCommand in grpSettings.Commands.ToList<IExternalCommand>())
+      {
+        // Commands are enabled when there are no permission settings, the user is a system
+        // administrator, Konfigurator is selected, or the permission system is off. Otherwise they
+        // are disabled.
+        if (PermissionSettings == null | isSysAdmin | flag || !permissionSystem)
+          externalCommand.Enabled = true;
+        else
+          externalCommand.Enabled = false;
+      }
+    }
+
+    /// <summary>
+    /// Blank input is valid. Checks run in order (empty entries, case-insensitive duplicates, then
+    /// characters), and only the first failing category is reported.
+    /// </summary>
+    public static bool ValidatingText(string input)
+    {
+      if (string.IsNullOrWhiteSpace(input))
+        return true;
+      List<string> list1 = ((IEnumerable<string>) input.Split(new char[1]
+      {
+        ','
+      }, StringSplitOptions.RemoveEmptyEntries)).Select<string, string>((Func<string, string>) (x => x.Trim())).ToList<string>();
+      // RemoveEmptyEntries runs before Trim, so a whitespace-only entry, such as the middle one in
+      // "a, ,b", survives splitting and is caught here as empty.
+      if (list1.Count == 0 || list1.Any<string>(new Func<string, bool>(string.IsNullOrEmpty)))
+      {
+        XtraMessageBox.Show("Bitte geben Sie mindestens einen Benutzernamen ein, getrennt durch Kommas.", "Ungültige Eingabe", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        return false;
+      }
+      List<string> list2 = list1.GroupBy<string, string>((Func<string, string>) (x => x), (IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase).Where<IGrouping<string, string>>((Func<IGrouping<string, string>, bool>) (g => g.Count<string>() > 1)).Select<IGrouping<string, string>, string>((Func<IGrouping<string, string>, string>) (g => g.Key)).ToList<string>();
+      if (list2.Any<string>())
+      {
+        XtraMessageBox.Show("Folgende Einträge sind doppelt vorhanden: " + string.Join(", ", (IEnumerable<string>) list2), "Doppelte Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        return false;
+      }
+      // Allows ASCII letters, digits, '.', ä ö ü in both cases, and ß. For example, "ab.c" passes
+      // and "ab-c" fails.
+      List<string> list3 = list1.Where<string>((Func<string, bool>) (x => x.Contains(" ") || !Regex.IsMatch(x, "^[A-Za-z0-9.äöüÄÖÜß]+$"))).ToList<string>();
+      if (list3.Any<string>())
+      {
+        XtraMessageBox.Show("Folgende Einträge enthalten Leerzeichen oder unerlaubte Zeichen (nur Buchstaben, Zahlen, Punkt sowie ä, ö, ü sind erlaubt): " + string.Join(", ", (IEnumerable<string>) list3), "Ungültige Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        return false;
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// Rows are read through the default unit of work with the system database named explicitly,
+    /// and each ID is then loaded through the system-database session. Only IsEnable = 1 rows are
+    /// returned; any failure returns null, not an empty list.
+    /// </summary>
+    public static List<ContactType> GetContactTypes()
+    {
+      List<ContactType> contactTypes = new List<ContactType>();
+      try
+      {
+        Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+        Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
+        SqlDataReader sqlDataReader = Functions.uow.ExecuteReader("SELECT [ID]\r\n                                        ,[DisplayName]\r\n                                        ,[ShortName]\r\n                                        ,[IconImage]\r\n                                    FROM [" + Functions.uowSDB.DatabaseName + "].[dbo].[ContactTypes]\r\n                                    where IsEnable = 1");
+        while (sqlDataReader.Read())
+        {
+          ContactType objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+          contactTypes.Add(objectByKey);
+        }
+        return contactTypes;
+      }
+      catch
+      {
+        return (List<ContactType>) null;
+      }
+    }
+
+    /// <summary>
+    /// uowSystemDatabase only supplies the database name; objects are still loaded through
+    /// CobraMain's system-database session.
+    /// </summary>
+    public static List<ContactType> GetContactTypes(
+      CobraUnitOfWork uowAddressDatabase,
+      CobraUnitOfWork uowSystemDatabase)
+    {
+      List<ContactType> contactTypes = new List<ContactType>();
+      try
+      {
+        Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
+        SqlDataReader sqlDataReader = uowAddressDatabase.ExecuteReader("SELECT [ID]\r\n                          ,[DisplayName]\r\n                          ,[ShortName]\r\n                          ,[IconImage]\r\n                      FROM [" + uowSystemDatabase.DatabaseName + "].[dbo].[ContactTypes]\r\n                      where IsEnable = 1");
+        while (sqlDataReader.Read())
+        {
+          ContactType objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+          contactTypes.Add(objectByKey);
+        }
+        return contactTypes;
+      }
+      catch
+      {
+        return (List<ContactType>) null;
+      }
+    }
+
+    /// <summary>
+    /// The key is embedded as a quoted literal with single quotes doubled, so a null key compares
+    /// ID with ''. With several rows the last one wins; no row or any error gives null.
+    /// </summary>
+    public static ContactType GetContactTypeByID(object key)
+    {
+      Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
+      Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
+      ContactType objectByKey = (ContactType) null;
+      try
+      {
+        SqlDataReader sqlDataReader = Functions.uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ID = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''")));
+        while (sqlDataReader.Read())
+          objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+      }
+      catch
+      {
+        return (ContactType) null;
+      }
+      return objectByKey;
+    }
+
+    public static ContactType GetContactTypeByID(object key, CobraUnitOfWork uow)
+    {
+      Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
+      ContactType objectByKey = (ContactType) null;
+      try
+      {
+        SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                              ,[DisplayName]\r\n                              ,[ShortName]\r\n                              ,[IconImage]\r\n                          FROM [{0}].[dbo].[ContactTypes]\r\n                          where IsEnable = 1 AND ID = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''")));
+        while (sqlDataReader.Read())
+          objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+      }
+      catch
+      {
+        return (ContactType) null;
+      }
+      return objectByKey;
+    }
+
+    /// <summary>
+    /// Same lookup as GetContactTypeByID, matching ShortName instead of ID.
+    /// </summary>
+    public static ContactType GetContactTypeByShortName(object key, CobraUnitOfWork uow)
+    {
+      Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
+      ContactType objectByKey = (ContactType) null;
+      try
+      {
+        SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ShortName = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''")));
+        while (sqlDataReader.Read())
+          objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+      }
+      catch
+      {
+        return (ContactType) null;
+      }
+      return objectByKey;
+    }
+
+    /// <summary>
+    /// Strings whose length is not a multiple of 4 are rejected before decoding: "abc" fails,
+    /// "abcd" passes.
+    /// </summary>
+    public static bool IsBase64String(string s)
+    {
+      if (string.IsNullOrEmpty(s) || s.Length % 4 != 0)
+        return false;
+      try
+      {
+        Convert.FromBase64String(s);
+        return true;
+      }
+      catch
+      {
+        return false;
+      }
+    }
+
+    /// <summary>
+    /// Null input returns null, and "" means both fields exist. Field_NoMail is checked first, so
+    /// when both are missing only the NoMail message is returned.
+    /// </summary>
+    public static string CheckRestrictions(Dictionary<Functions.RestrictionField, string> restrictions)
+    {
+      string restrictions1 = "";
+      if (restrictions == null)
+        return (string) null;
+      if (restrictions.Count == 0)
+        restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk und inaktive Adressen in der Adress-Tabelle an.";
+      if (!((IEnumerable<Functions.RestrictionField>) restrictions.Keys).Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_NoMail))
+        restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk in der Adress-Tabelle an.";
+      else if (!((IEnumerable<Functions.RestrictionField>) restrictions.Keys).Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_Inactiv))
+        restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für inaktive Adressen in der Adress-Tabelle an.";
+      return restrictions1;
+    }
+
+    public static RepositoryItemButtonEdit CreateButtonEdit(SvgImage image, int sizeX, int sizeY)
+    {
+      RepositoryItemButtonEdit buttonEdit = Functions.CreateButtonEdit();
+      buttonEdit.Buttons[0].ImageOptions.SvgImage = image;
+      buttonEdit.Buttons[0].ImageOptions.SvgImageSize = new Size(sizeX, sizeY);
+      return buttonEdit;
+    }
+
+    public static RepositoryItemButtonEdit CreateButtonEdit(Image image)
+    {
+      RepositoryItemButtonEdit buttonEdit = Functions.CreateButtonEdit();
+      buttonEdit.Buttons[0].ImageOptions.Image = image;
+      return buttonEdit;
+    }
+
+    /// <summary>
+    /// DisableTextEditor makes the cell act only as a button. The first default button is switched
+    /// to Glyph so it shows the image set by the overloads.
+    /// </summary>
+    private static RepositoryItemButtonEdit CreateButtonEdit()
+    {
+      RepositoryItemButtonEdit itemButtonEdit = new RepositoryItemButtonEdit()
+      {
+        TextEditStyle = TextEditStyles.DisableTextEditor
+      };
+      itemButtonEdit.Buttons[0].Kind = ButtonPredefines.Glyph;
+      return itemButtonEdit;
+    }
+
+    /// <summary>
+    /// Compares the service key name, not the display name, ignoring case.
+    /// </summary>
+    public static bool IstDienstInstalliert(string dienstName)
+    {
+      ServiceController[] services = ServiceController.GetServices();
+      return ((IEnumerable<ServiceController>) services).FirstOrDefault<ServiceController>((Func<ServiceController, bool>) (x => x.ServiceName.Equals(dienstName, StringComparison.OrdinalIgnoreCase))) != null;
+    }
+
+    /// <summary>
+    /// Only the simple assembly name is used; the requested version and culture are ignored.
+    /// Folders are tried in this order and the first existing file wins. Returning null lets the
+    /// runtime report the load failure.
+    /// </summary>
+    public static Assembly LoadAssemblyFromCustomPath(
+      ResolveEventArgs args,
+      string systemPath,
+      string programPath)
+    {
+      string path1 = systemPath + "\\RenraNex";
+      string str1 = new AssemblyName(args.Name).Name + ".dll";
+      string str2 = Path.Combine(path1, str1);
+      if (File.Exists(str2))
+        return Assembly.UnsafeLoadFrom(str2);
+      string path2 = systemPath + "\\RenraNex\\AutoSyncFiles";
+      string str3 = new AssemblyName(args.Name).Name + ".dll";
+      string str4 = Path.Combine(path2, str3);
+      if (File.Exists(str4))
+        return Assembly.UnsafeLoadFrom(str4);
+      string path3 = systemPath + "\\RenraNex\\Newsletter_API";
+      string str5 = new AssemblyName(args.Name).Name + ".dll";
+      string str6 = Path.Combine(path3, str5);
+      if (File.Exists(str6))
+        return Assembly.UnsafeLoadFrom(str6);
+      string path4 = programPath;
+      string str7 = new AssemblyName(args.Name).Name + ".dll";
+      string str8 = Path.Combine(path4, str7);
+      return File.Exists(str8) ? Assembly.UnsafeLoadFrom(str8) : (Assembly) null;
+    }
+
+    /// <summary>
+    /// Reads the 32-bit registry view. programPath is ProgramDir plus "\Module\", while Winplus.sys
+    /// is read from ProgramDir itself. For ProgramDir D:\crm, programPath is D:\crm\Module\ and the
+    /// file is D:\crm\Winplus.sys. Both paths are null when the key or ProgramDir is missing.
+    /// </summary>
+    public static (string programPath, string systemPath) LoadcobraPaths()
+    {
+      string programPath = (string) null;
+      string path2 = (string) null;
+      using (RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\cobra"))
+      {
+        if (registryKey != null)
+        {
+          object obj = registryKey.GetValue("ProgramDir");
+          if (obj != null)
+          {
+            programPath = obj.ToString();
+            string path = programPath + "\\Winplus.sys";
+            programPath += "\\Module\\";
+            if (File.Exists(path))
+            {
+              foreach (string readAllLine in File.ReadAllLines(path))
+              {
+                if (readAllLine.StartsWith("Sys-Path="))
+                {
+                  // Takes only the text between the first and second '=', so a value containing
+                  // '=' is cut there. If no Sys-Path line exists, systemPath stays null.
+                  path2 = readAllLine.Split('=')[1].Trim();
+                  if (!path2.EndsWith("\\"))
+                  {
+                    path2 += "\\";
+                    break;
+                  }
+                  break;
+                }
+              }
+            }
+            else
+            {
+              Console.WriteLine("Die Datei Winplus.sys wurde nicht gefunden.");
+              // The registry fallback is used as stored, without adding a trailing backslash.
+              obj = registryKey.GetValue("SystemDir");
+              path2 = obj.ToString();
+            }
+          }
+          else
+            Console.WriteLine("cobra Pfad nicht gefunden.");
+        }
+        else
+          Console.WriteLine("cobra nicht gefunden.");
+        return (programPath, path2);
+      }
+    }
+
+    public static bool ServiceExists(string serviceName)
+    {
+      ServiceController[] services = ServiceController.GetServices();
+      return ((IEnumerable<ServiceController>) services).Any<ServiceController>((Func<ServiceController, bool>) (s => s.ServiceName.Equals(serviceName, StringComparison.OrdinalIgnoreCase)));
+    }
+
+    /// <summary>
+    /// Only InvalidOperationException, raised for a service that does not exist, maps to false;
+    /// other errors propagate.
+    /// </summary>
+    public static bool IsServiceRunning(string serviceName)
+    {
+      try
+      {
+        using (ServiceController serviceController = new ServiceController(serviceName))
+          return serviceController.Status == ServiceControllerStatus.Running;
+      }
+      catch (InvalidOperationException ex)
+      {
+        return false;
+      }
+    }
+
+    /// <summary>
+    /// Errors, including the TimeoutException from WaitForStatus, are only written to the console,
+    /// so the caller gets no signal.
+    /// </summary>
+    public static void StartService(string serviceName, int timeoutSeconds = 30)
+    {
+      try
+      {
+        using (ServiceController serviceController = new ServiceController(serviceName))
+        {
+          if (serviceController.Status == ServiceControllerStatus.Running)
+          {
+            Console.WriteLine("Dienst läuft bereits.");
+          }
+          else
+          {
+            serviceController.Start();
+            serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds((double) timeoutSeconds));
+            Console.WriteLine("Dienst gestartet.");
+          }
+        }
+      }
+      catch (Exception ex)
+      {
+        Console.WriteLine((object) ex);
+      }
+    }
+
+    public static void StopService(string serviceName, int timeoutSeconds = 30)
+    {
+      try
+      {
+        using (ServiceController serviceController = new ServiceController(serviceName))
+        {
+          if (serviceController.Status == ServiceControllerStatus.Stopped)
+          {
+            Console.WriteLine("Dienst ist bereits gestoppt.");
+          }
+          else
+          {
+            // A service that cannot be stopped is left running and the method returns silently.
+            if (!serviceController.CanStop)
+            {
+              Console.WriteLine("Dienst kann nicht gestoppt werden.");
+              return;
+            }
+            serviceController.Stop();
+            serviceController.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds((double) timeoutSeconds));
+            Console.WriteLine("Dienst gestoppt.");
+          }
+        }
+      }
+      catch (Exception ex)
+      {
+        Console.WriteLine((object) ex);
+      }
+    }
+
+    /// <summary>
+    /// StopService swallows its own errors, so the start is attempted even if the stop failed or
+    /// timed out.
+    /// </summary>
+    public static void RestartService(string serviceName, int timeoutSeconds = 30)
+    {
+      Functions.StopService(serviceName, timeoutSeconds);
+      Functions.StartService(serviceName, timeoutSeconds);
+    }
+
+    /// <summary>
+    /// The runas verb requires UseShellExecute. The call blocks until the batch exits.
+    /// </summary>
+    public static void RunBatchAsAdmin(string batchFilePath)
+    {
+      ProcessStartInfo startInfo = new ProcessStartInfo();
+      startInfo.FileName = batchFilePath;
+      startInfo.Verb = "runas";
+      startInfo.UseShellExecute = true;
+      startInfo.CreateNoWindow = false;
+      try
+      {
+        using (Process process = Process.Start(startInfo))
+        {
+          process?.WaitForExit();
+          Console.WriteLine(string.Format("Exitcode: {0}", (object) process?.ExitCode));
+        }
+      }
+      catch (Exception ex) when (ex is System.ComponentModel.Win32Exception)
+      {
+        // A declined UAC prompt raises Win32Exception, but so does a missing file; both print this
+        // message. Other exception types propagate.
+        Console.WriteLine("Abgebrochen – Benutzer hat UAC-Dialog abgelehnt.");
+      }
+    }
+
+    /// <summary>
+    /// Values follow declaration order starting at 0, so reordering changes their integer values.
+    /// </summary>
+    public enum ProcessStatus
+    {
+      Error,
+      Running,
+      Ok,
+    }
+
+    public enum Module
+    {
+      newsletter,
+      snapaddy,
+      posteingang,
+    }
+
+    public enum RefreshProcessType
+    {
+      Statistics,
+      Export,
+      Registration,
+    }
+
+    public enum RestrictionField
+    {
+      Field_NoMail,
+      Field_Inactiv,
+    }
+
+    public enum Servertype
+    {
+      Windwos,
+      SQL_Server,
+    }
+  }
+}
