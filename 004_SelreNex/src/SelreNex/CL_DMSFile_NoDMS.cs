@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using Cobra.Common;
+using UnitOfWorkManagement = Cobra.Common.UnitOfWorkManagement;
 
 namespace SelreNex
 {

@@ -10,6 +10,7 @@ using Cobra.Common;
 using Cobra.Common.UnitOfWorkManagement;
 using System.Xml;
 using System.ServiceProcess;
+using UnitOfWorkManagement = Cobra.Common.UnitOfWorkManagement;
 
 
 namespace SelreNex

@@ -91,7 +91,7 @@ namespace SelreNex
         {
             if (string.IsNullOrEmpty(_userName))
                 _userName = SystemInformation.UserName;
-            CL_cobra_windream_Connector.cls_DBTable_Main_Settings settings = new CL_cobra_windream_Connector.cls_DBTable_Main_Settings();
+            cls_DBTable_Main_Settings settings = new cls_DBTable_Main_Settings();
             try
             {
                 System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(string.Format("https://updates.example/crmtools/check4update.php?dn={0}&un={1}&db={2}&lic={3}&licno={4}&app={5}&cv={6}&v={7}&acc={8}&module={9}&modv={10}",
@@ -239,7 +239,7 @@ namespace SelreNex
             try
             {
                 var dwh = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-                CL_cobra_windream_Connector.cls_DBTable_Main_Settings settings = new CL_cobra_windream_Connector.cls_DBTable_Main_Settings();
+                cls_DBTable_Main_Settings settings = new cls_DBTable_Main_Settings();
                 settings.SetValue(Properties.Resources.CL_DBEntry_Setting_LicenseCode, _licenseCode);
                 settings.SetValue(Properties.Resources.CL_DBEntry_Setting_LicenseOwner, _licenseOwner);
                 settings.SetValue(Properties.Resources.CL_DBEntry_Setting_ActivatedBy, dwh.UserShortName);
@@ -256,7 +256,7 @@ namespace SelreNex
         public void DeleteLicense()
         {
             var dwh = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-            CL_cobra_windream_Connector.cls_DBTable_Main_Settings settings = new CL_cobra_windream_Connector.cls_DBTable_Main_Settings();
+            cls_DBTable_Main_Settings settings = new cls_DBTable_Main_Settings();
             settings.SetValue(Properties.Resources.CL_DBEntry_Setting_LicenseOwner, "");
             settings.SetValue(Properties.Resources.CL_DBEntry_Setting_LicenseCode, "");
             settings.SetValue(Properties.Resources.CL_DBEntry_Setting_ActivationClient, "");

@@ -25,7 +25,7 @@ namespace LannoVio.Entities
 
         public static bool permissionSystem = false;
 
-        public static SelreNex.staticFunctions.Functions.Module module = SelreNex.staticFunctions.Functions.Module.SnapADDY;
+        public static SelreNex.staticFunctions.Functions.Module module = SelreNex.staticFunctions.Functions.Module.snapaddy;
 
         /// <summary>
         /// Each entry is a German display caption, the service's property name and the CLR type the

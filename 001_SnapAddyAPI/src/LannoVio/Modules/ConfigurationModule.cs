@@ -44,9 +44,9 @@ namespace LannoVio.Modules
         {
             activeForm = form;
             databaseManager = managerWrapper.DatabaseManager;
-            databaseHandler = new DatabaseHandler(Functions.Module.snapADDy, logger);
+            databaseHandler = new DatabaseHandler(Functions.Module.snapaddy, logger);
             cobraHandler = new CobraHandler(logger);
-            permissionHandler = new PermissionHandler(Functions.Module.snapADDy, logger);
+            permissionHandler = new PermissionHandler(Functions.Module.snapaddy, logger);
         }
 
         /// <summary>

@@ -27,15 +27,15 @@ namespace LannoVio.Modules
 
         /// <summary>
         /// Only CobraManager and DatabaseManager share the given unit of work; the API manager and
-        /// both handlers are built without it, bound to the CRM module and the program logger.
+        /// both handlers are built without it, bound to the snapAddy module and the program logger.
         /// </summary>
         public ManagerWrapper(Cobra.Common.UnitOfWorkManagement.CobraUnitOfWork uow)
         {
             APIManager = new APIManager();
             CobraManager = new CobraManager(uow);
             DatabaseManager = new DatabaseManager(uow);
-            PermissionHandler=new PermissionHandler(SelreNex.staticFunctions.Functions.Module.CRM, Entities.ProgramInfo.Logger);
-            DatabaseHandler=new DatabaseHandler(SelreNex.staticFunctions.Functions.Module.CRM, Entities.ProgramInfo.Logger);
+            PermissionHandler=new PermissionHandler(SelreNex.staticFunctions.Functions.Module.snapaddy, Entities.ProgramInfo.Logger);
+            DatabaseHandler=new DatabaseHandler(SelreNex.staticFunctions.Functions.Module.snapaddy, Entities.ProgramInfo.Logger);
         }
 
         public ManagerWrapper()
@@ -46,8 +46,8 @@ namespace LannoVio.Modules
             APIManager = new APIManager();
             CobraManager = new CobraManager(uow);
             DatabaseManager = new DatabaseManager(uow);
-            PermissionHandler=new PermissionHandler(SelreNex.staticFunctions.Functions.Module.CRM, Entities.ProgramInfo.Logger);
-            DatabaseHandler=new DatabaseHandler(SelreNex.staticFunctions.Functions.Module.CRM, Entities.ProgramInfo.Logger);    
+            PermissionHandler=new PermissionHandler(SelreNex.staticFunctions.Functions.Module.snapaddy, Entities.ProgramInfo.Logger);
+            DatabaseHandler=new DatabaseHandler(SelreNex.staticFunctions.Functions.Module.snapaddy, Entities.ProgramInfo.Logger);    
         }
     }
 }

@@ -11,6 +11,7 @@ using Cobra.Common.Commands.Classes;
 using Cobra.Common.FormHelper;
 using Cobra.Common.UnitOfWorkManagement;
 using SnapAddy_API.Properties;
+using SelreNex;
 
 namespace SnapAddy_API.Commands
 {
@@ -25,7 +26,7 @@ namespace SnapAddy_API.Commands
 
             Caption = ProgramInfo.programmName + " öffnen";
             Tooltip = "Öffnet das " + ProgramInfo.programmName + " Dashboard im Browser.";
-            permissionModule = new PermissionHandler(Functions.Module.NoModule, ProgramInfo.Logger);
+            permissionModule = new PermissionHandler(Functions.Module.snapaddy, ProgramInfo.Logger);
         }
 
         public override void Execute()

@@ -14,6 +14,7 @@ using Cobra.Common.UnitOfWorkManagement;
 using Cobra.Common.UserInformation;
 using Cobra.Common.Utils;
 using SnapAddy_API.Properties;
+using SelreNex;
 
 namespace SnapAddy_API.Commands
 {

@@ -26,6 +26,7 @@ using log4net.Core;
 using Cobra.Common.Database.Data.Interfaces;
 using Cobra.Common.ProtocolParser;
 using SnapAddy_API.Properties;
+using SelreNex;
 
 namespace SnapAddy_API.Commands
 {

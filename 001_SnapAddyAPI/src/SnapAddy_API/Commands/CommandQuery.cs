@@ -25,6 +25,7 @@ using log4net.Core;
 using Cobra.Common.Database.Data.Interfaces;
 using Cobra.Common.ProtocolParser;
 using SnapAddy_API.Properties;
+using SelreNex;
 
 namespace SnapAddy_API.Commands
 {
@@ -42,7 +43,7 @@ namespace SnapAddy_API.Commands
 
             Caption = "Recherche";
             Tooltip = "Adressen nach Visitreport recherchieren.";
-            permissionModule = new PermissionHandler(Functions.Module.NoModule, ProgramInfo.Logger);
+            permissionModule = new PermissionHandler(Functions.Module.snapaddy, ProgramInfo.Logger);
         }
 
         /// <summary>

@@ -1,8 +1,5 @@
 using SelreNex;
 using SelreNex.Entities;
-using SelreNex.Logs;
-using SelreNex.SnapAddy;
-using LannoVio.Config;
 using DevExpress.XtraEditors;
 using System;
 using System.Windows.Forms;

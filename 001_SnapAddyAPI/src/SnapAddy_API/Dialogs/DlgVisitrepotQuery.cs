@@ -123,7 +123,7 @@ namespace SnapAddy_API.Dialogs
 
                 SplashScreenManager.ShowForm(Form.ActiveForm, typeof(CancelableLoading), false, false);
                 SplashScreenManager.Default?.SetWaitFormDescription("Fragebögen werden geladen");
-                this.questionnaires = manager.APIManager.LoadAllQuestionnare();
+                this.questionnaires = manager.APIManager.LoadAllLiveQuestionnare();
                 this.ccbeVisitReport.Properties.DataSource = this.questionnaires;
 
                 if (SplashScreenManager.Default != null)

@@ -16,7 +16,6 @@ using SelreNex.LanvaRia.Libraries.Raidmail;
 using SelreNex.LanvaRia.Libraries.SnapADDY;
 using SelreNex.Logger;
 using CL_SnapAddy_Communicationsmodule.SnapAddy_Library;
-using CL_SnapAddy_Communicationsmodule.SnapAddy_Library.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
@@ -847,7 +846,7 @@ namespace LanvaRia.Communications
 
                         var content = restResponse.Content;
                         JObject response = JObject.Parse(content);
-                        final.importResponse = response.ToObject<ImportResponse>();
+                        final.importResponse = response.ToObject<SelreNex.LanvaRia.Libraries.Raidmail.ImportResponse>();
                     }
                     else if (restResponse.StatusCode == HttpStatusCode.ServiceUnavailable)
                     {

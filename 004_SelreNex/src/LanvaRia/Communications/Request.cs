@@ -96,8 +96,8 @@ namespace LanvaRia.Communications
         protected IRestResponse RequestData(string EndPoint,
                                              Enum API,
                                              Enum Type,
-                                             List<APIParameters> parameters,
-                                             Method method)
+                                             List<APIParameters> parameters = null,
+                                             Method method = Method.GET)
         {
             // SetRequest reads type, parameters and EndPoint from these fields rather than from
             // its arguments, so they must be stored before it is called. Each call overwrites
@@ -177,7 +177,7 @@ namespace LanvaRia.Communications
             }
         }
 
-        protected IRestResponse RequestData(string url, Method method)
+        protected IRestResponse RequestData(string url, Method method = Method.GET)
         {
             try
             {

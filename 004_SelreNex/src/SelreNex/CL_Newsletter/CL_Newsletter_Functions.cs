@@ -12,7 +12,6 @@ using DevExpress.XtraEditors;
 using Cobra.Common.Database.Data;
 using Cobra.Admin;
 using Cobra.Common.Database.Schema;
-using CL_Secure_Auth;
 using DevExpress.XtraSplashScreen;
 using Cobra.Common.Typeface;
 using System.Diagnostics;

@@ -1,6 +1,5 @@
 using SelreNex.CL_Newsletter;
 using SelreNex.CL_Newsletter.Entities;
-using SelreNex.CL_Libraries.Brevo.Entities;
 
 namespace SelreNex.Entities
 {

@@ -17,7 +17,6 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
-using registerModuleData = SelreNex.staticFunctions.Functions.registerModuleData;
 
 namespace SelreNex.Modules
 {

@@ -21,7 +21,7 @@ using Cobra.APUtil.APModules;
 
 
 // ReSharper disable once CheckNamespace
-namespace SnapAddy_API.Dialogs
+namespace SelreNex.staticFunctions
 {
     public partial class Query : XtraForm
     {

@@ -1,4 +1,4 @@
-namespace SnapAddy_API.Dialogs
+namespace SelreNex.staticFunctions
 {
     partial class Query
     {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Cobra.Common.Commands.Classes;
 using Cobra.Common.Commands.Extern.Interfaces;
 
-namespace SnapAddy_API.Commands
+namespace SelreNex
 {
     /// <summary>
     /// Base for the add-in's ribbon commands. Each bindable property raises PropertyChanged only

@@ -11,7 +11,7 @@ using Cobra.Common.ProtocolParser.ProtokollParameterParser;
 using Cobra.Common.UnitOfWorkManagement;
 using Cobra.Common.UserInformation;
 
-namespace SnapAddy_API.Commands
+namespace SelreNex
 {
     /// <summary>
     /// Ribbon command that runs a delegate supplied by its creator.

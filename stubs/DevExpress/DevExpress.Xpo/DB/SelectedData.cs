@@ -1,0 +1,33 @@
+// Stand-in for DevExpress XPO: the result sets returned by Session.ExecuteQuery.
+namespace DevExpress.Xpo.DB
+{
+    public class SelectedData
+    {
+        public SelectedData(params SelectStatementResult[] resultSet)
+        {
+            ResultSet = resultSet;
+        }
+
+        public SelectStatementResult[] ResultSet { get; }
+    }
+
+    public class SelectStatementResult
+    {
+        public SelectStatementResult(params SelectStatementResultRow[] rows)
+        {
+            Rows = rows;
+        }
+
+        public SelectStatementResultRow[] Rows { get; }
+    }
+
+    public class SelectStatementResultRow
+    {
+        public SelectStatementResultRow(object[] values)
+        {
+            Values = values;
+        }
+
+        public object[] Values { get; }
+    }
+}
