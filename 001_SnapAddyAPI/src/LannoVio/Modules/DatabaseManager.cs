@@ -679,6 +679,7 @@ FROM
             try
             {
                 ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountId", new string[] { "@accountId" }, new object[] { account.ID });
+                ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Permissions_Mapping WHERE AccountID = @accountId", new string[] { "@accountId" }, new object[] { account.ID });
                 // ExecuteNonQuery returns the affected row count. It is 0, hence false, when no
                 // account has this ID.
                 return Convert.ToBoolean(((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Accounts WHERE ID = @id", new string[] { "@id" }, new object[] { account.ID }));

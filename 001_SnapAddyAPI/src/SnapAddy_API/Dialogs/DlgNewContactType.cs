@@ -51,7 +51,7 @@ namespace SnapAddy_API.Dialogs
             {
                 try
                 {
-                    if (Functions.GetContactTypeByShortName(newcontactType, uow) != null)
+                    if (Functions.GetContactTypeByShortName(teContactShort.Text, uow) != null)
                     {
                         XtraMessageBox.Show($"Eine Kontaktart mit dem Kürzel {teContactShort.Text} existiert bereits.\nBitte ändern Sie das Kürzel",
                             "Kontaktart existert bereits", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);

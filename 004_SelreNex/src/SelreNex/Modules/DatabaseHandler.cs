@@ -294,7 +294,9 @@ namespace SelreNex.Modules
         {
             try
             {
-                if (!staticFunctions.Functions.DoesTableExist("CL_Newsletter_Permissions_Mapping") || !staticFunctions.Functions.DoesTableExist("CL_Newsletter_Permissions_Group"))
+                // The permission tables of this module, as the queries above name them.
+                string tablePrefix = module == staticFunctions.Functions.Module.snapaddy ? "CL_snapaddy" : module == staticFunctions.Functions.Module.posteingang ? "CL_POSTBOX" : "CL_Newsletter";
+                if (!staticFunctions.Functions.DoesTableExist(tablePrefix + "_Permissions_Mapping") || !staticFunctions.Functions.DoesTableExist(tablePrefix + "_Permissions_Group"))
                 {
                     return permissionMappings;
                 }

@@ -94,6 +94,7 @@ namespace SelreNex.Modules
                         levelNode.Attributes["value"].Value = logLevel;
                         // The file is overwritten at the same path it was loaded from.
                         doc.Save(filePath);
+                        success = true;
                     }
                 }
             }

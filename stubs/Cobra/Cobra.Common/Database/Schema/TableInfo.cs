@@ -1,4 +1,5 @@
 // Stand-in for the host CRM's API (Cobra.Common.Database.Schema): a table of the host's schema.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cobra.Common.UnitOfWorkManagement;
@@ -48,6 +49,20 @@ namespace Cobra.Common.Database.Schema
                 }
                 return fields;
             }
+        }
+
+        /// <summary>
+        /// Raised by Reload; the host program reads its view of the table again.
+        /// </summary>
+        public static event EventHandler Reloaded;
+
+        /// <summary>
+        /// Reads the entry again and lets the host refresh the table's view (ICurrentViewData.Table.Reload()).
+        /// </summary>
+        public new void Reload()
+        {
+            base.Reload();
+            Reloaded?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
