@@ -1,13 +1,6 @@
 // Stand-in for windream/connector namespaces the code only imports (no member used); each needs one type to exist.
-// The namespace Windream exists through Windream.IO.Path.
+// The namespace Windream exists through Windream.IO.Path, WMCNNCTDLLLib through WMCtrlData.
 namespace WMOMISCDLLLib
-{
-    internal static class Placeholder
-    {
-    }
-}
-
-namespace WMCNNCTDLLLib
 {
     internal static class Placeholder
     {

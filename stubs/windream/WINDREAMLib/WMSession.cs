@@ -188,6 +188,22 @@ namespace WINDREAMLib
             store.Save(StorePath);
         }
 
+        /// <summary>
+        /// The data file: ObjectsFile if set, else Root/windream-objects.xml if it exists, else the file beside windream.dll.
+        /// </summary>
+        internal static string DataFile
+        {
+            get
+            {
+                if (!string.IsNullOrEmpty(ObjectsFile))
+                    return ObjectsFile;
+                var file = System.IO.Path.Combine(Root, ObjectsFileName);
+                if (File.Exists(file))
+                    return file;
+                return System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(WMSession).Assembly.Location), ObjectsFileName);
+            }
+        }
+
         private void LoadObjects()
         {
             if (_objectTypes != null)
@@ -195,13 +211,7 @@ namespace WINDREAMLib
 
             _objectTypes = new List<WMObject>();
             _attributes = new List<WMObject>();
-            var file = ObjectsFile;
-            if (string.IsNullOrEmpty(file))
-            {
-                file = System.IO.Path.Combine(Root, ObjectsFileName);
-                if (!File.Exists(file))
-                    file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(WMSession).Assembly.Location), ObjectsFileName);
-            }
+            var file = DataFile;
             if (!File.Exists(file))
                 return;
 
