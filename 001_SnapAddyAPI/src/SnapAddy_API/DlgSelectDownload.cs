@@ -147,9 +147,8 @@ namespace SnapAddy_API
                 {
                     if (e.State == CheckState.Checked)
                     {
-                        // This assigns the same list instance, so later Add or Remove calls on
-                        // SelectedAccount also change accountPool.
-                        SelectedAccount = accountPool;
+                        // A copy, so that unchecking an account afterwards leaves the pool whole.
+                        SelectedAccount = new List<SelreNex.Entities.SnapAddyAccount>(accountPool);
                     }
                     else
                     {

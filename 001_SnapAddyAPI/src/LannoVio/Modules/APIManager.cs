@@ -85,7 +85,8 @@ namespace LannoVio.Modules
             SplashScreenManager.Default?.SetWaitFormDescription("Fragebögen laden");
             //Request Quesionnaire
             SnapAddyAPIResponse response = getRequest.getAllQuestionnaire(parameters);
-            if (ProgramInfo.CancelFlag || response == null || response.QuestionnaireList == null)
+            // An error answer (e.g. 401 for a wrong API key) carries aPIInformation beside an empty list.
+            if (ProgramInfo.CancelFlag || response == null || response.QuestionnaireList == null || response.aPIInformation != null)
                 return null;
 
             return response.QuestionnaireList;

@@ -714,8 +714,8 @@ FROM
 
         public string LoadDatabaseFieldNameByID(string documentFieldID)
         {
-            // When no field has this ID, ExecuteScalar returns null and ToString throws.
-            return ((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT LOGICAL_NAME FROM AP_FIELDINFOS where ID = @id", new string[] { "@id" }, new object[] { documentFieldID }).ToString();
+            // Null when no field has this ID (no document field configured).
+            return ((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT LOGICAL_NAME FROM AP_FIELDINFOS where ID = @id", new string[] { "@id" }, new object[] { documentFieldID })?.ToString();
         }
 
         public string LoadNotesText(Field field)

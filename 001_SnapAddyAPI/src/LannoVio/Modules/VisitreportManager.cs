@@ -90,7 +90,8 @@ namespace LannoVio.Modules
 
         /// <summary>
         /// Rows are committed per participant inside the loop. Cancelling returns before the final
-        /// commit, and the catch only rolls back work that is still uncommitted.
+        /// commit, and the catch only rolls back work that is still uncommitted. Returns null when the
+        /// account's load failed (e.g. the service refused its API key).
         /// </summary>
         public List<Address> LoadVisitreports(SnapAddyAccount account, Dictionary<string, DateTime?> timespan, bool dmsConfigured,
             bool documentfieldConfigured)
@@ -108,6 +109,8 @@ namespace LannoVio.Modules
                 };
 
                 var questionaires = manager.APIManager.LoadAllQuestionnare(downloadparameters);
+                if (questionaires == null)
+                    throw new Exception("Die Fragebögen des Accounts " + account.Name + " wurden nicht geladen (vom Dienst abgelehnt oder abgebrochen).");
 
                 var noteFields = manager.DatabaseManager.GetallContactNotesFields();
                 var snapaddyFields = manager.DatabaseManager.LoadAllSimplesnapaddyFields();
@@ -151,6 +154,7 @@ namespace LannoVio.Modules
             {
                 ProgramInfo.Logger.Error(ex.ToString());
                 uow.RollbackTransaction();
+                return null;
             }
 
             return result;

@@ -153,6 +153,7 @@ namespace SnapAddy_API.Commands
 
                 SplashScreenManager.Default?.SetWaitFormDescription("Besucherberichte laden");
                 List<bool> bAccountsHasMapping = new List<bool>();
+                List<SnapAddyAccount> failedAccounts = new List<SnapAddyAccount>();
                 foreach (var account in accounts)
                 {
                     // A missing last download becomes DateTime.MinValue, so it is never null when
@@ -165,25 +166,27 @@ namespace SnapAddy_API.Commands
                     bAccountsHasMapping.Add(bAccountHasMapping);
                     if (bAccountHasMapping)
                     {
-                        resultAddress.AddRange(
-                        visitreport.LoadVisitreports(account, Zeitraum, documentFieldIsSet, documentFieldFilled)
-                        .ToList()
-                        );
+                        List<Address> loaded = visitreport.LoadVisitreports(account, Zeitraum, documentFieldIsSet, documentFieldFilled);
+                        if (loaded == null)
+                            failedAccounts.Add(account);
+                        else
+                            resultAddress.AddRange(loaded);
                         SplashScreenManager.Default?.SetWaitFormDescription("Besucherberichte laden abgeschlossen");
                     }
                 }
 
 
-                // Runs only after every account has loaded without an exception, so a failed load
-                // advances no timestamps. Accounts without a mapping are stamped as well.
-                foreach (var account in accounts)
+                // An account whose load failed keeps its last download, so that the next download
+                // fetches its reports. Accounts without a mapping are stamped as well.
+                List<SnapAddyAccount> loadedAccounts = accounts.Except(failedAccounts).ToList();
+                foreach (var account in loadedAccounts)
                 {
                     account.lastDownload = DateTime.UtcNow;
                 }
                 SplashScreenManager.Default?.SetWaitFormDescription("Accounts aktualisieren");
                 //update lastDownload Flag
 
-                visitreport.StoreAccounts(accounts);
+                visitreport.StoreAccounts(loadedAccounts);
                 if (SplashScreenManager.Default != null)
                     SplashScreenManager.CloseForm();
                 if (bAccountsHasMapping.All(x => x == false))
