@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Cobra.Common;
@@ -20,6 +19,7 @@ using SnapAddy_API.Commands;
 using Tests.Host;
 using Tests.Support;
 using Xunit;
+using static Tests.Support.Helpers;
 
 namespace Tests.SnapAddy
 {
@@ -172,12 +172,6 @@ namespace Tests.SnapAddy
 
         #region Helpers
 
-        private static CobraUnitOfWork Uow => CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-
-        private static int FieldId(string table, string field) =>
-            Convert.ToInt32(Uow.ExecuteScalar("SELECT FI.ID FROM AP_FIELDINFOS FI JOIN AP_TABLES T ON FI.TABLE_ID = T.ID " +
-                $"WHERE T.LOGICAL_NAME = '{table}' AND FI.LOGICAL_NAME = '{field}'"));
-
         private static int LastAddressId() => Convert.ToInt32(Uow.ExecuteScalar("SELECT ISNULL(MAX(ID), 0) FROM ADDRESSES"));
 
         /// <summary>Stores an account with its mapping, as the configuration dialog saves them.</summary>
@@ -257,29 +251,12 @@ namespace Tests.SnapAddy
         private static List<string> Download(Action<CheckedComboBoxEdit> pick, Action<DlgImportSummary> summary)
         {
             var shown = new List<string>();
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Tag == null && Answered(f)).ToList())
-                {
-                    form.Tag = "answered";
-                    // Answered after the tick returns: Mono's timer does not tick again while a tick handler
-                    // waits in a modal dialog (the summary's Query).
-                    form.BeginInvoke((Action)(() => Answer(form, pick, summary, shown)));
-                }
-            };
-            timer.Start();
-            try
+            AnsweringForms(form => Answered(form) ? () => Answer(form, pick, summary, shown) : (Action)null, () =>
             {
                 var command = new CommandDownloadReport();
                 command.Execute();
                 Assert.True(command.Enabled);
-            }
-            finally
-            {
-                timer.Stop();
-                timer.Dispose();
-            }
+            });
             return shown;
         }
 
@@ -314,16 +291,6 @@ namespace Tests.SnapAddy
                 Click(form.Controls.OfType<SimpleButton>().First());
             }
         }
-
-        private static void Check(CheckedComboBoxEdit accounts, string name) =>
-            accounts.PopupList.SetItemChecked(accounts.PopupList.Items.IndexOf(name), true);
-
-        private static T Find<T>(Control root, string name) where T : Control =>
-            (T)root.Controls.Find(name, true).Single();
-
-        /// <summary>Raises the control's Click as a mouse click does.</summary>
-        private static void Click(Control control) =>
-            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
 
         #endregion
     }

@@ -134,8 +134,13 @@ namespace SnapAddy_API.Dialogs
             }
             catch (Exception ex)
             {
+                if (SplashScreenManager.Default != null)
+                {
+                    SplashScreenManager.CloseForm();
+                }
                 ProgramInfo.Logger.Error(ex);
                 DlgError error = new DlgError(ex, "Fragebögen herunterladen");
+                error.ShowDialog();
             }
         }
 
