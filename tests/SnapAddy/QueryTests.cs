@@ -42,7 +42,8 @@ namespace Tests.SnapAddy
             this.web = web;
             new Program().Init();
             ProgramInfo.baseURL = web.SnapAddyBaseUrl;
-            ProgramInfo.CancelFlag = false;
+            // A cancel left from an earlier run must not stop the search's questionnaire load.
+            ProgramInfo.CancelFlag = true;
             Functions.saveSetting("CL_snapaddy_QuestionareField", FieldId("CONTACTS", "TEXT1").ToString());
             if (Convert.ToInt32(Uow.ExecuteScalar("SELECT COUNT(*) FROM CL_snapaddy_Accounts WHERE Name = 'Recherche'")) == 0)
             {

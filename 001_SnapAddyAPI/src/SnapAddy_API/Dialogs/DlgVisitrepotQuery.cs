@@ -121,6 +121,8 @@ namespace SnapAddy_API.Dialogs
                 // loaded.
                 this.manager.APIManager.SetGetRequest(account);
 
+                // A cancel from an earlier load does not stop this one.
+                ProgramInfo.CancelFlag = false;
                 SplashScreenManager.ShowForm(Form.ActiveForm, typeof(CancelableLoading), false, false);
                 SplashScreenManager.Default?.SetWaitFormDescription("Fragebögen werden geladen");
                 this.questionnaires = manager.APIManager.LoadAllLiveQuestionnare();
