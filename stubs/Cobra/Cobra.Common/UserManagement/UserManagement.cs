@@ -58,5 +58,13 @@ namespace Cobra.Common.UserManagement
         }
 
         public IEnumerable<IPrincipalGroup> Groups { get; set; } = new List<IPrincipalGroup>();
+
+        /// <summary>
+        /// How a grid bound to users shows one.
+        /// </summary>
+        public override string ToString()
+        {
+            return Shortname + " (" + Longname + ")";
+        }
     }
 }
