@@ -290,13 +290,20 @@ namespace SelreNex.Modules
             return "";
         }
 
+        /// <summary>
+        /// Whether this module's permission tables, as the queries above name them, both exist.
+        /// </summary>
+        public bool PermissionTablesExist()
+        {
+            string tablePrefix = module == staticFunctions.Functions.Module.snapaddy ? "CL_snapaddy" : module == staticFunctions.Functions.Module.posteingang ? "CL_POSTBOX" : "CL_Newsletter";
+            return staticFunctions.Functions.DoesTableExist(tablePrefix + "_Permissions_Mapping") && staticFunctions.Functions.DoesTableExist(tablePrefix + "_Permissions_Group");
+        }
+
         public List<PermissionMapping> GetUserPermissionMappings(PermissionMapping permission, List<PermissionMapping> permissionMappings, string query, string userName)
         {
             try
             {
-                // The permission tables of this module, as the queries above name them.
-                string tablePrefix = module == staticFunctions.Functions.Module.snapaddy ? "CL_snapaddy" : module == staticFunctions.Functions.Module.posteingang ? "CL_POSTBOX" : "CL_Newsletter";
-                if (!staticFunctions.Functions.DoesTableExist(tablePrefix + "_Permissions_Mapping") || !staticFunctions.Functions.DoesTableExist(tablePrefix + "_Permissions_Group"))
+                if (!PermissionTablesExist())
                 {
                     return permissionMappings;
                 }

@@ -32,11 +32,9 @@ namespace SelreNex.Modules
         private CobraUnitOfWork uow;
         private PermissionMapping permissionMapping;
         private IARXLogger logger;
-        private readonly staticFunctions.Functions.Module module;
         public PermissionHandler(staticFunctions.Functions.Module module, IARXLogger logger)
         {
             this.logger = logger;
-            this.module = module;
             databaseHandler = new DatabaseHandler(module, logger);
             cobraHandler = new CobraHandler(logger);
             accounts = new List<Account>();
@@ -77,8 +75,7 @@ namespace SelreNex.Modules
                 CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork as CobraUnitOfWork;
                 // This runs before the permissionSystem check, so without both of the module's
                 // tables the result is empty even when permissions are switched off.
-                string tablePrefix = module == staticFunctions.Functions.Module.snapaddy ? "CL_snapaddy" : module == staticFunctions.Functions.Module.posteingang ? "CL_POSTBOX" : "CL_Newsletter";
-                if (!staticFunctions.Functions.DoesTableExist(tablePrefix + "_Permissions_Mapping") || !staticFunctions.Functions.DoesTableExist(tablePrefix + "_Permissions_Group"))
+                if (!databaseHandler.PermissionTablesExist())
                 {
                     return accountPermissionList;
                 }
