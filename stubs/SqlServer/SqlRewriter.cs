@@ -9,13 +9,14 @@
 // ROLLBACK, USE [db], ALTER TABLE ADD column(s), ALTER TABLE ... [WITH CHECK] ADD CONSTRAINT / DROP CONSTRAINT
 // (recorded in the file's __constraints table, which INFORMATION_SCHEMA reads), INFORMATION_SCHEMA.TABLES / COLUMNS /
 // TABLE_CONSTRAINTS / KEY_COLUMN_USAGE / REFERENTIAL_CONSTRAINTS / CONSTRAINT_COLUMN_USAGE, sys.tables,
-// sys.objects, sysobjects; culture-formatted date literals after < > <= >= become 'yyyy-MM-dd HH:mm:ss.fff', the
+// sys.objects, sysobjects (with the names of functions made by CREATE FUNCTION, whose T-SQL body is not kept, so a
+// call of one fails); culture-formatted date literals after < > <= >= become 'yyyy-MM-dd HH:mm:ss.fff', the
 // form in which dates are stored.
 // Accepted without effect: SET options (ANSI_NULLS, QUOTED_IDENTIFIER, NOCOUNT ...), ALTER TABLE ... [NO]CHECK
 // CONSTRAINT. ALTER TABLE ADD of a NOT NULL column without default drops the NOT NULL (SQLite cannot add it).
 //
 // Refused with an SQL error, as a server that cannot run them would:
-//  - CREATE/ALTER TRIGGER, FUNCTION, PROCEDURE (T-SQL bodies); DECLARE, SET @var, WHILE, EXEC, PRINT, MERGE
+//  - CREATE/ALTER TRIGGER, ALTER FUNCTION, PROCEDURE (T-SQL bodies); DECLARE, SET @var, WHILE, EXEC, PRINT, MERGE
 //  - OPENROWSET / OPENQUERY / OPENDATASOURCE; four-part (linked server) names
 //  - sys.* views other than sys.tables / sys.objects (e.g. sys.configurations, sys.foreign_keys)
 //  - ALTER TABLE ... ALTER COLUMN / DROP COLUMN; adding an IDENTITY or PRIMARY KEY column to an existing table
@@ -259,6 +260,13 @@ namespace SqlServerStandIn
         public static List<Stmt> Parse(string sql)
         {
             var toks = Tokenize(sql);
+            if (toks.Count > 2 && toks[0].Is("CREATE") && toks[1].Is("FUNCTION"))
+            {
+                // The body is T-SQL, which the stand-in cannot run: only the name is recorded (see Translate).
+                var head = new SimpleStmt();
+                head.Toks.AddRange(toks.Take(2).Concat(toks.Skip(2).TakeWhile(x => !x.IsSym("(") && !x.Is("RETURNS"))));
+                return new List<Stmt> { head };
+            }
             for (int i = 0; i + 1 < toks.Count; i++)
             {
                 if (toks[i].Is("CREATE", "ALTER") && toks[i + 1].Is("TRIGGER", "FUNCTION", "PROCEDURE", "PROC"))
@@ -457,6 +465,16 @@ namespace SqlServerStandIn
             if (first.Is("CREATE") && second != null && second.Is("TABLE"))
             {
                 return CreateTable(t, ctx, tr);
+            }
+            if (first.Is("CREATE") && second != null && second.Is("FUNCTION"))
+            {
+                // Listed in sys.objects with type FN; a call of it fails, as SQLite has no such function.
+                var (schema, name, _) = ObjectName(t, 2, ctx);
+                string functions = Quote(schema ?? "main") + ".__functions";
+                tr.Checks.Add(("SELECT 1 WHERE NOT EXISTS (SELECT 1 FROM " + functions + " WHERE name = " + Literal(name) + ")", 2714,
+                    "There is already an object named '" + name + "' in the database."));
+                tr.Sql.Add("INSERT INTO " + functions + " (name) VALUES (" + Literal(name) + ")");
+                return tr;
             }
             if (first.Is("ALTER"))
             {
@@ -1112,7 +1130,8 @@ namespace SqlServerStandIn
                     return "(SELECT name COLLATE NOCASE AS name, rowid AS object_id, 1 AS schema_id, 'U' AS type, 'USER_TABLE' AS type_desc FROM " + s + ".sqlite_master WHERE type = 'table' AND " + UserTable("") + ")";
                 case "objects":
                     return "(SELECT name COLLATE NOCASE AS name, rowid AS object_id, rowid AS id, 1 AS schema_id, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'TR' END AS type, "
-                        + "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'TR' END AS xtype FROM " + s + ".sqlite_master WHERE type IN ('table', 'view', 'trigger') AND " + UserTable("") + ")";
+                        + "CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'TR' END AS xtype FROM " + s + ".sqlite_master WHERE type IN ('table', 'view', 'trigger') AND " + UserTable("")
+                        + " UNION ALL SELECT name, -rowid, -rowid, 1, 'FN', 'FN' FROM " + s + ".__functions)";
                 default:
                     throw Refuse("sys." + view);
             }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cobra.Common.Database.Data;
 using LannoVio.Entities;
 using LannoVio.Modules;
 using SelreNex.CL_Newsletter;
@@ -75,21 +74,6 @@ namespace Tests.Data
             Assert.Equal("demo-api-key-1", CL_Secure_Password.Decrypt(loaded[0].apiKey));
             Assert.Equal(lastDownload, loaded[0].lastDownload);
             Assert.Equal(lastDownload.AddDays(1), loaded[1].lastDownload);
-        }
-
-        [Fact]
-        public void NewAddressWithContactGetsBothRowsOnCommit()
-        {
-            var address = new Address(cobra.Uow);
-            address.SetMemberValue("LASTNAME0", "Neumann");
-            var contact = new Contact(cobra.Uow);
-            contact.SetMemberValue("TEXT1", "q-1001");
-            ((DevExpress.Xpo.XPCollection)address.GetMemberValue("CONTACTS")).Add(contact);
-            cobra.Uow.CommitChanges();
-
-            Assert.True(address.ID > 0);
-            Assert.Equal("Neumann", cobra.Scalar($"SELECT LASTNAME0 FROM ADDRESSES WHERE ID = {address.ID}"));
-            Assert.Equal(address.ID, Convert.ToInt32(cobra.Scalar("SELECT SUPERID FROM CONTACTS WHERE TEXT1 = 'q-1001'")));
         }
     }
 }

@@ -7,12 +7,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using Xunit;
 
 namespace Tests.SqlServer
 {
     /// <summary>
-    /// One stand-in process for all tests of the "SqlServer" collection. The address database (with the seeded host
+    /// One stand-in process. The address database (with the seeded host
     /// tables ADDRESSES, CONTACTS, AP_* ...) and the system database (ContactTypes, AP_Settings, USERS) are new files
     /// in a temporary folder that is deleted afterwards.
     /// </summary>
@@ -97,10 +96,5 @@ namespace Tests.SqlServer
             {
             }
         }
-    }
-
-    [CollectionDefinition("SqlServer")]
-    public sealed class SqlServerCollection : ICollectionFixture<SqlServerFixture>
-    {
     }
 }

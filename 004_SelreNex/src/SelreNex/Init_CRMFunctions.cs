@@ -39,6 +39,11 @@ namespace SelreNex
                 // add the created tabs to the return value for fetching by the cobra ribbon
                 _tabs.Add(clAdminTab);
 
+                // The license dialog stands before the checks, so a key can be entered without one.
+                RibbonGroup licenseGroup = new RibbonGroup("Lizenz");
+                clAdminTab.Groups.Add(licenseGroup);
+                licenseGroup.Commands.Add(new CobraCommand("Lizenzverwaltung", () => new Dlg_LicenseData(Properties.Resources.CL_ProductName, System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString()).ShowDialog(), Properties.Resources.info_32x32));
+
 
 
                 cls_DBTable_Main_Settings mainsettings = new cls_DBTable_Main_Settings();
@@ -203,6 +208,11 @@ namespace SelreNex
 
                 // add the created tabs to the return value for fetching by the cobra ribbon
                 _tabs.Add(clAdminTab);
+
+                // The license dialog stands before the checks, so a key can be entered without one.
+                RibbonGroup licenseGroup = new RibbonGroup("Lizenz");
+                clAdminTab.Groups.Add(licenseGroup);
+                licenseGroup.Commands.Add(new CobraCommand("Lizenzverwaltung", () => new Dlg_LicenseData(Properties.Resources.CL_ProductName, System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString()).ShowDialog(), Properties.Resources.info_32x32));
 
 
 

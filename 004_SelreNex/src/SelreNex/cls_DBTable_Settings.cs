@@ -24,7 +24,7 @@ namespace SelreNex
 
         public cls_DBTable_Settings() : base()
         {
-            Caption = Properties.Resources.CL_LibraryDescription_CL_DBTable_Main_Settings;
+            Caption = Properties.Resources.CL_LibraryDescription_CL_DBTable_Settings;
         }
 
         #endregion default
@@ -235,7 +235,7 @@ namespace SelreNex
 
         public override void Execute()
         {
-            System.Windows.Forms.MessageBox.Show(Properties.Resources.CL_LibraryDescription_CL_DBTable_Main_Settings);
+            System.Windows.Forms.MessageBox.Show(Properties.Resources.CL_LibraryDescription_CL_DBTable_Settings);
         }
 
         /// <summary>

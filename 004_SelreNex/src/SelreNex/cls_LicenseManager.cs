@@ -45,7 +45,7 @@ namespace SelreNex
 
             _licenseCodeLength = _licenseCode.Length;
 
-            if (_licenseCodeLength >= 50)
+            if (_licenseCodeLength >= 55)
             {
                 _licenseOwnerCode = _licenseCode.Substring(0, 35);
                 _validTimestamp = _licenseCode.Substring(35, 10);

@@ -519,6 +519,15 @@ namespace SelreNex.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Verwaltet die Moduleinstellungen der Zusatzfunktionen (Rollen, Konzern, Karte)..
+        /// </summary>
+        internal static string CL_LibraryDescription_CL_DBTable_Settings {
+            get {
+                return ResourceManager.GetString("CL_LibraryDescription_CL_DBTable_Settings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Greift auf Dokumente im cobra DMS zu..
         /// </summary>
         internal static string CL_LibraryDescription_CL_DMSFile_cobra {
