@@ -229,7 +229,7 @@ namespace Tests.SnapAddy
         }
 
         /// <summary>
-        /// The file behind the contact's document reference ("cobraDms?NAME#ID", ID of AP_DOC_FBDMS), which must lie
+        /// The file behind the contact's document reference ("cobraDms*NAME#ID", ID of AP_DOC_FBDMS), which must lie
         /// in the contact's folder of the host's document store.
         /// </summary>
         private string DocumentOf(Imported row)

@@ -15,7 +15,7 @@ namespace Cobra.Host
 {
     /// <summary>
     /// Documents are files in RootFolder\TABLE\RECORDID\; each has an AP_DOC_FBDMS row (PATH relative to the
-    /// root, NAME, EXT). The reference written into a document field is "cobraDms?NAME#ID", which
+    /// root, NAME, EXT). The reference written into a document field is "cobraDms*NAME#ID", which
     /// CL_DMSFile_cobra resolves through AP_DOC_FBDMS and the root stored in DMS_SETTINGS.
     /// </summary>
     public class DmsService : IDmsController, IDmsUI
@@ -68,7 +68,7 @@ namespace Cobra.Host
             object id = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.ExecuteScalar(
                 "INSERT INTO [AP_DOC_FBDMS] ([PATH], [NAME], [EXT]) VALUES (@path, @name, @ext); SELECT CAST(SCOPE_IDENTITY() AS int)",
                 new[] { "@path", "@name", "@ext" }, new object[] { relativeFolder, unique, extension });
-            string reference = "cobraDms?" + unique + "#" + Convert.ToString(id, CultureInfo.InvariantCulture);
+            string reference = "cobraDms*" + unique + "#" + Convert.ToString(id, CultureInfo.InvariantCulture);
             CobraMain.Logger.Debug("Document " + sourceFile + " stored as " + target + " (" + option + "): " + reference
                 + (string.IsNullOrEmpty(comment) ? "" : ", " + comment));
             return reference;
