@@ -72,6 +72,8 @@ cat > "$SETTINGS" <<EOF
 EOF
 
 export MONO_IOMAP=all
+# The windream stand-in's drive: a folder whose name ends in ":", so that "<letter>:" + path names its files.
+export WINDREAM_ROOT=${WINDREAM_ROOT:-$OUT/windream:}
 # The snapAddy add-in reads its service address from this setting.
 mono "$HOST_EXE" --settings "$SETTINGS" --set-setting CL_snapaddy_BaseURL "http://127.0.0.1:$WEB_PORT/visitreport/v1/" > /dev/null
 
@@ -80,6 +82,7 @@ echo "Web stand-in:        http://127.0.0.1:$WEB_PORT/visitreport/v1/"
 echo "Host log:            $LOG/cobra.log"
 echo "Recorded URLs:       $LOG/cobra-urls.txt (cobra:// links), $LOG/browser-urls.txt (browser)"
 echo "Documents folder:    $OUT/SystemPath/Dokumente/"
+echo "windream drive:      $WINDREAM_ROOT"
 if [ -n "${DISPLAY:-}" ]; then
     mono "$HOST_EXE" --settings "$SETTINGS"
 else
