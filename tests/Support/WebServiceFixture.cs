@@ -22,6 +22,10 @@ namespace Tests.Support
 
         public string SnapAddyBaseUrl => "http://127.0.0.1:" + Port + "/visitreport/v1/";
 
+        public string RamBaseUrl => "http://127.0.0.1:" + Port + "/ram/master-data/v1/";
+
+        public string RamAuthUrl => "http://127.0.0.1:" + Port + "/ram/auth/";
+
         public WebServiceFixture()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
