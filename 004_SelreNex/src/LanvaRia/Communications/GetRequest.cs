@@ -2432,6 +2432,10 @@ namespace LanvaRia.Communications
                 do
                 {
                     restResponse = RequestData(endpoint, API.RAM, Type.Booking);
+                    if (restResponse.StatusCode == HttpStatusCode.OK)
+                    {
+                        final.Booking = JObject.Parse(restResponse.Content).ToObject<Booking>();
+                    }
 
                     failCounter++;
                 } while (restResponse.StatusCode == HttpStatusCode.ServiceUnavailable || failCounter <= 10);
@@ -2485,7 +2489,7 @@ namespace LanvaRia.Communications
                     {
                         if (id == null)
                         {
-                            var tempprod = JObject.Parse(restResponse.Content).ToObject<List<Product>>();
+                            var tempprod = JObject.Parse(restResponse.Content)["content"].ToObject<List<Product>>();
                             // The first empty page ends the paging.
                             if (tempprod == null || tempprod.Count == 0) break;
                             final.Products.AddRange(tempprod);
@@ -2589,7 +2593,7 @@ namespace LanvaRia.Communications
             {
                 endpoint = $"{endpoint}/{id}";
             }
-            else if(parameters == null)
+            else if(parameters == null && contactPerson == null)
             {
                 parameters = new List<APIParameters>(1)
                 {
@@ -2616,7 +2620,7 @@ namespace LanvaRia.Communications
 
                     if(restResponse.StatusCode == HttpStatusCode.OK)
                     {
-                        if (id == null)
+                        if (id == null && contactPerson == null)
                         {
                             // Paged RAM lists carry their items in a "content" array at the root
                             // of the body.
