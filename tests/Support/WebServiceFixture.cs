@@ -22,6 +22,8 @@ namespace Tests.Support
 
         public string SnapAddyBaseUrl => "http://127.0.0.1:" + Port + "/visitreport/v1/";
 
+        public string RapidmailBaseUrl => "http://127.0.0.1:" + Port + "/rapidmail";
+
         public WebServiceFixture()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
