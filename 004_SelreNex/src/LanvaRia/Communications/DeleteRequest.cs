@@ -57,7 +57,7 @@ namespace LanvaRia.Communications
         {
             if (typeof(T) == typeof(RapidMailAPIResponse))
             {
-                return deleteRecipients((int)recipientlist_id) as T;
+                return deleteRecipients((int)recipientlist_id, SelreNex.LanvaRia.Libraries.RapidMail.RapidmailEndpoints.recipientlists) as T;
             }
             else if (typeof(T) == typeof(InxmailAPIResponse))
             {
@@ -266,7 +266,7 @@ namespace LanvaRia.Communications
 
         #region RAPIDMAIL
         // METHOD : DELETE
-        public RapidMailAPIResponse deleteRecipients(int recipient_id)
+        public RapidMailAPIResponse deleteRecipients(int recipient_id, string endPoint = null)
         {
             // Public RapidMail entry point used by the generic methods above. It maps status codes
             // the same way as the Inxmail methods.
@@ -274,7 +274,7 @@ namespace LanvaRia.Communications
             IRestResponse restResponse = null;
             try
             {
-                restResponse = RequestData($"{Endpoints.recipients}/{recipient_id}", Request.API.Rapidmail, Request.Type.Recipients, null, Method.DELETE);
+                restResponse = RequestData($"{endPoint ?? Endpoints.recipients}/{recipient_id}", Request.API.Rapidmail, Request.Type.Recipients, null, Method.DELETE);
 
                 if (restResponse == null)
                 {

@@ -154,7 +154,7 @@ namespace LanvaRia.Communications
                 // The Rapidmail path takes an int id. The long is narrowed by an explicit cast,
                 // which is unchecked unless the project enables overflow checks.
                 int? id = (int?)mailing_id;
-                return getAllMailings(id) as T;
+                return (id == null ? getAllMailings(id) : getMaillingById(id.Value)) as T;
             }
             if (typeof(T) == typeof(InxmailAPIResponse))
             {
@@ -759,7 +759,7 @@ namespace LanvaRia.Communications
                     while (page)
                     {
                         /*REQUEST*/
-                        response = RequestData(RapidmailEndpoints.recipientlists, API.Rapidmail, Type.RecipientLists);
+                        response = RequestData(RapidmailEndpoints.recipientlists, API.Rapidmail, Type.RecipientLists, new List<APIParameters> { parameters });
 
                         if (response == null)
                         {
@@ -834,7 +834,7 @@ namespace LanvaRia.Communications
                         return final;
                     }
 
-                    restResponse = RequestData($"{RapidmailEndpoints.job}/{import_Id}", API.Rapidmail, Type.importStatus);
+                    restResponse = RequestData($"{RapidmailEndpoints.job}/{import_Id}", API.Rapidmail, Type.Jobs);
                     if (restResponse.StatusCode == 0)
                     {
                         final.aPIInformation = SetNoConnection();
