@@ -34,6 +34,7 @@ namespace WebServicesStandIn
             {
                 new SnapAddyService(snapAddyData),
                 new RamService(Path.Combine(baseDir, "ram-data.json")),
+                new RapidmailService(Path.Combine(baseDir, "rapidmail-data.json")),
             };
 
             string url = "http://127.0.0.1:" + port + "/";

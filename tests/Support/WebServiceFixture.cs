@@ -25,6 +25,7 @@ namespace Tests.Support
         public string RamBaseUrl => "http://127.0.0.1:" + Port + "/ram/master-data/v1/";
 
         public string RamAuthUrl => "http://127.0.0.1:" + Port + "/ram/auth/";
+        public string RapidmailBaseUrl => "http://127.0.0.1:" + Port + "/rapidmail";
 
         public WebServiceFixture()
         {
