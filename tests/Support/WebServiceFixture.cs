@@ -22,6 +22,9 @@ namespace Tests.Support
 
         public string SnapAddyBaseUrl => "http://127.0.0.1:" + Port + "/visitreport/v1/";
 
+        /// <summary>The Inxmail base URL with the customer placeholder that GetRequest replaces (data in inxmail-data.json).</summary>
+        public string InxmailBaseUrl => "http://127.0.0.1:" + Port + "/inxmail/@customer/rest/v1/";
+
         public WebServiceFixture()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
