@@ -117,7 +117,7 @@ namespace LanvaRia.Communications
 
         private object InxmailDeleteRecipient(InxmailRecipientReceive recipient, object value)
         {
-            RapidMailAPIResponse response = new RapidMailAPIResponse();
+            InxmailAPIResponse response = new InxmailAPIResponse();
             IRestResponse restResponse = null;
             try
             {

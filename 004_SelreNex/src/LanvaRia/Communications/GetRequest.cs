@@ -1279,7 +1279,7 @@ namespace LanvaRia.Communications
                         // Once a next link is followed, the listId entry is dropped before the
                         // request. This removes it from the caller's own list, so the caller sees
                         // it gone after the call.
-                        parameters.Remove(parameters.FirstOrDefault(p => p.Name == "listId"));
+                        parameters?.Remove(parameters.FirstOrDefault(p => p.Name == "listId"));
                     }
 
                     restResponse = RequestData(endpoint, API.Inxmail, Type.Subscription, parameters);
@@ -1592,12 +1592,9 @@ namespace LanvaRia.Communications
                             regulars = FillList<InxmailMailingsRegular>(toks);
                             if (content == true)
                             {
-                                final = InxmailGetMailingHTMLFile(regulars);
+                                InxmailGetMailingHTMLFile(regulars);
                             }
-                            else
-                            {
-                                final.RegularMailings.AddRange(regulars);
-                            }
+                            final.RegularMailings.AddRange(regulars);
 
                             var content2 = response["_links"].ToObject<Links>();
 
