@@ -245,7 +245,7 @@ namespace WebServicesStandIn
                 Import(account, baseUrl, context);
                 return;
             }
-            if (!CollectionKeys.ContainsKey(path) || !new[] { "lists", "recipients", "attributes", "tracking-permissions" }.Contains(path))
+            if (!new[] { "lists", "recipients", "attributes", "tracking-permissions" }.Contains(path))
             {
                 Program.WriteError(response, 404, "Not Found", "Cannot create at " + path + ".");
                 return;
