@@ -35,6 +35,7 @@ namespace WebServicesStandIn
                 new SnapAddyService(snapAddyData),
                 new RamService(Path.Combine(baseDir, "ram-data.json")),
                 new RapidmailService(Path.Combine(baseDir, "rapidmail-data.json")),
+                new InxmailService(Path.Combine(baseDir, "inxmail-data.json")),
             };
 
             string url = "http://127.0.0.1:" + port + "/";

@@ -25,7 +25,11 @@ namespace Tests.Support
         public string RamBaseUrl => "http://127.0.0.1:" + Port + "/ram/master-data/v1/";
 
         public string RamAuthUrl => "http://127.0.0.1:" + Port + "/ram/auth/";
+
         public string RapidmailBaseUrl => "http://127.0.0.1:" + Port + "/rapidmail";
+
+        /// <summary>The Inxmail base URL with the customer placeholder that GetRequest replaces (data in inxmail-data.json).</summary>
+        public string InxmailBaseUrl => "http://127.0.0.1:" + Port + "/inxmail/@customer/rest/v1/";
 
         public WebServiceFixture()
         {
