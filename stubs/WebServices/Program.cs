@@ -33,6 +33,7 @@ namespace WebServicesStandIn
             IService[] services =
             {
                 new SnapAddyService(snapAddyData),
+                new BrevoService(Path.Combine(baseDir, "brevo-data.json")),
             };
 
             string url = "http://127.0.0.1:" + port + "/";

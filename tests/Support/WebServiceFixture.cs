@@ -11,7 +11,8 @@ namespace Tests.Support
 {
     /// <summary>
     /// One stand-in process with the snapAddy data file beside the exe (tokens demo-api-key-1 and
-    /// demo-api-key-2); SnapAddyBaseUrl is what the add-in's base-URL setting holds.
+    /// demo-api-key-2); SnapAddyBaseUrl is what the add-in's base-URL setting holds. The Brevo data file
+    /// has the api-keys xkeysib-demo-1 (100 requests an hour) and xkeysib-demo-2 (3 an hour).
     /// </summary>
     public sealed class WebServiceFixture : IDisposable
     {
@@ -21,6 +22,8 @@ namespace Tests.Support
         public int Port { get; }
 
         public string SnapAddyBaseUrl => "http://127.0.0.1:" + Port + "/visitreport/v1/";
+
+        public string BrevoBaseUrl => "http://127.0.0.1:" + Port + "/brevo/v3/";
 
         public WebServiceFixture()
         {
