@@ -93,6 +93,36 @@ CREATE TABLE AP_DOC_FBDMS (
 CREATE TABLE QUERY_ADDRESSES (
     QUERIED_ID int NOT NULL);
 
+-- Parked (saved) queries: the address IDs each one holds.
+CREATE TABLE PARKEDQUERIES_IDs (
+    PARKEDQUERY_FK uniqueidentifier NOT NULL,
+    ADDRESSES_FK int NOT NULL);
+
+-- E-mail addresses that must not receive mail (personal-data blacklist).
+CREATE TABLE PERSONALDATA_BLACKLIST (
+    E_MAIL nvarchar(100) NOT NULL);
+
+-- Campaigns, their activities, and the activities planned for an address with their links
+-- (Cobra.Common.Campaign).
+CREATE TABLE CAMPAIGNS (
+    ID uniqueidentifier NOT NULL PRIMARY KEY);
+
+CREATE TABLE CAMPAIGN_ACTIVITIES (
+    ID uniqueidentifier NOT NULL PRIMARY KEY);
+
+CREATE TABLE ADDRESS_ACTIVITIES (
+    ID uniqueidentifier NOT NULL PRIMARY KEY,
+    CAMPAIGN_ID uniqueidentifier NULL,
+    ACTIVITY_ID uniqueidentifier NULL,
+    ADDRESS_ID int NULL,
+    DEADLINE datetime NULL);
+
+CREATE TABLE ADDRESS_ACTIVITY_LINKS (
+    ID uniqueidentifier NOT NULL PRIMARY KEY,
+    ADDRESS_ACTIVITY_ID uniqueidentifier NULL,
+    CAPTION nvarchar(255) NULL,
+    LINK nvarchar(255) NULL);
+
 INSERT INTO AP_TABLES (ID, LOGICAL_NAME, USERLEVEL_NAME) VALUES
     (1, 'ADDRESSES', 'Adressen'),
     (2, 'CONTACTS', 'Kontakte');
