@@ -720,7 +720,6 @@ INNER JOIN DELETED D ON I.ID = D.ID
 END
 ");
                 }
-                triggerstatementpool.Append("END END END");
 
 
                 StringBuilder sqlquery = new StringBuilder();
@@ -1582,6 +1581,7 @@ PK_CL_" + table.Name + @" PRIMARY KEY CLUSTERED (
                         string name = reader.IsDBNull(reader.GetOrdinal("Name")) ? null : reader.GetString(reader.GetOrdinal("Name"));
                         bool system = !reader.IsDBNull(reader.GetOrdinal("System")) && reader.GetBoolean(reader.GetOrdinal("System"));
 
+                        task.ID = reader.GetInt32(reader.GetOrdinal("ID"));
                         task.Name = name;
                         task.SystemTask = system;
                         bool recurring = !reader.IsDBNull(reader.GetOrdinal("Recurring")) && reader.GetBoolean(reader.GetOrdinal("Recurring"));
