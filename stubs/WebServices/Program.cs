@@ -36,6 +36,7 @@ namespace WebServicesStandIn
                 new RamService(Path.Combine(baseDir, "ram-data.json")),
                 new RapidmailService(Path.Combine(baseDir, "rapidmail-data.json")),
                 new InxmailService(Path.Combine(baseDir, "inxmail-data.json")),
+                new BrevoService(Path.Combine(baseDir, "brevo-data.json")),
             };
 
             string url = "http://127.0.0.1:" + port + "/";
