@@ -153,9 +153,9 @@ namespace Cobra.CobraCommonProxy
             {
                 // get install directory from cobra
                 // class name for com component:
-                RegistryKey oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"\APModuleManagerModule12.APModuleManager\CLSID");
+                RegistryKey oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"APModuleManagerModule12.APModuleManager\CLSID");
                 string szGuid = oRgistryCurVer.GetValue("") as string;
-                oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"\CLSID\" + szGuid + @"\InprocServer32");
+                oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"CLSID\" + szGuid + @"\InprocServer32");
 
                 if (oRgistryCurVer == null)
                 {
