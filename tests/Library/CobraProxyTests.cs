@@ -26,7 +26,7 @@ namespace Tests.Library
             string expected = Path.Combine(host, "Cobra.Common.dll");
 
             Assert.Equal(expected, RunInFreshDomain(host));
-            // Mono's file registry lies under MONO_REGISTRY_PATH, read when a domain first opens the machine's keys.
+            // The keys go to a temporary Mono file registry: MONO_REGISTRY_PATH, which Mono reads once per domain.
             Assert.Equal(expected, RunInFreshDomain(null));
         }
 
