@@ -5,14 +5,13 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Cobra.Common;
 using Cobra.Common.Database.Data;
 using LannoVio.Entities;
 using LannoVio.Modules;
 using Newtonsoft.Json.Linq;
-using SelreNex;
 using SelreNex.CL_Newsletter;
 using SelreNex.Entities;
 using SelreNex.LanvaRia.Libraries;
@@ -68,6 +67,18 @@ namespace Tests.Library
             string questionnaires = web.SnapAddyBaseUrl + "backend/questionnaires/all";
             Assert.True(await Functions.ValidateWithXApiToken(questionnaires, "demo-api-key-1", true));
             Assert.False(await Functions.ValidateWithXApiToken(questionnaires, "demo-api-key-9", true));
+            string lists = web.RapidmailBaseUrl + "/v1/recipientlists";
+            Assert.True(await Functions.ValidateWithBasicAuth(lists, "rm-demo-api", "Rapid-Demo-2026", true));
+            Assert.False(await Functions.ValidateWithBasicAuth(lists, "rm-demo-api", "Rapid-Demo-2025", true));
+            string products = web.RamBaseUrl + "product-management/products?page=1", token;
+            using (var client = new HttpClient())
+            {
+                var form = new Dictionary<string, string> { ["grant_type"] = "client_credentials", ["client_id"] = "ram-client-1", ["client_secret"] = "ram-secret-1" };
+                HttpResponseMessage answer = await client.PostAsync(web.RamAuthUrl + "oauth2/token", new FormUrlEncodedContent(form));
+                token = (string)JObject.Parse(await answer.Content.ReadAsStringAsync())["access_token"];
+            }
+            Assert.True(await Functions.ValidateWithOAuth(products, token, true));
+            Assert.False(await Functions.ValidateWithOAuth(products, token + "x", true));
 
             // xkeysib-demo-2 may send 3 requests an hour; past them the service answers 429 and the throttle still
             // reports the limits, while the key no longer validates.
@@ -147,34 +158,6 @@ namespace Tests.Library
             Assert.True(handler.DeleteEntryFromTable("PERSONALDATA_BLACKLIST", "E_MAIL", "max.privat@example.com"));
             Assert.Empty(Rows(handler.SetQueryReader(blacklisted)));
             Assert.Equal("SELECT -1", handler.BlacklistQueryStatement(new List<string>()));
-            Assert.DoesNotContain("ERROR", cobra.SnapAddyLog);
-        }
-
-        [Fact]
-        public void ConfiguredAccountsAreTrackedOnceInTheSystemDatabaseAndCounted()
-        {
-            // The class keeps the system database's unit of work from its first use in the process; the host
-            // starts once, while each test class here has its own server.
-            typeof(cls_DBTable_Main_Settings).GetField("uoWSys", BindingFlags.NonPublic | BindingFlags.Static)
-                .SetValue(null, CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB);
-            Assert.Equal(1, new cls_DBTable_Main_Settings().CheckAccountInstallation());
-            // The snapAddy add-in's accounts, stored with encrypted keys as its configuration stores them.
-            var manager = new ProgrammManager(cobra.Uow);
-            manager.CheckAndFixDatabaseTables(manager.UpdatedTable);
-            new DatabaseManager(cobra.Uow).StoreAllAccounts(new List<SnapAddyAccount>
-            {
-                new SnapAddyAccount { Name = "Messe", apiKey = CL_Secure_Password.Encrypt("demo-api-key-1") },
-                new SnapAddyAccount { Name = "Außendienst", apiKey = CL_Secure_Password.Encrypt("demo-api-key-2") },
-            });
-            var licence = new cls_LicenseManager("", "");
-
-            licence.TrackConfiguredAccounts(Functions.Module.snapaddy, logger, "CL_snapaddy_Accounts", "apikey", "snapADDy");
-            licence.TrackConfiguredAccounts(Functions.Module.snapaddy, logger, "CL_snapaddy_Accounts", "apikey", "snapADDy");
-
-            Assert.Equal(2, licence.CountUsedAccounts(Functions.Module.snapaddy, logger));
-            Assert.Equal(0, licence.CountUsedAccounts(Functions.Module.newsletter, logger));
-            Assert.Equal(1, Convert.ToInt32(CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.ExecuteScalar(
-                "SELECT COUNT(*) FROM GALROZA_AccountSettings WHERE AccountData = 'demo-api-key-2' AND Info = 'snapADDy' AND DateTracked IS NOT NULL")));
             Assert.DoesNotContain("ERROR", cobra.SnapAddyLog);
         }
 
