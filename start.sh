@@ -23,13 +23,17 @@ if [ "${1:-}" != "--no-build" ]; then
     fi
 fi
 
-# Browser stand-in: an xdg-open first on PATH that records the URL instead of opening it.
-cat > "$OUT/bin/xdg-open" <<EOF
+# Browser stand-in: Mono's Process.Start(url) opens no browser, but first looks the URL up as a program on PATH
+# (<folder>/https://host/path). So each URL the add-ins open gets a script at that place that records it.
+for url in https://app.snapaddy.com/welcome http://www.toolvendor.example; do
+    mkdir -p "$(dirname "$OUT/bin/$url")"
+    cat > "$OUT/bin/$url" <<EOF
 #!/bin/sh
 # Stand-in for the desktop's browser: records the URL it was asked to open.
-echo "\$(date '+%Y-%m-%d %H:%M:%S') \$*" >> "$LOG/browser-urls.txt"
+echo "\$(date '+%Y-%m-%d %H:%M:%S') $url" >> "$LOG/browser-urls.txt"
 EOF
-chmod +x "$OUT/bin/xdg-open"
+    chmod +x "$OUT/bin/$url"
+done
 export PATH="$OUT/bin:$PATH"
 
 PIDS=()
