@@ -1,4 +1,4 @@
-// Stand-in for the snapAddy visit-report web service (and later the other remote services): listener and dispatch.
+// Stand-in for the remote web services (snapAddy, Rapidmail, Inxmail, RAM, Brevo): listener and dispatch.
 using System;
 using System.IO;
 using System.Net;
