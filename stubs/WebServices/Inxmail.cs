@@ -110,20 +110,8 @@ namespace WebServicesStandIn
 
         private JObject Authenticate(string customer, string authorization)
         {
-            if (authorization == null || !authorization.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
-            {
-                return null;
-            }
-            string credentials;
-            try
-            {
-                credentials = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6).Trim()));
-            }
-            catch (FormatException)
-            {
-                return null;
-            }
-            return accounts.FirstOrDefault(a => (string)a["customer"] == customer
+            string credentials = Program.BasicCredentials(authorization);
+            return credentials == null ? null : accounts.FirstOrDefault(a => (string)a["customer"] == customer
                 && (string)a["user"] + ":" + (string)a["password"] == credentials);
         }
 

@@ -105,6 +105,25 @@ namespace WebServicesStandIn
         }
 
         /// <summary>
+        /// The "user:password" of a Basic Authorization header, or null.
+        /// </summary>
+        public static string BasicCredentials(string header)
+        {
+            if (header == null || !header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+            {
+                return null;
+            }
+            try
+            {
+                return Encoding.UTF8.GetString(Convert.FromBase64String(header.Substring(6).Trim()));
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Problem-details body {"type","title","status","detail"}, the shape the client reads into APIInformation.
         /// </summary>
         public static void WriteError(HttpListenerResponse response, int status, string title, string detail)

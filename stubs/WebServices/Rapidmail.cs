@@ -123,27 +123,8 @@ namespace WebServicesStandIn
 
         private JObject Authenticate(string header)
         {
-            if (header == null || !header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
-            {
-                return null;
-            }
-            string pair;
-            try
-            {
-                pair = Encoding.UTF8.GetString(Convert.FromBase64String(header.Substring(6).Trim()));
-            }
-            catch (FormatException)
-            {
-                return null;
-            }
-            int colon = pair.IndexOf(':');
-            if (colon < 0)
-            {
-                return null;
-            }
-            string user = pair.Substring(0, colon);
-            string password = pair.Substring(colon + 1);
-            return accounts.FirstOrDefault(a => (string)a["user"] == user && (string)a["password"] == password);
+            string pair = Program.BasicCredentials(header);
+            return pair == null ? null : accounts.FirstOrDefault(a => (string)a["user"] + ":" + (string)a["password"] == pair);
         }
 
         private void CreateList(JObject account, JObject body, HttpListenerResponse response)
