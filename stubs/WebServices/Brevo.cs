@@ -23,7 +23,7 @@ namespace WebServicesStandIn
 
         public BrevoService(string dataFile)
         {
-            accounts = JObject.Parse(File.ReadAllText(dataFile))["accounts"].Children<JObject>().ToList();
+            accounts = Program.ReadJson(File.OpenText(dataFile))["accounts"].Children<JObject>().ToList();
         }
 
         public string Prefix => "/brevo/v3/";

@@ -51,11 +51,7 @@ namespace WebServicesStandIn
 
         public InxmailService(string dataFile)
         {
-            // Dates stay the strings written in the file, so they are served unchanged.
-            using (JsonTextReader reader = new JsonTextReader(File.OpenText(dataFile)) { DateParseHandling = DateParseHandling.None })
-            {
-                accounts = JObject.Load(reader)["accounts"].Children<JObject>().ToList();
-            }
+            accounts = Program.ReadJson(File.OpenText(dataFile))["accounts"].Children<JObject>().ToList();
             foreach (JObject account in accounts)
             {
                 foreach (string path in CollectionKeys.Keys.Concat(new[] { "memberships" }))
@@ -238,7 +234,7 @@ namespace WebServicesStandIn
                 Program.WriteError(response, 404, "Not Found", "Cannot create at " + path + ".");
                 return;
             }
-            JObject body = ReadJson(context.Request);
+            JObject body = Program.ReadJsonObject(context.Request);
             if (body == null)
             {
                 Program.WriteError(response, 400, "Bad Request", "The body is not a JSON object.");
@@ -418,7 +414,7 @@ namespace WebServicesStandIn
                 Program.WriteError(response, 404, "Not Found", "No recipient at " + string.Join("/", route) + ".");
                 return;
             }
-            JObject body = ReadJson(context.Request);
+            JObject body = Program.ReadJsonObject(context.Request);
             JObject attributes = body?["attributes"] as JObject;
             string email = body?["email"]?.Type == JTokenType.String ? Text(body["email"]) : null;
             string error = body == null ? "The body is not a JSON object." : email != null && !email.Contains("@") ? "Invalid email." : CheckAttributes(account, attributes);
@@ -547,21 +543,6 @@ namespace WebServicesStandIn
         private static string[] Cells(string line, char separator)
         {
             return line.Split(separator).Select(c => c.Trim().Trim('"')).ToArray();
-        }
-
-        private static JObject ReadJson(HttpListenerRequest request)
-        {
-            using (StreamReader body = new StreamReader(request.InputStream, Encoding.UTF8))
-            {
-                try
-                {
-                    return JToken.ReadFrom(new JsonTextReader(body) { DateParseHandling = DateParseHandling.None }) as JObject;
-                }
-                catch (JsonReaderException)
-                {
-                    return null;
-                }
-            }
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace WebServicesStandIn
@@ -102,6 +103,32 @@ namespace WebServicesStandIn
         public static void WriteJson(HttpListenerResponse response, int status, JToken body)
         {
             WriteBytes(response, status, JsonContentType, new UTF8Encoding(false).GetBytes(body.ToString(Newtonsoft.Json.Formatting.None)));
+        }
+
+        /// <summary>
+        /// JSON as written, comments left out: dates stay the strings they are, so they are served unchanged. Closes the reader.
+        /// </summary>
+        public static JToken ReadJson(TextReader text)
+        {
+            using (JsonTextReader reader = new JsonTextReader(text) { DateParseHandling = DateParseHandling.None })
+            {
+                return JToken.ReadFrom(reader, new JsonLoadSettings { CommentHandling = CommentHandling.Ignore });
+            }
+        }
+
+        /// <summary>
+        /// A request's body when it is a JSON object, else null.
+        /// </summary>
+        public static JObject ReadJsonObject(HttpListenerRequest request)
+        {
+            try
+            {
+                return ReadJson(new StreamReader(request.InputStream, Encoding.UTF8)) as JObject;
+            }
+            catch (JsonReaderException)
+            {
+                return null;
+            }
         }
 
         /// <summary>

@@ -29,11 +29,7 @@ namespace WebServicesStandIn
 
         public RamService(string dataFile)
         {
-            JObject data;
-            using (JsonTextReader reader = new JsonTextReader(File.OpenText(dataFile)) { DateParseHandling = DateParseHandling.None })
-            {
-                data = JObject.Load(reader);
-            }
+            JToken data = Program.ReadJson(File.OpenText(dataFile));
             secrets = data["apiClients"].ToDictionary(c => (string)c["clientId"], c => (string)c["clientSecret"]);
             collections = ((JObject)data["collections"]).Properties().ToDictionary(p => p.Name, p => (JArray)p.Value);
         }

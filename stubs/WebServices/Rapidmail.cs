@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace WebServicesStandIn
@@ -32,11 +31,8 @@ namespace WebServicesStandIn
 
         public RapidmailService(string dataFile)
         {
-            // Dates stay the strings written in the file ("yyyy-MM-dd HH:mm:ss"), so they are served unchanged.
-            using (JsonTextReader reader = new JsonTextReader(File.OpenText(dataFile)) { DateParseHandling = DateParseHandling.None })
-            {
-                accounts = JObject.Load(reader)["accounts"].Children<JObject>().ToList();
-            }
+            // Dates ("yyyy-MM-dd HH:mm:ss") are served as the file writes them.
+            accounts = Program.ReadJson(File.OpenText(dataFile))["accounts"].Children<JObject>().ToList();
         }
 
         public string Prefix => "/rapidmail/";
@@ -64,7 +60,7 @@ namespace WebServicesStandIn
             }
             else if (route == "recipientlists" && parts.Length == 2 && method == "POST")
             {
-                CreateList(account, ReadBody(request), response);
+                CreateList(account, Program.ReadJsonObject(request), response);
             }
             else if (route == "recipientlists" && parts.Length == 3 && method == "DELETE")
             {
@@ -76,11 +72,11 @@ namespace WebServicesStandIn
             }
             else if (route == "recipients" && parts.Length == 2 && method == "POST")
             {
-                CreateRecipient(account, ReadBody(request), response);
+                CreateRecipient(account, Program.ReadJsonObject(request), response);
             }
             else if (route == "recipients" && id == "import" && parts.Length == 3 && method == "POST")
             {
-                Import(account, ReadBody(request), request.Url, response);
+                Import(account, Program.ReadJsonObject(request), request.Url, response);
             }
             else if (route == "recipients" && parts.Length == 3 && (method == "GET" || method == "PATCH" || method == "DELETE"))
             {
@@ -95,7 +91,7 @@ namespace WebServicesStandIn
                 }
                 else if (method == "PATCH")
                 {
-                    UpdateRecipient(account, recipient, ReadBody(request), response);
+                    UpdateRecipient(account, recipient, Program.ReadJsonObject(request), response);
                 }
                 else
                 {
@@ -386,26 +382,6 @@ namespace WebServicesStandIn
                 return;
             }
             Program.WriteJson(response, 200, item);
-        }
-
-        private static JObject ReadBody(HttpListenerRequest request)
-        {
-            string text;
-            using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
-            {
-                text = reader.ReadToEnd();
-            }
-            try
-            {
-                using (JsonTextReader json = new JsonTextReader(new StringReader(text)) { DateParseHandling = DateParseHandling.None })
-                {
-                    return JToken.ReadFrom(json) as JObject;
-                }
-            }
-            catch (JsonReaderException)
-            {
-                return null;
-            }
         }
 
         private static JArray Items(JObject account, string name)

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace WebServicesStandIn
@@ -21,11 +20,7 @@ namespace WebServicesStandIn
 
         public SnapAddyService(string dataFile)
         {
-            // Dates stay the strings written in the file, so they are served unchanged.
-            using (JsonTextReader reader = new JsonTextReader(File.OpenText(dataFile)) { DateParseHandling = DateParseHandling.None })
-            {
-                accounts = JObject.Load(reader)["accounts"].Children<JObject>().ToList();
-            }
+            accounts = Program.ReadJson(File.OpenText(dataFile))["accounts"].Children<JObject>().ToList();
         }
 
         public string Prefix => "/visitreport/v1/";
