@@ -31,7 +31,9 @@ namespace Tests.CLAdmin
             this.fixture = fixture;
         }
 
-        private static object Scalar(string sql) => Uow.ExecuteScalar(sql);
+        /// <summary>The values are the parameters @p0, @p1 ...</summary>
+        private static object Scalar(string sql, params object[] values) =>
+            Uow.ExecuteScalar(sql, values.Select((v, i) => "@p" + i).ToArray(), values);
 
         private static object SystemScalar(string sql) => CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.ExecuteScalar(sql);
 
@@ -132,8 +134,8 @@ namespace Tests.CLAdmin
             Assert.NotEqual(old, successor);
             Assert.Equal("Muster GmbH|Hauptstraße 1|Berlin|030 1234569|Einkauf|Lena|Vogel|lena.vogel@example.com|N|0",
                 Scalar("SELECT COMPANY0 + '|' + STREET0 + '|' + CITY0 + '|' + PHONE0 + '|' + POSITION0 + '|' + FIRSTNAME0 + '|' + LASTNAME0 + '|' + EMAIL0 + '|' + MAINSUBMARK + '|' + CAST(INACTIVE AS nvarchar(1)) "
-                    + "FROM ADDRESSES WHERE ID = " + successor));
-            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT INACTIVE FROM ADDRESSES WHERE ID = " + old)));
+                    + "FROM ADDRESSES WHERE ID = @p0", successor));
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT INACTIVE FROM ADDRESSES WHERE ID = @p0", old)));
             // The function the command makes sure of is recorded once.
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM sysobjects WHERE name = 'CL_DecimalToBinary' AND type = 'FN'")));
         }
@@ -168,16 +170,16 @@ namespace Tests.CLAdmin
 
             // The role is named after the second person; all three are linked to it.
             Assert.Equal("Stein, Mia", Scalar("SELECT LASTNAME + ', ' + FIRSTNAME FROM CL_ROLES"));
-            string links = "SELECT COUNT(*) FROM CL_ROLES_ADDRESSES WHERE FK_ROLES = (SELECT ID FROM CL_ROLES) AND FK_ADDRESSES IN (" + first + ", " + second + ", " + third + ")";
-            Assert.Equal(3, Convert.ToInt32(Scalar(links)));
+            string links = "SELECT COUNT(*) FROM CL_ROLES_ADDRESSES WHERE FK_ROLES = (SELECT ID FROM CL_ROLES) AND FK_ADDRESSES IN (@p0, @p1, @p2)";
+            Assert.Equal(3, Convert.ToInt32(Scalar(links, first, second, third)));
 
             var release = new CL_RolesDeleteCommand();
             Select(second);
             release.StateChanged(default, null);
             Assert.True(release.Enabled);
             release.Execute();
-            Assert.Equal(2, Convert.ToInt32(Scalar(links)));
-            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM CL_ROLES_ADDRESSES WHERE FK_ADDRESSES = " + second)));
+            Assert.Equal(2, Convert.ToInt32(Scalar(links, first, second, third)));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM CL_ROLES_ADDRESSES WHERE FK_ADDRESSES = @p0", second)));
             Assert.Equal(second, SelectedId);
         }
 

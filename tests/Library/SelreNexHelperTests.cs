@@ -194,11 +194,13 @@ namespace Tests.Library
                 new Dictionary<string, object> { { "<listen>", "Kunden" }, { "<grund>", "" } });
             CL_Newsletter_Functions.createCampaign(key, contact);
 
-            Assert.Equal(new[] { "2 EM Abmeldung von Kunden ADMIN" },
-                Rows(cobra.Uow.ExecuteReader($"SELECT SUPERID, ART, NOTES0, CREATEDBY FROM CONTACTS WHERE ID = {contact.ID}")));
-            Assert.Equal(date, cobra.Scalar($"SELECT DATECREATE FROM CONTACTS WHERE ID = {contact.ID}"));
-            Assert.Equal(1, Count($"SELECT COUNT(*) FROM ADDRESS_ACTIVITIES A JOIN ADDRESS_ACTIVITY_LINKS L ON L.ADDRESS_ACTIVITY_ID = A.ID " +
-                $"WHERE A.ADDRESS_ID = 2 AND A.CAMPAIGN_ID = '{campaign}' AND A.ACTIVITY_ID = '{activity}' AND L.LINK = 'cobra://goto/contacts/ID={contact.ID}'"));
+            string[] names = { "@id", "@campaign", "@activity", "@link" };
+            object[] values = { contact.ID, campaign, activity, "cobra://goto/contacts/ID=" + contact.ID };
+            Assert.Equal("2 EM Abmeldung von Kunden ADMIN", cobra.Uow.ExecuteScalar(
+                "SELECT CAST(SUPERID AS nvarchar(10)) + ' ' + ART + ' ' + NOTES0 + ' ' + CREATEDBY FROM CONTACTS WHERE ID = @id", names, values));
+            Assert.Equal(date, cobra.Uow.ExecuteScalar("SELECT DATECREATE FROM CONTACTS WHERE ID = @id", names, values));
+            Assert.Equal(1, Convert.ToInt32(cobra.Uow.ExecuteScalar("SELECT COUNT(*) FROM ADDRESS_ACTIVITIES A JOIN ADDRESS_ACTIVITY_LINKS L ON L.ADDRESS_ACTIVITY_ID = A.ID " +
+                "WHERE A.ADDRESS_ID = 2 AND A.CAMPAIGN_ID = @campaign AND A.ACTIVITY_ID = @activity AND L.LINK = @link", names, values)));
 
             // The first valid address that is not blacklisted; none makes the address invalid.
             Address address = cobra.Uow.GetObjectByKey<Address>(1);
