@@ -151,6 +151,25 @@ namespace Tests.SnapAddy
         }
 
         [Fact]
+        public void WithoutQuestionnaireFieldTheContactsAndDocumentsAreCreatedWithoutTheLink()
+        {
+            Functions.saveSetting("CL_snapaddy_QuestionareField", "");
+            NewAccount("Ohne Fragebogen", "demo-api-key-1", new DateTime(2026, 12, 1));
+            int before = LastAddressId();
+            string counts = null;
+
+            List<string> shown = Download(accounts => Check(accounts, "Ohne Fragebogen"),
+                summary => counts = Find<Control>(summary, "txtAll").Text + "/" + Find<Control>(summary, "txtNew").Text);
+
+            Assert.Empty(shown);
+            Assert.Equal("2/2", counts);
+            List<Imported> rows = ImportedAfter(before);
+            Assert.Equal(new[] { "Becker", "Wolf" }, rows.Select(r => r.LastName));
+            Assert.All(rows, r => Assert.Null(r.Questionnaire));
+            Assert.All(rows, r => Assert.True(File.Exists(DocumentOf(r))));
+        }
+
+        [Fact]
         public void AllThenUncheckingAndRecheckingAnAccountSelectsEachAccountOnce()
         {
             var first = new SnapAddyAccount(1, "Erstes", null, null);

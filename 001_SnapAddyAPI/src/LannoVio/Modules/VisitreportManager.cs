@@ -357,9 +357,12 @@ namespace LannoVio.Modules
                     // Contact dates take the participant's creation time, not the import time.
                     contact.SetMemberValue("DATEMODIFIED", created);
                     contact.SetMemberValue("DATECREATE", created);
-                    // Links the contact to its questionnaire. contactField is loaded in
-                    // LoadVisitreports.
-                    contact.SetMemberValue(contactField.logicalName, questionnaire.Id);
+                    // Links the contact to its questionnaire, where a questionnaire field is set.
+                    // contactField is loaded in LoadVisitreports.
+                    if (contactField != null)
+                    {
+                        contact.SetMemberValue(contactField.logicalName, questionnaire.Id);
+                    }
 
                     foreach (var noteField in noteFields)
                     {
