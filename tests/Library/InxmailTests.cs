@@ -71,6 +71,8 @@ namespace Tests.Library
             InxmailRecipientAttributesReceive firma = post.PostRecipientAttributes<InxmailAPIResponse>(
                 new InxmailRecipientAttributes { Name = "Firma", Type = "TEXT", Length = 120 }).Attribute;
             Assert.Equal("Firma/TEXT/120", firma.Name + "/" + firma.Type + "/" + firma.Length);
+            // Three attributes are two pages.
+            Assert.Equal(new[] { "Vorname", "Nachname", "Firma" }, get.GetRecipientAttributes<InxmailAPIResponse>().Attributes.Select(a => a.Name));
             // The stand-in refuses attributes it does not know, so this recipient needs the new one.
             InxmailRecipientReceive created = post.PostRecipients<InxmailAPIResponse>(new InxmailRecipient
             {
@@ -148,6 +150,10 @@ namespace Tests.Library
             Assert.Null(unsubscriptions.aPIInformation);
             Assert.Equal(new[] { "901 1 t.richter@richter-antriebe.example 21.01.2026", "902 2 s.meyer@meyer-handel.example 02.02.2026", "903 1 p.koch@koch-gmbh.example 18.02.2026" },
                 unsubscriptions.Unsubsciptions.Select(u => $"{u.Id} {u.ListId} {u.Email} {u.Date:dd.MM.yyyy}"));
+            Assert.Equal(new[] { "801 1 VERIFIED_SUBSCRIPTION", "802 2 VERIFIED_SUBSCRIPTION", "803 2 MANUAL_SUBSCRIPTION" },
+                get.GetSubscriptions<InxmailAPIResponse>().Subscriptions.Select(s => $"{s.Id} {s.RecipientId} {s.Type}"));
+            Assert.Equal(new[] { "11 https://nordwerk.example/g40", "12 https://nordwerk.example/abmelden" },
+                get.GetMailingLinks<InxmailAPIResponse>(null, 1).MailingLinks.Select(l => $"{l.Id} {l.Url}"));
         }
     }
 }

@@ -1458,6 +1458,8 @@ namespace LanvaRia.Communications
         {
             InxmailAPIResponse final = new InxmailAPIResponse();
             List<InxmailRecipientAttributesReceive> attributes = new List<InxmailRecipientAttributesReceive>();
+            string nextUrl = null;
+            string endpoint = InxmailEndpoints.attributes;
             try
             {
                 int requestCnt = 0;
@@ -1470,8 +1472,12 @@ namespace LanvaRia.Communications
                         final.aPIInformation = check;
                         return final;
                     }
+                    if (!string.IsNullOrEmpty(nextUrl))
+                    {
+                        endpoint = nextUrl;
+                    }
 
-                    restResponse = RequestData(InxmailEndpoints.attributes, API.Inxmail, Type.RecipientAttributes);
+                    restResponse = RequestData(endpoint, API.Inxmail, Type.RecipientAttributes);
                     if (restResponse.StatusCode == 0)
                     {
                         final.aPIInformation = SetNoConnection();
@@ -1485,15 +1491,25 @@ namespace LanvaRia.Communications
                         try
                         {
                             IList<JToken> toks = new List<JToken>();
-                            // Only the first response is read here, and any next link is not
-                            // followed. A parse failure leaves Attributes unset with no error
-                            // info.
+                            // Each page is added, and a next link requests the following page. A
+                            // parse failure ends the reading with no error info.
                             foreach (JToken jToken in response["_embedded"]["inx:attributes"].Children())
                             {
                                 toks.Add(jToken);
                             }
-                            attributes = FillList<InxmailRecipientAttributesReceive>(toks);
+                            attributes.AddRange(FillList<InxmailRecipientAttributesReceive>(toks));
                             final.Attributes = attributes;
+
+                            var content2 = response["_links"].ToObject<Links>();
+
+                            if (content2.Next != null)
+                            {
+                                nextUrl = content2.Next.Href;
+                                // The forced 503 makes the do-while request the next page.
+                                restResponse.StatusCode = HttpStatusCode.ServiceUnavailable;
+                            }
+                            else
+                                nextUrl = null;
                         }
                         catch { }
 

@@ -3,11 +3,28 @@ using Newtonsoft.Json;
 
 namespace SelreNex.LanvaRia.Libraries.Inxmail.Entities
 {
-	// Inxmail resources that the requests deserialise. No caller reads InxmailSubscriptions,
-	// InxmailMailingLinks or TrackingPermission, so those carry no properties of their own.
+	// Inxmail resources that the requests deserialise. No caller reads TrackingPermission, so it
+	// carries no properties of its own.
 
 	public class InxmailSubscriptions
 	{
+		[JsonProperty("id")]
+		public long? Id { get; set; }
+
+		[JsonProperty("listId")]
+		public long? ListId { get; set; }
+
+		[JsonProperty("recipientId")]
+		public long? RecipientId { get; set; }
+
+		[JsonProperty("email")]
+		public string Email { get; set; }
+
+		[JsonProperty("type")]
+		public string Type { get; set; }
+
+		[JsonProperty("date")]
+		public DateTime? Date { get; set; }
 	}
 
 	public class InxmailUnsubsciptions
@@ -54,6 +71,20 @@ namespace SelreNex.LanvaRia.Libraries.Inxmail.Entities
 
 	public class InxmailMailingLinks
 	{
+		[JsonProperty("id")]
+		public long? Id { get; set; }
+
+		[JsonProperty("mailingId")]
+		public long? MailingId { get; set; }
+
+		[JsonProperty("name")]
+		public string Name { get; set; }
+
+		[JsonProperty("url")]
+		public string Url { get; set; }
+
+		[JsonProperty("type")]
+		public string Type { get; set; }
 	}
 
 	public class TrackingPermission
