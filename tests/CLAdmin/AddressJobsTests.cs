@@ -58,10 +58,18 @@ namespace Tests.CLAdmin
         [Fact]
         public void WithoutAKeyTheTabHoldsOnlyTheLicenceCommandAndItsDialogRefusesAnInvalidPair()
         {
-            IExternalModule module = ModuleLoader.Load(fixture.Host.Settings.SystemPath).Single(m => m.GetType().Name == "RibbonExtension");
-            RibbonTab tab = Assert.Single(module.Tabs);
-            Assert.Equal("CL Admin", tab.Name);
-            IExternalCommand licence = Assert.Single(tab.Groups.SelectMany(g => g.Commands));
+            List<IExternalModule> modules = ModuleLoader.Load(fixture.Host.Settings.SystemPath);
+            IExternalCommand LicenceOnlyTab(string module)
+            {
+                RibbonTab tab = Assert.Single(modules.Single(m => m.GetType().Name == module).Tabs);
+                Assert.Equal("CL Admin", tab.Name);
+                IExternalCommand command = Assert.Single(tab.Groups.SelectMany(g => g.Commands));
+                Assert.Equal("Lizenzverwaltung", command.Caption);
+                return command;
+            }
+            // Init_CRMFunctions builds its tab in the init() that the host calls.
+            LicenceOnlyTab("Init_CRMFunctions");
+            IExternalCommand licence = LicenceOnlyTab("RibbonExtension");
 
             var shown = new List<string>();
             AnsweringForms(form =>

@@ -33,7 +33,7 @@ namespace SelreNex
                 _tabs = new List<RibbonTab>();
 
                 // The tab is added before the installation and license checks, so it appears even
-                // when both fail, just without groups.
+                // when both fail, holding only the license group.
                 RibbonTab clAdminTab = new RibbonTab("CL Admin");
 
                 // add the created tabs to the return value for fetching by the cobra ribbon

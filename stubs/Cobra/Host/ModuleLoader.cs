@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Cobra.Common;
+using Cobra.Common.Commands.Extern.Classes;
 using Cobra.Common.Commands.Extern.Interfaces;
 
 namespace Cobra.Host
@@ -53,6 +54,10 @@ namespace Cobra.Host
                 try
                 {
                     IExternalModule module = export.Value;
+                    // A module with a public init() builds the tabs it returns there; the host calls it once.
+                    MethodInfo init = module.GetType().GetMethod("init", Type.EmptyTypes);
+                    if (init != null && init.ReturnType == typeof(List<RibbonTab>))
+                        init.Invoke(module, null);
                     CobraMain.Logger.Debug("Module " + module.Name + " (" + module.GetType().FullName + "): "
                         + (module.Tabs == null ? "no tabs" : string.Join(", ", module.Tabs.Select(t => t.Name))));
                     modules.Add(module);
