@@ -35,14 +35,16 @@ namespace Tests.CLAdmin
         private static object Scalar(string sql, params object[] values) =>
             Uow.ExecuteScalar(sql, values.Select((v, i) => "@p" + i).ToArray(), values);
 
-        private static object SystemScalar(string sql) => CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.ExecuteScalar(sql);
+        private static object SystemScalar(string sql, params object[] values) =>
+            CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.ExecuteScalar(sql, values.Select((v, i) => "@p" + i).ToArray(), values);
 
         /// <summary>A new address, made the current record as a click in the grid does.</summary>
         private static int Current(string mainSubMark, string firstName, string lastName)
         {
             int id = Convert.ToInt32(Uow.ExecuteScalar("INSERT INTO ADDRESSES (GUID, MAINSUBMARK, COMPANY0, FIRSTNAME0, LASTNAME0, POSITION0, STREET0, CITY0, PHONE0, INACTIVE) "
-                + "VALUES (NEWID(), @mark, 'Muster GmbH', @first, @last, 'Einkauf', 'Hauptstraße 1', 'Berlin', '030 1234569', 0); SELECT CAST(SCOPE_IDENTITY() AS int)",
-                new[] { "@mark", "@first", "@last" }, new object[] { mainSubMark, firstName, lastName }));
+                + "VALUES (NEWID(), @mark, @company, @first, @last, @position, @street, @city, @phone, @inactive); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                new[] { "@mark", "@company", "@first", "@last", "@position", "@street", "@city", "@phone", "@inactive" },
+                new object[] { mainSubMark, "Muster GmbH", firstName, lastName, "Einkauf", "Hauptstraße 1", "Berlin", "030 1234569", 0 }));
             Select(id);
             return id;
         }
@@ -100,8 +102,8 @@ namespace Tests.CLAdmin
             }, licence.Execute);
 
             Assert.Equal(new[] { "Die Lizenz ist nicht gültig." }, shown);
-            Assert.Equal("", SystemScalar("SELECT Value FROM CL_Main_Settings WHERE Setting = 'LicenseCode'"));
-            Assert.Equal("", SystemScalar("SELECT Value FROM CL_Main_Settings WHERE Setting = 'LicenseOwner'"));
+            Assert.Equal("", SystemScalar("SELECT Value FROM CL_Main_Settings WHERE Setting = @p0", "LicenseCode"));
+            Assert.Equal("", SystemScalar("SELECT Value FROM CL_Main_Settings WHERE Setting = @p0", "LicenseOwner"));
         }
 
         [Fact]
@@ -145,7 +147,7 @@ namespace Tests.CLAdmin
                     + "FROM ADDRESSES WHERE ID = @p0", successor));
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT INACTIVE FROM ADDRESSES WHERE ID = @p0", old)));
             // The function the command makes sure of is recorded once.
-            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM sysobjects WHERE name = 'CL_DecimalToBinary' AND type = 'FN'")));
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM sysobjects WHERE name = @p0 AND type = @p1", "CL_DecimalToBinary", "FN")));
         }
 
         [Fact]
@@ -161,8 +163,8 @@ namespace Tests.CLAdmin
                 ["Field_FKAddresses"] = "FK_ADDRESSES", ["Field_Lastname"] = "LASTNAME", ["Field_Firstname"] = "FIRSTNAME",
             };
             foreach (var setting in settings)
-                Uow.ExecuteNonQuery("UPDATE CL_Settings SET Value = @value WHERE Module = 'Roles' AND Setting = @setting",
-                    new[] { "@value", "@setting" }, new object[] { setting.Value, setting.Key });
+                Uow.ExecuteNonQuery("UPDATE CL_Settings SET Value = @value WHERE Module = @module AND Setting = @setting",
+                    new[] { "@value", "@module", "@setting" }, new object[] { setting.Value, "Roles", setting.Key });
 
             var connect = new CL_RolesNewCommand();
             int first = Current("N", "Jonas", "Berg");

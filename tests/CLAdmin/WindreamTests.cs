@@ -245,8 +245,8 @@ namespace Tests.CLAdmin
         /// </summary>
         private int NewContact(int address, string document)
         {
-            int id = Convert.ToInt32(Uow.ExecuteScalar("INSERT INTO [CONTACTS] ([SUPERID], [ART], [CREATEDBY], [DATECREATE]) VALUES (@address, 'TE', 'MM', @created); SELECT CAST(SCOPE_IDENTITY() AS int)",
-                new[] { "@address", "@created" }, new object[] { address, new DateTime(2024, 6, 3, 9, 0, 0) }));
+            int id = Convert.ToInt32(Uow.ExecuteScalar("INSERT INTO [CONTACTS] ([SUPERID], [ART], [CREATEDBY], [DATECREATE]) VALUES (@address, @type, @user, @created); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                new[] { "@address", "@type", "@user", "@created" }, new object[] { address, "TE", "MM", new DateTime(2024, 6, 3, 9, 0, 0) }));
             if (document != null)
             {
                 string file = Path.Combine(fixture.Folder, document);

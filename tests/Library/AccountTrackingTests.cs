@@ -53,7 +53,8 @@ namespace Tests.Library
             Assert.Equal(2, licence.CountUsedAccounts(Functions.Module.snapaddy, logger));
             Assert.Equal(0, licence.CountUsedAccounts(Functions.Module.newsletter, logger));
             Assert.Equal(1, Convert.ToInt32(CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.ExecuteScalar(
-                "SELECT COUNT(*) FROM GALROZA_AccountSettings WHERE AccountData = 'demo-api-key-2' AND Info = 'snapADDy' AND DateTracked IS NOT NULL")));
+                "SELECT COUNT(*) FROM GALROZA_AccountSettings WHERE AccountData = @key AND Info = @info AND DateTracked IS NOT NULL",
+                new[] { "@key", "@info" }, new object[] { "demo-api-key-2", "snapADDy" })));
         }
     }
 }

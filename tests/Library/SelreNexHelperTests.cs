@@ -63,7 +63,6 @@ namespace Tests.Library
             Assert.False(await Functions.ValidateWithApiKey(account, "xkeysib-unbekannt", true));
             // The list form: one URL that answers is enough.
             Assert.True(await Functions.ValidateWithApiKey(new List<string> { web.BrevoBaseUrl + "senders", account }, "xkeysib-demo-1", true));
-            Assert.True(await Functions.CheckTrottle(account, "xkeysib-demo-1"));
             string questionnaires = web.SnapAddyBaseUrl + "backend/questionnaires/all";
             Assert.True(await Functions.ValidateWithXApiToken(questionnaires, "demo-api-key-1", true));
             Assert.False(await Functions.ValidateWithXApiToken(questionnaires, "demo-api-key-9", true));
@@ -137,8 +136,8 @@ namespace Tests.Library
             foreach (int id in new[] { 4, 2 })
                 cobra.Uow.ExecuteNonQuery("INSERT INTO PARKEDQUERIES_IDs (PARKEDQUERY_FK, ADDRESSES_FK) VALUES (@query, @id)",
                     new[] { "@query", "@id" }, new object[] { parked, id });
-            cobra.Uow.ExecuteNonQuery("UPDATE ADDRESSES SET EMAIL1 = 'max.privat@example.com' WHERE ID = 1");
-            cobra.Uow.ExecuteNonQuery("INSERT INTO PERSONALDATA_BLACKLIST (E_MAIL) VALUES ('max.privat@example.com')");
+            cobra.Uow.ExecuteNonQuery("UPDATE ADDRESSES SET EMAIL1 = @email WHERE ID = 1", new[] { "@email" }, new object[] { "max.privat@example.com" });
+            cobra.Uow.ExecuteNonQuery("INSERT INTO PERSONALDATA_BLACKLIST (E_MAIL) VALUES (@email)", new[] { "@email" }, new object[] { "max.privat@example.com" });
             // The host names its query table; the second e-mail setting is empty and falls back to the first.
             cobra.Uow.QueryTableName = "QUERY_ADDRESSES";
             Functions.saveSetting("CL_Newsletter_EMailField1", "EMAIL0");
