@@ -31,12 +31,14 @@ namespace Tests.CLAdmin
             this.fixture = fixture;
         }
 
-        /// <summary>The values are the parameters @p0, @p1 ...</summary>
-        private static object Scalar(string sql, params object[] values) =>
-            Uow.ExecuteScalar(sql, values.Select((v, i) => "@p" + i).ToArray(), values);
+        /// <summary>In the address database; the values are the parameters @p0, @p1 ...</summary>
+        private static object Scalar(string sql, params object[] values) => Scalar(Uow, sql, values);
 
-        private static object SystemScalar(string sql, params object[] values) =>
-            CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.ExecuteScalar(sql, values.Select((v, i) => "@p" + i).ToArray(), values);
+        /// <summary>In the system database; the values are the parameters @p0, @p1 ...</summary>
+        private static object SystemScalar(string sql, params object[] values) => Scalar(CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB, sql, values);
+
+        private static object Scalar(Cobra.Common.UnitOfWorkManagement.CobraUnitOfWork uow, string sql, object[] values) =>
+            uow.ExecuteScalar(sql, values.Select((v, i) => "@p" + i).ToArray(), values);
 
         /// <summary>A new address, made the current record as a click in the grid does.</summary>
         private static int Current(string mainSubMark, string firstName, string lastName)
