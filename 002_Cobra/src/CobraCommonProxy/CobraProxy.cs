@@ -155,6 +155,7 @@ namespace Cobra.CobraCommonProxy
                 // class name for com component:
                 RegistryKey oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"APModuleManagerModule12.APModuleManager\CLSID");
                 string szGuid = oRgistryCurVer.GetValue("") as string;
+                oRgistryCurVer.Close();
                 oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"CLSID\" + szGuid + @"\InprocServer32");
 
                 if (oRgistryCurVer == null)
@@ -166,6 +167,7 @@ namespace Cobra.CobraCommonProxy
                 if (oRgistryCurVer != null)
                 {
                     string szPath = oRgistryCurVer.GetValue("") as string;
+                    oRgistryCurVer.Close();
 
                     if (!string.IsNullOrEmpty(szPath))
                     {

@@ -281,20 +281,37 @@ namespace Cobra.Proxy.Resource
 
                 if (view != null)
                 {
-                    var view2 = view.OpenSubKey(keyPath);
-
-                    if (view2 != null)
+                    using (view)
+                    using (var view2 = view.OpenSubKey(keyPath))
                     {
-                        // A missing value here gives an empty string rather than null, so
-                        // defaultValue is not used in that case.
-                        retVal = view2.GetValue(valueName, string.Empty);
-                        rootKey.OpenSubKey(keyPath, true).SetValue(valueName, retVal);
+                        if (view2 != null)
+                        {
+                            // A missing value here gives an empty string rather than null, so
+                            // defaultValue is not used in that case.
+                            retVal = view2.GetValue(valueName, string.Empty);
+
+                            // The native key is missing and may not be writable (the machine-wide one needs
+                            // administrator rights); the value read from the 32-bit view is kept either way.
+                            try
+                            {
+                                using (RegistryKey nativeKey = rootKey.CreateSubKey(keyPath))
+                                {
+                                    nativeKey.SetValue(valueName, retVal);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
                     }
                 }
             }
             else if (openSubKey != null)
             {
-                retVal = openSubKey.GetValue(valueName);
+                using (openSubKey)
+                {
+                    retVal = openSubKey.GetValue(valueName);
+                }
             }
 
 			// Reached with null when the key or the value does not exist.
