@@ -95,6 +95,10 @@ namespace Tests.CLAdmin
                         Find<CheckEdit>(dialog, "chkEmptyFolder").Checked = true;
                         Find<ComboBoxEdit>(dialog, "comboMigDocs").SelectedIndex = 0;
                         Click(Find<Control>(dialog, "DocMigrateStart"));
+                        // A second run fails on a number index given a word.
+                        File.WriteAllText(Path.Combine(source, "Nachtrag.txt"), "Nachtrag");
+                        mapping.Rows.Add("dwInteger01", "zweiundvierzig");
+                        Click(Find<Control>(dialog, "DocMigrateStart"));
                         Click(Find<Control>(dialog, "btnOK"));
                     };
                 if (form.GetType().Name == "MessageForm")
@@ -106,7 +110,9 @@ namespace Tests.CLAdmin
                 return null;
             }, () => new Init_CRMFunctions().MigrateFileWD());
 
-            Assert.Equal(new[] { "3 Dokument(e) übernommen!" }, shown);
+            Assert.Equal("3 Dokument(e) übernommen!", shown[0]);
+            Assert.StartsWith("System.FormatException", shown[1]);
+            Assert.Equal(2, shown.Count);
             Assert.True(WMIdxSvControl.IsListening);
             Assert.All(files, f => Assert.False(File.Exists(f)));
             string target = Path.Combine(WMSession.Root, "Import", "Akten");

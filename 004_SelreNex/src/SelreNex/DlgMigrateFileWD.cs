@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -157,8 +158,9 @@ namespace SelreNex
                 _limitDocs = 0;
                 _countDocs = 0;
 
-                // If the text cannot be parsed, _limitDocs stays 0.
-                if (checkLimitFiles.Checked) Int32.TryParse(txtNumberDocsLimit.Text, out _limitDocs);
+                // If the text cannot be parsed, _limitDocs stays 0. The mask shows group separators
+                // ("1.000"), so the text is read in the current culture.
+                if (checkLimitFiles.Checked) Int32.TryParse(txtNumberDocsLimit.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out _limitDocs);
                 // The flag is stored as the strings "true" or "false", not as a bool.
                 _WMProviderSettings.MaxLength = chkMaxLength.Checked ? "true" : "false";
                 // Index 0 is the "delete at source" entry, given the item order set in
@@ -205,6 +207,9 @@ namespace SelreNex
                 // is only closed when visible.
                 if (SplashScreenManager.Default != null && SplashScreenManager.Default.IsSplashFormVisible)
                     SplashScreenManager.CloseDefaultWaitForm();
+
+                // CobraWD starten
+                cobraWD.StartIndexListening();
 
                 XtraMessageBox.Show(ex.ToString(), "Migration", MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -276,12 +281,14 @@ namespace SelreNex
 
         private void btnWMPath_Click(object sender, EventArgs e)
         {
-            var wmPathDlg = new DlgWMPath(_wmHelper);
-            wmPathDlg.ShowDialog();
+            using (var wmPathDlg = new DlgWMPath(_wmHelper))
+            {
+                wmPathDlg.ShowDialog();
 
-            // The chosen path is taken only when the path dialog was committed.
-            if(wmPathDlg._commit)
-                txtRootPath.Text = wmPathDlg._path;
+                // The chosen path is taken only when the path dialog was committed.
+                if(wmPathDlg._commit)
+                    txtRootPath.Text = wmPathDlg._path;
+            }
         }
 
         private void btnSourcePath_Click(object sender, EventArgs e)
