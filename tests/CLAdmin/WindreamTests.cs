@@ -133,6 +133,20 @@ namespace Tests.CLAdmin
         }
 
         [Fact]
+        public void CobraToWindreamUnlocksTheDocumentWhenTheTypeIsUnknownOrAnIndexValueIsNoNumber()
+        {
+            NewContact(2, "Lieferschein.pdf");
+            MigrateCobraWD("Lieferschein", "");
+            int invoice = NewContact(2, "Rechnung.pdf");
+            Uow.ExecuteNonQuery("UPDATE [CONTACTS] SET [TEXT1] = @text WHERE [ID] = @id", new[] { "@text", "@id" }, new object[] { "12,5 kg", invoice });
+            MigrateCobraWD("Rechnung", "<CobraWindreamMapping><CobraIndex>Kontakte.Text 1</CobraIndex><WindreamIndex><ColumnName>flFloat01</ColumnName></WindreamIndex></CobraWindreamMapping>");
+
+            var session = new WMSession();
+            foreach (string name in new[] { "Lieferschein.pdf", "Rechnung.pdf" })
+                Assert.True(session.GetWMObjectByPath(WMEntity.WMEntityDocument, @"\cobra\" + name).IsEditableFor(31), name);
+        }
+
+        [Fact]
         public void CobraToWindreamMovesTheContactsDocumentsAndRewritesTheirLinks()
         {
             StoreWindreamConfiguration("", @"
@@ -243,6 +257,29 @@ namespace Tests.CLAdmin
             string xml = "<Settings>" + settings + @"<CobraRoot>\cobra</CobraRoot><TableConfigurations>" + tableConfigurations + "</TableConfigurations></Settings>";
             Uow.ExecuteNonQuery("INSERT INTO [DMS_SETTINGS] ([ProviderName], [PropertyName], [PropertyValue]) VALUES (@provider, @property, @value)",
                 new[] { "@provider", "@property", "@value" }, new object[] { "WindreamECM", "ProviderTag", xml });
+        }
+
+        /// <summary>
+        /// "cobra -> windream" with its default options on Kontakte.Dokument, configured with this object type and
+        /// index mapping and no path items, so the documents go to \cobra\.
+        /// </summary>
+        private static void MigrateCobraWD(string documentType, string indexMapping)
+        {
+            Uow.ExecuteNonQuery("DELETE FROM [DMS_SETTINGS] WHERE [ProviderName] = @provider", new[] { "@provider" }, new object[] { "WindreamECM" });
+            StoreWindreamConfiguration("", "<TableConfiguration><TableName>Kontakte.Dokument</TableName><DocumentType><Name>" + documentType
+                + "</Name></DocumentType><PathItems /><AttachFilename>true</AttachFilename><IndexMapping>" + indexMapping + "</IndexMapping></TableConfiguration>");
+            AnsweringForms(form =>
+            {
+                if (form is DlgMigrateCobraWD options)
+                    return () =>
+                    {
+                        Click(Find<Control>(options, "btnStart"));
+                        Click(Find<Control>(options, "btnOK"));
+                    };
+                if (form is DlgMigrateCobraWDStatus status)
+                    return () => Click(Find<Control>(status, "btnFinish"));
+                return null;
+            }, () => new Init_CRMFunctions().MigrateCobraWD());
         }
 
         /// <summary>

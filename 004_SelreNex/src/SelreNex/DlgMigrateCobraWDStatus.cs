@@ -209,7 +209,7 @@ namespace SelreNex
                         {
                             // Quotes are doubled so the value can sit inside the N'' literal. ID
                             // order makes rows with the same link value run in a stable order.
-                            SqlDataReader reader2 = uoW.ExecuteReader("SELECT [" + LogFieldName + "],[ID] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + LogTableName + "] WHERE [" + LogFieldName + "] =N'" + reader1.GetString(0)?.Replace("'", "''") + "' ORDER BY [ID] ASC");
+                            using SqlDataReader reader2 = uoW.ExecuteReader("SELECT [" + LogFieldName + "],[ID] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + LogTableName + "] WHERE [" + LogFieldName + "] =N'" + reader1.GetString(0)?.Replace("'", "''") + "' ORDER BY [ID] ASC");
                             while (reader2.Read())
                             {
                                 fileidentifier = reader2.GetString(0);
@@ -355,126 +355,134 @@ namespace SelreNex
                                                     // If the document cannot be locked or no object type
                                                     // matched, it stays as copied, without type or index
                                                     // values, and still counts as migrated below.
-                                                    if(oDoc.IsEditableFor(31) && oDoc.LockFor(31) && this.oDocType != null)
+                                                    if(this.oDocType != null && oDoc.IsEditableFor(31) && oDoc.LockFor(31))
                                                     {
-                                                        if (oDoc.aObjectType.aName != this.oDocType.aName)
+                                                        try
                                                         {
-                                                            oDoc.aObjectType = this.oDocType;
-                                                            oDoc.Save();
-                                                        }
-
-                                                        BindingList<Indexmapping> indexmap = cobraWD.getIndexMapping(this.docfield);
-                                                        var oWmAttrs = windreamConnection.oWMSession.GetAllObjects(WINDREAMLib.WMEntity.WMEntityAttribute);
-
-                                                        var origValue = 0;
-
-                                                        foreach (Indexmapping currentMapping in indexmap)
-                                                        {
-                                                            var fieldname = currentMapping.windream;
-                                                            var fieldcontent = cobraWD.parseContent(currentMapping.cobra, LogTableName, logid);
-
-                                                            // Empty mapped content leaves the attribute
-                                                            // untouched.
-                                                            if (fieldcontent.Length > 0)
+                                                            if (oDoc.aObjectType.aName != this.oDocType.aName)
                                                             {
-                                                                foreach (WINDREAMLib.WMObject curObject in oWmAttrs)
+                                                                oDoc.aObjectType = this.oDocType;
+                                                                oDoc.Save();
+                                                            }
+
+                                                            BindingList<Indexmapping> indexmap = cobraWD.getIndexMapping(this.docfield);
+                                                            var oWmAttrs = windreamConnection.oWMSession.GetAllObjects(WINDREAMLib.WMEntity.WMEntityAttribute);
+
+                                                            var origValue = 0;
+
+                                                            foreach (Indexmapping currentMapping in indexmap)
+                                                            {
+                                                                var fieldname = currentMapping.windream;
+                                                                // A windream field not found below keeps 0, the text type.
+                                                                origValue = 0;
+                                                                var fieldcontent = cobraWD.parseContent(currentMapping.cobra, LogTableName, logid);
+
+                                                                // Empty mapped content leaves the attribute
+                                                                // untouched.
+                                                                if (fieldcontent.Length > 0)
                                                                 {
-                                                                    if ((curObject.GetVariableValue("szColumnName")) == fieldname && (curObject.GetVariableValue("szTableName")) == "BaseAttributes")
+                                                                    foreach (WINDREAMLib.WMObject curObject in oWmAttrs)
                                                                     {
-                                                                        origValue = (int)curObject.GetVariableValue("dwAttrType");
-                                                                        break;
-                                                                    }
-                                                                }
-
-
-                                                                if (origValue == 2) // Int
-                                                                {
-
-                                                                    int val = 0;
-                                                                    // Content that does not parse, zero and negative
-                                                                    // values are not written.
-                                                                    int.TryParse(fieldcontent, out val);
-
-                                                                    if (val > 0)
-                                                                    {
-                                                                        oDoc.SetVariableValue(fieldname, val);
-                                                                    }
-
-
-                                                                }
-                                                                else if (origValue == 3) // Float
-                                                                {
-                                                                    // A parse failure here throws out to the catch
-                                                                    // below. That catch logs the row with the message,
-                                                                    // and the link of this record is not rewritten.
-                                                                    oDoc.SetVariableValue(fieldname, float.Parse(fieldcontent));
-                                                                }
-                                                                else if (origValue == 4) // Bool
-                                                                {
-                                                                    oDoc.SetVariableValue(fieldname, bool.Parse(fieldcontent));
-                                                                }
-                                                                else if (origValue == 5) // Date
-                                                                {
-                                                                    // Unlike Timestamp, an unparseable Date is silently
-                                                                    // skipped.
-                                                                    try
-                                                                    {
-                                                                        var dt = DateTime.Parse(fieldcontent);
-                                                                        // Dates in or before 1900 are not written.
-                                                                        if (dt.Year > 1900)
+                                                                        if ((curObject.GetVariableValue("szColumnName")) == fieldname && (curObject.GetVariableValue("szTableName")) == "BaseAttributes")
                                                                         {
-                                                                            oDoc.SetVariableValue(fieldname, dt);
+                                                                            origValue = (int)curObject.GetVariableValue("dwAttrType");
+                                                                            break;
+                                                                        }
+                                                                    }
+
+
+                                                                    if (origValue == 2) // Int
+                                                                    {
+
+                                                                        int val = 0;
+                                                                        // Content that does not parse, zero and negative
+                                                                        // values are not written.
+                                                                        int.TryParse(fieldcontent, out val);
+
+                                                                        if (val > 0)
+                                                                        {
+                                                                            oDoc.SetVariableValue(fieldname, val);
                                                                         }
 
 
                                                                     }
-                                                                    catch
+                                                                    else if (origValue == 3) // Float
                                                                     {
+                                                                        // A parse failure here throws out to the catch
+                                                                        // below. That catch logs the row with the message,
+                                                                        // and the link of this record is not rewritten.
+                                                                        oDoc.SetVariableValue(fieldname, float.Parse(fieldcontent));
                                                                     }
-                                                                }
-                                                                else if (origValue ==7) // Timestamp
-                                                                {
-                                                                    var dt = DateTime.Parse(fieldcontent);
-                                                                    if (dt.Year > 1900)
+                                                                    else if (origValue == 4) // Bool
                                                                     {
-                                                                        oDoc.SetVariableValue(fieldname, dt);
+                                                                        oDoc.SetVariableValue(fieldname, bool.Parse(fieldcontent));
                                                                     }
-                                                                }
-                                                                else if (origValue == 8) // currency
-                                                                {
-                                                                    oDoc.SetVariableValue(fieldname, float.Parse(fieldcontent));
-                                                                }
-                                                                else if (origValue == 9) // AT_DATE
-                                                                {
-                                                                    oDoc.SetVariableValue(fieldname, DateTime.Parse(fieldcontent));
-                                                                }
-                                                                else
-                                                                {
-                                                                    // Strings over 1000 characters are cut to their
-                                                                    // first 999, e.g. 1500 becomes 999. A value of
-                                                                    // exactly 1000 is written unchanged.
-                                                                    if(fieldcontent.Length > 1000)
+                                                                    else if (origValue == 5) // Date
                                                                     {
-                                                                        oDoc.SetVariableValue(fieldname, fieldcontent.Substring(0,999));
+                                                                        // Unlike Timestamp, an unparseable Date is silently
+                                                                        // skipped.
+                                                                        try
+                                                                        {
+                                                                            var dt = DateTime.Parse(fieldcontent);
+                                                                            // Dates in or before 1900 are not written.
+                                                                            if (dt.Year > 1900)
+                                                                            {
+                                                                                oDoc.SetVariableValue(fieldname, dt);
+                                                                            }
+
+
+                                                                        }
+                                                                        catch
+                                                                        {
+                                                                        }
+                                                                    }
+                                                                    else if (origValue ==7) // Timestamp
+                                                                    {
+                                                                        var dt = DateTime.Parse(fieldcontent);
+                                                                        if (dt.Year > 1900)
+                                                                        {
+                                                                            oDoc.SetVariableValue(fieldname, dt);
+                                                                        }
+                                                                    }
+                                                                    else if (origValue == 8) // currency
+                                                                    {
+                                                                        oDoc.SetVariableValue(fieldname, float.Parse(fieldcontent));
+                                                                    }
+                                                                    else if (origValue == 9) // AT_DATE
+                                                                    {
+                                                                        oDoc.SetVariableValue(fieldname, DateTime.Parse(fieldcontent));
                                                                     }
                                                                     else
                                                                     {
-                                                                        oDoc.SetVariableValue(fieldname, fieldcontent);
-                                                                    }
+                                                                        // Strings over 1000 characters are cut to their
+                                                                        // first 999, e.g. 1500 becomes 999. A value of
+                                                                        // exactly 1000 is written unchanged.
+                                                                        if(fieldcontent.Length > 1000)
+                                                                        {
+                                                                            oDoc.SetVariableValue(fieldname, fieldcontent.Substring(0,999));
+                                                                        }
+                                                                        else
+                                                                        {
+                                                                            oDoc.SetVariableValue(fieldname, fieldcontent);
+                                                                        }
                                                                
 
+                                                                    }
+
+
                                                                 }
-
-
-                                                            }
                                                             
 
-                                                        }
+                                                            }
 
-                                                        // All index values are saved in one call before the
-                                                        // lock is released.
-                                                        oDoc.Save();
-                                                        oDoc.unlock();
+                                                            // All index values are saved in one call before the
+                                                            // lock is released.
+                                                            oDoc.Save();
+                                                        }
+                                                        finally
+                                                        {
+                                                            oDoc.unlock();
+                                                        }
                                                     }
 
 
