@@ -139,26 +139,26 @@ namespace SelreNex
         /// </summary>
         public void SysInfoWD()
         {
-            DlgSysInfoWD dlg = new DlgSysInfoWD();
-            dlg.ShowDialog();
+            using (DlgSysInfoWD dlg = new DlgSysInfoWD())
+                dlg.ShowDialog();
         }
 
         public void MigrateCobraWD()
         {
-            DlgMigrateCobraWD dlg = new DlgMigrateCobraWD();
-            dlg.ShowDialog();
+            using (DlgMigrateCobraWD dlg = new DlgMigrateCobraWD())
+                dlg.ShowDialog();
         }
 
         public void MigrateFileWD()
         {
-            DlgMigrateFileWD dlg = new DlgMigrateFileWD();
-            dlg.ShowDialog();
+            using (DlgMigrateFileWD dlg = new DlgMigrateFileWD())
+                dlg.ShowDialog();
         }
 
         public void SysInfoDMS()
         {
-            DlgSysInfoDMS dlg = new DlgSysInfoDMS();
-            dlg.ShowDialog();
+            using (DlgSysInfoDMS dlg = new DlgSysInfoDMS())
+                dlg.ShowDialog();
         }
 
         public string Name
@@ -293,20 +293,20 @@ namespace SelreNex
 
         public void SysInfoWD()
         {
-            DlgSysInfoWD dlg = new DlgSysInfoWD();
-            dlg.ShowDialog();
+            using (DlgSysInfoWD dlg = new DlgSysInfoWD())
+                dlg.ShowDialog();
         }
 
         public void MigrateCobraWD()
         {
-            DlgMigrateCobraWD dlg = new DlgMigrateCobraWD();
-            dlg.ShowDialog();
+            using (DlgMigrateCobraWD dlg = new DlgMigrateCobraWD())
+                dlg.ShowDialog();
         }
 
         public void SysInfoDMS()
         {
-            DlgSysInfoDMS dlg = new DlgSysInfoDMS();
-            dlg.ShowDialog();
+            using (DlgSysInfoDMS dlg = new DlgSysInfoDMS())
+                dlg.ShowDialog();
         }
 
         public string Name
