@@ -54,7 +54,7 @@ namespace SelreNex
                         debugstring += ", Substrings: " + substrings.Length;
                         if (!filestring.StartsWith("["))
                         {
-                            var reader =
+                            using var reader =
                                 uoW.ExecuteReader(
                                     "SELECT [PATH],[NAME],[EXT] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_DOC_FBDMS] WHERE ID='" +
                                     substrings[1].Replace("'", "''") + "'");
@@ -170,7 +170,7 @@ namespace SelreNex
                 var substrings = cobrafilename.Split('#');
                 if (substrings.Length == 2)
                 {
-                    var reader =
+                    using var reader =
                         uoW.ExecuteReader(
                             "SELECT [PATH],[NAME],[EXT] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_DOC_FBDMS] WHERE ID='" +
                             substrings[1].Replace("'", "''") + "'");
@@ -202,7 +202,7 @@ namespace SelreNex
                 var substrings = cobrafilename.Split('#');
                 if (substrings.Length == 2)
                 {
-                    var reader =
+                    using var reader =
                         uoW.ExecuteReader(
                             "SELECT [PATH],[NAME],[EXT] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_DOC_FBDMS] WHERE ID='" +
                             substrings[1].Replace("'", "''") + "'");

@@ -52,8 +52,10 @@ namespace SelreNex
                     if (reader.Read())
                     {
                         roleid = int.Parse(string.Format("{0}", reader.GetString(0)));
+                        reader.Close();
                         _uow.ExecuteSql("DELETE FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] WHERE [" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKAddresses) + "]='" + adr + "'", 60);
                     }
+                    reader.Close();
                     // The count runs after this address's link is removed. For example, if role 7
                     // linked addresses A and B and A is removed, one link remains, so B's link and
                     // role 7 are deleted.

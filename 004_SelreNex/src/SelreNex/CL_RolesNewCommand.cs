@@ -67,6 +67,7 @@ namespace SelreNex
                         {
                             roleid1 = int.Parse(string.Format("{0}", _reader.GetString(0)));
                         }
+                        _reader.Close();
                         // Besides the role, the id of adr2's link row is read, and it becomes the
                         // navigation target.
                         _reader = _uow.ExecuteReader("SELECT CAST([" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "] as nvarchar(50)),CAST(ID as nvarchar(50)) FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] WHERE [" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKAddresses) + "]='" + adr2 + "'");
@@ -75,6 +76,7 @@ namespace SelreNex
                             roleid2 = int.Parse(string.Format("{0}", _reader.GetString(0)));
                             addressid = int.Parse(string.Format("{0}", _reader.GetString(1)));
                         }
+                        _reader.Close();
 
                         // The roleid1 > 0 check keeps two unlinked addresses (both 0) from being
                         // reported as already connected.

@@ -449,7 +449,7 @@ namespace SelreNex
                 {
                     // Only the table name is bracket-escaped; dataid is an int, so the quoted ID
                     // holds digits only. If no row is found, the keyword text stays as the result.
-                    SqlDataReader reader = _uow.ExecuteReader("SELECT CREATEDBY FROM [" + _uow.DatabaseName + "].[dbo].[" + CL_DMSSettings.EscapeSqlIdentifier(table) + "] WHERE ID='" + dataid.ToString() + "'");
+                    using SqlDataReader reader = _uow.ExecuteReader("SELECT CREATEDBY FROM [" + _uow.DatabaseName + "].[dbo].[" + CL_DMSSettings.EscapeSqlIdentifier(table) + "] WHERE ID='" + dataid.ToString() + "'");
                     if (reader.Read())
                     {
                         result = string.Format("{0}", reader.GetString(0));
