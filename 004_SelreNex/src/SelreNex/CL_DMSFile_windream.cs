@@ -36,9 +36,9 @@ namespace SelreNex
 
                 if (substrings.Length >= 2)
                 {
-                    bool parsable = int.TryParse(substrings[substrings.Length - 1].Substring(0, substrings[substrings.Length - 1].IndexOf(';')), out docid);
                     try
                     {
+                        bool parsable = int.TryParse(substrings[substrings.Length - 1].Substring(0, substrings[substrings.Length - 1].IndexOf(';')), out docid);
                         // Ids of zero or below are never looked up.
                         if (parsable && docid > 0)
                         {
