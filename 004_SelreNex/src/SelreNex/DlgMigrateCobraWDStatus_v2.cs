@@ -293,6 +293,12 @@ namespace SelreNex
                 // for the token.
                 MessageBox.Show("Migration abgebrochen");
             }
+            catch (Exception ex)
+            {
+                // Any other failure of the worker is shown here, since it must not escape this
+                // async void handler.
+                MessageBox.Show("Migration fehlgeschlagen: " + ex.Message);
+            }
             finally
             {
                 btnCancel.Enabled = false;

@@ -70,13 +70,9 @@ namespace SelreNex
             _currentUserShortName = currentUserShortName;
             _currentUserLongName = currentUserLongName;
 
-            // The user management service is resolved only when no short name is passed. If a
-            // short name is given, _userMan stays null and GetUserAttribute returns an empty
-            // string.
-            if (string.IsNullOrEmpty(currentUserShortName))
-            {
-                _userMan = CobraMain.Container.ResolveType<IUserManagement>();
-            }
+            // The user management service is resolved also when the names are passed: it
+            // answers a name that is missing and the user attributes.
+            _userMan = CobraMain.Container.ResolveType<IUserManagement>();
         }
 
         /// <summary>
