@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Cobra.Common;
 using Cobra.Common.Database.Interfaces;
@@ -91,6 +92,13 @@ namespace Tests.CLAdmin
                         mapping.Rows.Add("szText01", "Muster GmbH");
                         mapping.Rows.Add("dwInteger01", "42");
                         mapping.Rows.Add("dtDate01", "15.03.2024");
+                        // A mapping added by mistake is deleted by its button after sorting the grid (first row).
+                        mapping.Rows.Add("szText02", "Entwurf");
+                        var grid = Find<GridControl>(dialog, "gridControlIndexMapping").Controls.OfType<DataGridView>().Single();
+                        grid.Sort(grid.Columns["windream"], ListSortDirection.Descending);
+                        typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["DeleteButton"].Index, 0) });
+                        Application.DoEvents();
                         Find<CheckEdit>(dialog, "chkMaxLength").Checked = true;
                         Find<CheckEdit>(dialog, "chkEmptyFolder").Checked = true;
                         Find<ComboBoxEdit>(dialog, "comboMigDocs").SelectedIndex = 0;
@@ -129,6 +137,7 @@ namespace Tests.CLAdmin
                 Assert.Equal("Muster GmbH", document.GetVariableValue("szText01"));
                 Assert.Equal(42, document.GetVariableValue("dwInteger01"));
                 Assert.Equal(new DateTime(2024, 3, 15), document.GetVariableValue("dtDate01"));
+                Assert.Null(document.GetVariableValue("szText02"));
             }
         }
 

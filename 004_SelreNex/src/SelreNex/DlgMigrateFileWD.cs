@@ -137,13 +137,12 @@ namespace SelreNex
 
         private void DeleteButtonClick(object sender, ButtonPressedEventArgs e)
         {
-            // The row handle is used directly as the DataTable index, which only lines up while
-            // the view keeps the table's row order.
+            // The row handle counts in the view's order, which sorting changes, so the table row is looked up by it.
             int rowindex = ((GridView)gridControlIndexMapping.FocusedView).FocusedRowHandle;
 
             // The new-item row has a negative handle and is never removed here.
             if (rowindex >= 0)
-                _dataTableMapping.Rows.RemoveAt(rowindex);
+                _dataTableMapping.Rows.Remove(((GridView)gridControlIndexMapping.FocusedView).GetDataRow(rowindex));
         }
 
         /// <summary>

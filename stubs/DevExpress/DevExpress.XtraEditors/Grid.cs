@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -300,6 +301,16 @@ namespace DevExpress.XtraGrid.Views.Grid
                     Grid.CurrentCell = cell;
                 }
             }
+        }
+
+        /// <summary>The table row shown at a row handle, in the grid's current sort order; null for no data row.</summary>
+        public DataRow GetDataRow(int rowHandle)
+        {
+            if (Grid == null || rowHandle < 0 || rowHandle >= Grid.Rows.Count)
+            {
+                return null;
+            }
+            return (Grid.Rows[rowHandle].DataBoundItem as DataRowView)?.Row;
         }
 
         public override void BeginInit()
