@@ -73,6 +73,23 @@ namespace Tests.Library
         }
 
         [Fact]
+        public void ARefusedPostIsSentOnceAndAnUnavailableServiceElevenTimes()
+        {
+            using (var refusing = new FailingServer(400, "application/json", "{\"title\":\"Bad Request\"}"))
+            {
+                var refused = new PostRequest(refusing.Url, ClientId, Secret, web.RamAuthUrl, null).PostRAM<Client>(new Client { City = "Bünde", IsPostMode = true });
+                Assert.Contains("Bad Request", refused.aPIInformation.detail);
+                Assert.Equal(1, refusing.Requests);
+            }
+            using (var busy = new FailingServer(503, "text/plain", "Service Unavailable"))
+            {
+                var unavailable = new PostRequest(busy.Url, ClientId, Secret, web.RamAuthUrl, null).PostRAM<Client>(new Client { Name = "Bau Schmidt", IsPostMode = true });
+                Assert.Equal("Service Unavailable", unavailable.aPIInformation.detail);
+                Assert.Equal(11, busy.Requests);
+            }
+        }
+
+        [Fact]
         public void CreatesChangesAndDeletesAClient()
         {
             var created = (Client)Post().PostRAM<Client>(new Client { Name = "Abbruch Meier GmbH", City = "Gütersloh", IsPostMode = true }).ResponseObject;

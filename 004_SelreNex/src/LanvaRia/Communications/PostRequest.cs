@@ -140,6 +140,7 @@ namespace LanvaRia.Communications
                 
 
                 dynamic response;
+                int attempts = 0;
                 do
                 {
                      response = PostData(SelreNex.LanvaRia.Libraries.Inxmail.Entities.InxmailEndpoints.attributes, Request.API.Inxmail, Request.Type.RecipientAttributes, inxmailRecipientAttributes);
@@ -158,8 +159,8 @@ namespace LanvaRia.Communications
                         return aPIResponse;
                     }
 
-
-                } while (aPIResponse.aPIInformation.detail.Equals("Service Unavailable"));
+                    attempts++;
+                } while (aPIResponse.aPIInformation.detail.Equals("Service Unavailable") && attempts <= 10);
                 return aPIResponse;
             }
             catch
@@ -179,6 +180,7 @@ namespace LanvaRia.Communications
 
 
                 dynamic response;
+                int attempts = 0;
                 do
                 {
                     // Calling the five-argument overload, even with null parameters, sends the
@@ -200,8 +202,8 @@ namespace LanvaRia.Communications
                         return aPIResponse;
                     }
 
-
-                } while (aPIResponse.aPIInformation.detail.Equals("Service Unavailable"));
+                    attempts++;
+                } while (aPIResponse.aPIInformation.detail.Equals("Service Unavailable") && attempts <= 10);
                 return aPIResponse;
             }
             catch
@@ -215,6 +217,7 @@ namespace LanvaRia.Communications
             try
             {
                 dynamic response;
+                int attempts = 0;
                 do
                 {
                     response = PostData(SelreNex.LanvaRia.Libraries.Inxmail.Entities.InxmailEndpoints.recipientsImport, Request.API.Inxmail, Request.Type.Import, recipient.file, parameters);
@@ -234,8 +237,8 @@ namespace LanvaRia.Communications
                         return aPIResponse;
                     }
 
-
-                } while (aPIResponse.aPIInformation.detail.Equals("Service Unavailable"));
+                    attempts++;
+                } while (aPIResponse.aPIInformation.detail.Equals("Service Unavailable") && attempts <= 10);
                 return aPIResponse;
             }
             catch 
@@ -618,7 +621,7 @@ namespace LanvaRia.Communications
                     var response = PostData(endpoint, Request.API.RAM, Request.Type.Dummy, @object);
                     aPIResponse = this.ProcessResponse<T>(response, aPIResponse, @object);
                     attempts++;
-                } while (aPIResponse.aPIInformation != null && (aPIResponse.aPIInformation.detail != null && (aPIResponse.aPIInformation.detail.Equals("Service Unavailable") || attempts <= 10)));
+                } while (aPIResponse.aPIInformation != null && (aPIResponse.aPIInformation.detail != null && (aPIResponse.aPIInformation.detail.Equals("Service Unavailable") && attempts <= 10)));
             }
             catch (Exception ex)
             {
@@ -669,7 +672,7 @@ namespace LanvaRia.Communications
                     
 
                     attempts++;
-                } while ((aPIResponse.aPIInformation.detail.Equals("Service Unavailable") || attempts <= 10));
+                } while ((aPIResponse.aPIInformation.detail.Equals("Service Unavailable") && attempts <= 10));
                 return aPIResponse;
             }
             catch

@@ -333,8 +333,8 @@ namespace LanvaRia.Communications
                         else
                         {
                             // JObject.Parse accepts only a JSON object, so an array body throws
-                            // and the catch returns aPIRepsonse without a result. The same object
-                            // is read twice: once as T and once for its APIInformation fields.
+                            // and the catch returns aPIRepsonse with the error as detail. The same
+                            // object is read twice: once as T and once for its APIInformation fields.
                             JObject data = JObject.Parse(response.Content);
                             aPIRepsonse.ResponseObject = data.ToObject<T>();
                             aPIRepsonse.aPIInformation = data.ToObject<APIInformation>();
@@ -343,11 +343,17 @@ namespace LanvaRia.Communications
                     }
                     else
                     {
-                        return null;
+                        // Any other status (401, 409, 503, ...) is a failure like those above; its
+                        // detail lets the callers retry on "Service Unavailable".
+                        aPIRepsonse.aPIInformation = new APIInformation { detail = response.Content };
+                        aPIRepsonse.Faliure = @object;
+                        return aPIRepsonse;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    logger?.Error(ex);
+                    aPIRepsonse.aPIInformation = new APIInformation { detail = ex.Message };
                     return aPIRepsonse;
                 }
             }
