@@ -91,6 +91,7 @@ namespace Tests.Library
             Assert.Contains(created.Email, get.GetRecipients<InxmailAPIResponse>().Recipients.Select(r => r.Email));
             Assert.Equal(created.Id, new DeleteRequest(get.BaseURL, User, Password).DeleteRecipient<InxmailAPIResponse>(created)?.Success);
             Assert.Equal("404", get.GetRecipients<InxmailAPIResponse>(null, created.Id).aPIInformation.status);
+            Assert.Equal("404", new PatchRequest(get.BaseURL, User, Password).PatchRecipient<InxmailAPIResponse>(new InxmailRecipient { Email = created.Email }, null).aPIInformation.status);
         }
 
         [Fact]
@@ -126,6 +127,22 @@ namespace Tests.Library
             Assert.Contains("Preisliste", withContent[2].Content.HtmlText);
             var february = get.GetMailings<InxmailAPIResponse>(null, 2, true).RegularMailing;
             Assert.StartsWith(february.Subject + "\n\nLiebe Kundinnen und Kunden,", february.Content.PlainText);
+        }
+
+        [Fact]
+        public void AnUnavailableServiceIsAskedElevenTimesAndAnErrorPageGivesErrorInfo()
+        {
+            using (var busy = new FailingServer(503, "text/plain", "Service Unavailable"))
+            {
+                var attribute = new PostRequest(busy.Url, User, Password).PostRecipientAttributes<InxmailAPIResponse>(new InxmailRecipientAttributes { Name = "Firma", Type = "TEXT" });
+                Assert.Equal("Service Unavailable", attribute.aPIInformation.detail);
+                Assert.Equal(11, busy.Requests);
+            }
+            using (var proxy = new FailingServer(502, "text/html", "<html><body>Bad Gateway</body></html>"))
+            {
+                Assert.NotNull(new GetRequest(proxy.Url, User, Password, Customer).GetMailings<InxmailAPIResponse>().aPIInformation);
+                Assert.NotNull(new PatchRequest(proxy.Url, User, Password).PatchRecipient<InxmailAPIResponse>(new InxmailRecipient { Email = "marie.wagner@wagner-technik.example" }, null).aPIInformation);
+            }
         }
 
         [Fact]

@@ -127,7 +127,23 @@ namespace Tests.Library
             Assert.Null(get.GetMailings<RapidMailAPIResponse>());
             Assert.Equal("401", created.aPIInformation.status);
             Assert.Null(created.recipientListReceive);
+            Assert.Equal("401", get.GetRecipients<RapidMailAPIResponse>(null, 5001).aPIInformation.status);
+            Assert.Equal("401", new PatchRequest(url, User, "falsch").PatchRecipient<RapidMailAPIResponse>(new Recipient { lastname = "Abgewiesen" }, 5001).aPIInformation.status);
             Assert.DoesNotContain(new GetRequest(url, User, Password).GetRecipientslists<RapidMailAPIResponse>().recipientListReceives, l => l.Name == "Abgewiesen");
+        }
+
+        [Fact]
+        public void NoConnectionOrAnErrorPageGivesErrorInfoInsteadOfAnException()
+        {
+            // Nothing listens on port 1.
+            var offline = new GetRequest("http://127.0.0.1:1/rapidmail", User, Password);
+            Assert.Equal("0", offline.GetMailings<RapidMailAPIResponse>(null, 7002).aPIInformation.status);
+            Assert.Equal("0", offline.GetRecipients<RapidMailAPIResponse>(null, 5001).aPIInformation.status);
+            using (var proxy = new FailingServer(502, "text/html", "<html><body>Bad Gateway</body></html>"))
+            {
+                Assert.NotNull(new GetRequest(proxy.Url, User, Password).GetMailings<RapidMailAPIResponse>().aPIInformation);
+                Assert.NotNull(new PatchRequest(proxy.Url, User, Password).PatchRecipient<RapidMailAPIResponse>(new Recipient { lastname = "Weber" }, 5001).aPIInformation);
+            }
         }
 
         // The paging entry first: its name and value filter the recipients by list.

@@ -421,7 +421,7 @@ namespace LanvaRia.Communications
             catch
             {
                 /*EXCEPTION*/
-                final.aPIInformation = response.ToObject<APIInformation>();
+                final.aPIInformation = response?.ToObject<APIInformation>() ?? new APIInformation();
                 return final;
                 /*EXCEPTION*/
             }
@@ -441,12 +441,12 @@ namespace LanvaRia.Communications
             {
                 /*REQUEST*/
                 restResponse = RequestData($"{Endpoints.mailings}/{mailingID}", API.Rapidmail, Type.Mailings);
-                JObject response = JObject.Parse(restResponse.Content);
                 if (restResponse.StatusCode == 0)
                 {
                     final.aPIInformation = SetNoConnection();
                     break;
                 }
+                JObject response = JObject.Parse(restResponse.Content);
                 if (restResponse.StatusCode == HttpStatusCode.OK)
                 {
                     /*ANSWERS*/
@@ -726,14 +726,19 @@ namespace LanvaRia.Communications
         {
             RapidMailAPIResponse final = new RapidMailAPIResponse();
 
-            // The body is read whatever the status is. It is first tried as a recipient, and if
-            // that gives nothing, it is read as error info.
+            // With a connection, the body is read whatever the status is. On 200 it is read as a
+            // recipient, and otherwise as error info.
             IRestResponse rapidResponse = RequestData($"{Endpoints.recipients}/{recipient_id}", API.Rapidmail, Type.Recipients, Parameter);
+            if (rapidResponse.StatusCode == 0)
+            {
+                final.aPIInformation = SetNoConnection();
+                return final;
+            }
             JObject response = JObject.Parse(rapidResponse.Content);
 
             try
             {
-                final.recipientReceive = response.ToObject<RecipientReceive>();
+                final.recipientReceive = rapidResponse.StatusCode == HttpStatusCode.OK ? response.ToObject<RecipientReceive>() : null;
             }
             catch { /*EXCEPTION*/}
             if (final.recipientReceive == null)
@@ -1665,8 +1670,9 @@ namespace LanvaRia.Communications
             catch (Exception ex)
             {
                 logger?.Error(ex);
-                // On an exception the last parsed body is read as error info.
-                final.aPIInformation = JObject.Parse(response.ToString()).ToObject<APIInformation>();
+                // On an exception the last parsed body is read as error info, or an empty one
+                // stands in when no body was parsed.
+                final.aPIInformation = response == null ? new APIInformation() : JObject.Parse(response.ToString()).ToObject<APIInformation>();
                 return final;
             }
         }

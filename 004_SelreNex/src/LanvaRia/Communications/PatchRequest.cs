@@ -94,12 +94,12 @@ namespace LanvaRia.Communications
                 return response;
             }
 
-            var resJObject = JObject.Parse(responseString.Content);
             try
             {
-                response.Recipient = resJObject.ToObject<InxmailRecipientReceive>();
-                // When the body does not map to a recipient, it is read as error information
-                // instead.
+                var resJObject = JObject.Parse(responseString.Content);
+                response.Recipient = responseString.StatusCode == System.Net.HttpStatusCode.OK ? resJObject.ToObject<InxmailRecipientReceive>() : null;
+                // When the status is an error (any JSON object maps to a recipient), the body is
+                // read as error information instead.
                 if (response.Recipient == null)
                 {
                     response.aPIInformation = resJObject.ToObject<APIInformation>();
@@ -132,10 +132,10 @@ namespace LanvaRia.Communications
                 return response;
             }
 
-            var resJObject = JObject.Parse(responseString.Content);
             try
             {
-                response.recipientReceive = resJObject.ToObject<RecipientReceive>();
+                var resJObject = JObject.Parse(responseString.Content);
+                response.recipientReceive = responseString.StatusCode == System.Net.HttpStatusCode.OK ? resJObject.ToObject<RecipientReceive>() : null;
                 if (response.recipientReceive == null)
                 {
                     response.aPIInformation = resJObject.ToObject<APIInformation>();
