@@ -232,10 +232,10 @@ namespace LanvaRia.Communications
         {
             if (method == Method.PATCH || method == Method.POST || method == Method.PUT)
             {
-                // A write to Recipients builds its path from EndPoint plus one segment per
-                // parameter value, in list order. For example, EndPoint "recipients" with values
-                // 12 and 5 gives "recipients/12/5".
-                if (type.Equals(Request.Type.Recipients)) //PUT Recipient
+                // A write to Recipients by EndPoint builds its path from EndPoint plus one segment
+                // per parameter value, in list order. For example, EndPoint "recipients" with
+                // values 12 and 5 gives "recipients/12/5". A write by URL goes to that URL.
+                if (resource == null && type.Equals(Request.Type.Recipients)) //PUT Recipient
                 {
                     StringBuilder sb = new StringBuilder();
                     sb.Append(this.EndPoint != null ? this.EndPoint : "");
