@@ -153,8 +153,10 @@ namespace LanvaRia.Communications
                     response.NotFound = recipient.Id;
                 }
             }
-            catch
+            catch (Exception e)
             {
+                logger?.Error(e);
+                response.aPIInformation = new APIInformation();
             }
             return response;
         }
@@ -196,8 +198,10 @@ namespace LanvaRia.Communications
                     response.NotFound = recipientlist_id;
                 }
             }
-            catch
+            catch (Exception e)
             {
+                logger?.Error(e);
+                response.aPIInformation = new APIInformation();
             }
             return response;
         }
@@ -256,8 +260,10 @@ namespace LanvaRia.Communications
                     response.NotFound = recipient.Id;
                 }
             }
-            catch
+            catch (Exception e)
             {
+                logger?.Error(e);
+                response.aPIInformation = new APIInformation();
             }
             return response;
         }
@@ -301,8 +307,10 @@ namespace LanvaRia.Communications
                     response.NotFound = recipient_id;
                 }
             }
-            catch
+            catch (Exception e)
             {
+                logger?.Error(e);
+                response.aPIInformation = new APIInformation();
             }
             return response;
         }
