@@ -82,7 +82,9 @@ namespace SelreNex.Entities
             var foreignKeys = new ForeignKeys(references: new List<ForeignKeyReference>());
             if (this.ForeignKeys != null)
             {
-                foreignKeys = this.ForeignKeys;
+                // Each reference is rebuilt as well, so adding a key to the copy does not change
+                // this table.
+                foreignKeys = new ForeignKeys(this.ForeignKeys.References?.Select(x => new ForeignKeyReference(x.TableName, x.FieldName, x.ReferenceFieldName, x.ConstraintName, x.Cascade)).ToList());
             }
 
             var fields = new List<DatabaseFields>();
@@ -99,6 +101,7 @@ namespace SelreNex.Entities
                 ForeignKeys = foreignKeys,
                 Fields = fields,
                 textImage = this.textImage,
+                Version = this.Version,
             };
 
             return deepcopy;
