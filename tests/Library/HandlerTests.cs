@@ -37,5 +37,14 @@ namespace Tests.Library
             Assert.Equal(2, copy.ForeignKeys.References.Count);
             Assert.Single(table.ForeignKeys.References);
         }
+
+        [Fact]
+        public void WithoutPermissionTablesEveryAccountIsKeptWhilePermissionsAreOff()
+        {
+            var accounts = new List<SnapAddyAccount> { new SnapAddyAccount(1, "Messe", "demo-api-key-1", null) };
+            var permissions = new PermissionHandler(Functions.Module.snapaddy, logger);
+            Assert.Same(accounts, permissions.FilterAccountsbyPermissions(accounts, false, "CL_snapaddy_Licenced_User"));
+            Assert.Empty((List<Account>)permissions.FilterAccountsbyPermissions(accounts, true, "CL_snapaddy_Licenced_User"));
+        }
     }
 }

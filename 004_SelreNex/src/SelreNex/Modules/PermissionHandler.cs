@@ -66,18 +66,18 @@ namespace SelreNex.Modules
         /// <returns>Gefilterte Einträge</returns>
         public object FilterEntitesByPermissionName(object fullEntityList, bool permissionSystem, string userSettings, string permissionGroupName, CL_Newsletter.CL_Newsletter newsletter = null)
         {
-            // The result stays an empty account list when the permission tables are missing, when
-            // no mapping exists, when the list type is not one of the four handled below, or when
-            // an exception occurs.
+            // The result stays an empty account list when the permission tables are missing while
+            // permissions are on, when no mapping exists, when the list type is not one of the
+            // four handled below, or when an exception occurs.
             object accountPermissionList = new List<Account>();
             try
             {
                 CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork as CobraUnitOfWork;
-                // This runs before the permissionSystem check, so without both of the module's
-                // tables the result is empty even when permissions are switched off.
+                // Without both of the module's tables the result is empty, or the full list when
+                // permissions are switched off.
                 if (!databaseHandler.PermissionTablesExist())
                 {
-                    return accountPermissionList;
+                    return permissionSystem ? accountPermissionList : fullEntityList;
                 }
                 object users;
                 // With AD active, the users come from the directory for the given setting;
