@@ -39,6 +39,14 @@ namespace Tests.Library
         }
 
         [Fact]
+        public void StoredLogLevelIsReportedAsStored()
+        {
+            var files = new FileHandler(logger);
+            Assert.Equal(((Exception)null, true), files.StoreLogLevel("DEBUG", "SnapAddyLoggerConfig.xml"));
+            Assert.Equal("DEBUG", files.GetLogLevel("SnapAddyLoggerConfig.xml").Item2);
+        }
+
+        [Fact]
         public void WithoutPermissionTablesEveryAccountIsKeptWhilePermissionsAreOff()
         {
             var accounts = new List<SnapAddyAccount> { new SnapAddyAccount(1, "Messe", "demo-api-key-1", null) };

@@ -241,13 +241,10 @@ namespace SelreNex.Modules
 
         AutoSyncXML ReadXmlFile(string path, XmlSerializer reader)
         {
-            StreamReader file = new StreamReader(path);
-
-            AutoSyncXML data = (AutoSyncXML)reader.Deserialize(file);
-
-            file.Close();
-
-            return data;
+            using (StreamReader file = new StreamReader(path))
+            {
+                return (AutoSyncXML)reader.Deserialize(file);
+            }
         }
 
         /// <summary>
