@@ -307,7 +307,7 @@ namespace SelreNex.Modules
                 {
                     return permissionMappings;
                 }
-                SqlDataReader reader = uow.ExecuteReader(query);
+                using (SqlDataReader reader = uow.ExecuteReader(query))
                 while (reader.Read())
                 {
                     int id = reader.GetInt32(reader.GetOrdinal("ID"));
@@ -584,7 +584,7 @@ namespace SelreNex.Modules
                 }
                 try
                 {
-                    SqlDataReader reader = uow.ExecuteReader(query);
+                    using (SqlDataReader reader = uow.ExecuteReader(query))
                     while (reader.Read())
                     {
                         int id = reader.GetInt32(reader.GetOrdinal("ID"));
@@ -943,8 +943,7 @@ WHERE OBJECT_NAME(fk.parent_object_id) = '" + table.Name + "';";
 
                 if (update)
                 {
-                    SqlDataReader executedquery = uow.ExecuteReader(query);
-
+                    using (SqlDataReader executedquery = uow.ExecuteReader(query))
                     while (executedquery.Read())
                     {
                         string foreignKeyName = executedquery["ForeignKeyName"]?.ToString();
