@@ -78,6 +78,18 @@ namespace Tests.SnapAddy
             Assert.True(Program.CommandQuery.Enabled);
         }
 
+        [Fact]
+        public void ForTheAdministratorTheStateCheckAfterARunEnablesTheCommandWithItsTooltip()
+        {
+            Program.CommandQuery.Execute();
+            // What the host does after each command ran.
+            Program.CommandQuery.StateChanged(Cobra.Common.Commands.Classes.CommandStates.None, null);
+            Application.OpenForms.OfType<DlgVisitrepotQuery>().Single().Close();
+
+            Assert.True(Program.CommandQuery.Enabled);
+            Assert.Equal("Adressen nach Visitreport recherchieren.", Program.CommandQuery.Tooltip);
+        }
+
         [Theory]
         [InlineData("17.11.2026", null, new[] { 1, 2, 3 })]
         [InlineData(null, "18.11.2026", new[] { 0, 1 })]

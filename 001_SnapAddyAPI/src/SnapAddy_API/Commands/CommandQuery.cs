@@ -82,8 +82,9 @@ namespace SnapAddy_API.Commands
                 // command.
                 if (!Functions.IsSystemverwalter() && ProgramInfo.permissionSystem)
                     Enabled = Functions.readSetting("CL_" + ProgramInfo.databaseName + "_QuestionareField").Equals("") ? false : true;
-                // The tooltip follows Enabled whatever cleared it, including the disable done in
-                // Execute.
+                else
+                    Enabled = true;
+                // The tooltip follows Enabled.
                 if (!Enabled)
                 {
                     this.Tooltip = $"Bitte geben Sie in der Konfiguration ein Feld An\r\nin dem die ID des Fragebogens abgelegt werden kann.";
