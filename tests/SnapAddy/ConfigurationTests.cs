@@ -140,6 +140,48 @@ namespace Tests.SnapAddy
             dialog.Close();
         }
 
+        [Fact]
+        public void ContactSettingsOkStaysOpenWithoutPathAndStoresNoFormatThatFailsTheCheck()
+        {
+            // Documents of external places stay where they are, so a path is required.
+            cobra.Uow.ExecuteNonQuery("UPDATE DMS_SETTINGS SET PropertyValue = @value WHERE PropertyName = 'OptionExternalDocument'",
+                new[] { "@value" }, new object[] { "True" });
+            var dialog = new DlgContactSettings(new ManagerWrapper());
+            try
+            {
+                dialog.Show();
+                var questionnaire = Find<LookUpEdit>(dialog, "lueQuestionary");
+                questionnaire.EditValue = ((List<CobraField>)questionnaire.Properties.DataSource).First();
+                var notes = Find<LookUpEdit>(dialog, "lueNotes");
+                notes.EditValue = ((List<Field>)notes.Properties.DataSource).Single(f => f.logicalName == "NOTES0");
+                var format = Find<MemoEdit>(dialog, "meNotes");
+                format.Text = "Besuch von <Vorname>";
+                string message = null;
+                AnswerMessage(text => message = text);
+                Click(Find<SimpleButton>(dialog, "btnCheckNoteMapping"));
+                Assert.Equal("Das angegebene Format ist korrekt", message);
+
+                AnswerMessage(text => message = text);
+                Click(Find<SimpleButton>(dialog, "btnOK"));
+                Assert.StartsWith("Laut der Einstellung der Dokumentenverwaltung", message);
+                Assert.True(dialog.Visible);
+
+                Find<TextEdit>(dialog, "teDocumentLocation").Text = "/tmp/Besuchsberichte";
+                format.Text = "Besuch von <Vorname> <Nachname: <Notiz>";
+                AnswerMessage(text => message = text);
+                Click(Find<SimpleButton>(dialog, "btnOK"));
+                Assert.StartsWith("In Anzeigeformaten sind spitze Klammern", message);
+                Assert.True(dialog.Visible);
+                Assert.Equal("", Functions.readSetting("CL_snapaddy_NOTES0_noteText"));
+            }
+            finally
+            {
+                dialog.Close();
+                cobra.Uow.ExecuteNonQuery("UPDATE DMS_SETTINGS SET PropertyValue = @value WHERE PropertyName = 'OptionExternalDocument'",
+                    new[] { "@value" }, new object[] { "False" });
+            }
+        }
+
         #region Helpers
 
         private int Count(string sql) => Convert.ToInt32(cobra.Scalar(sql));

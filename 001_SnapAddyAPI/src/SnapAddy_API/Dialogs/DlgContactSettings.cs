@@ -180,6 +180,9 @@ namespace SnapAddy_API.Dialogs
         {
                 // Early returns leave the button disabled until another edit re-enables it.
                 btnSave.Enabled = false;
+                // Only the note check below sets close again, so an early return keeps the dialog
+                // open.
+                close = false;
 
                 // Contact type and document field are stored before the path check, so they
                 // persist even when the path message stops the save.
@@ -205,16 +208,16 @@ namespace SnapAddy_API.Dialogs
                 }
 
                 // silent suppresses only the success message; warnings still appear. The check
-                // also sets close, which BtnOK_Click reads.
+                // also sets close, which BtnOK_Click reads; a format that fails it is not stored.
                 silent = true;
                 BtnCheckNoteMapping_Click(sender, e);
                 silent = false;
                 Field currentField = lueNotes.EditValue as Field;
-                if (currentField != null)
+                if (currentField != null && close)
                     ManagerWrapper.DatabaseManager.StoreNotesText(currentField, this.meNotes.Text);
 
-                // Checked last, so every earlier setting and the notes format are already stored
-                // when this message appears.
+                // Checked last, so every earlier setting and a valid notes format are already
+                // stored when this message appears.
                 var cobraField = lueQuestionary.EditValue as CobraField;
                 if (cobraField == null)
                 {
@@ -233,7 +236,7 @@ namespace SnapAddy_API.Dialogs
         {
             BtnSave_Click(null, null);
             // close is set only by the note check. If the save returns before reaching it, close
-            // keeps the value from the last check (false initially).
+            // stays false.
             if (close)
             {
                 Close();
