@@ -1,6 +1,7 @@
 // "Recherche": the addresses of chosen questionnaires go into the host grid's query.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -97,12 +98,19 @@ namespace Tests.SnapAddy
         public void DateBoundsCountOnlyContactsOfTheseDays(string from, string to, int[] expected)
         {
             DlgVisitrepotQuery dialog = Open();
+            CultureInfo culture = CultureInfo.CurrentCulture;
             try
             {
-                Assert.Equal(expected.Select(i => visits[i]), Search(dialog, NewQuery, new[] { "q-1001", "q-1002" }, Day(from), Day(to)));
+                // en-GB writes the day first, where the server reads a text date month first.
+                foreach (string name in new[] { "de-DE", "en-GB" })
+                {
+                    CultureInfo.CurrentCulture = new CultureInfo(name);
+                    Assert.Equal(expected.Select(i => visits[i]), Search(dialog, NewQuery, new[] { "q-1001", "q-1002" }, Day(from), Day(to)));
+                }
             }
             finally
             {
+                CultureInfo.CurrentCulture = culture;
                 dialog.Close();
             }
         }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using SelreNex.Entities;
 using System.Data.SqlClient;
 using SelreNex.CL_Newsletter;
+using DevExpress.Xpo.DB;
 
 namespace LannoVio.Modules
 {
@@ -45,10 +46,12 @@ namespace LannoVio.Modules
             {
                 // DISTINCT applies within one questionnaire only, so an address linked to several
                 // questionnaires is added once per questionnaire. Only the ID column is read.
-                SqlDataReader reader = uow.ExecuteReader("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO." + QuoteIdentifier(field.logicalName) + " ='" + EscapeLiteral(questionnaire.Id) + "';");
-                while (reader.Read())
+                using (SqlDataReader reader = uow.ExecuteReader("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO." + QuoteIdentifier(field.logicalName) + " ='" + EscapeLiteral(questionnaire.Id) + "';"))
                 {
-                    addresses.Add(uow.GetObjectByKey<Address>(reader.GetInt32(0)));
+                    while (reader.Read())
+                    {
+                        addresses.Add(uow.GetObjectByKey<Address>(reader.GetInt32(0)));
+                    }
                 }
             }
             return addresses;
@@ -58,12 +61,12 @@ namespace LannoVio.Modules
             List<Address> addresses = new List<Address>();
             foreach (Questionnaire questionnaire in questionnaires)
             {
-                // Start is inclusive and end is exclusive. The dates are formatted as text by the
-                // current culture.
-                SqlDataReader reader = uow.ExecuteReader(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} ='{1}' AND Co.DATECREATE >= '{2}' AND CO.DATECREATE < '{3}';", QuoteIdentifier(field.logicalName), EscapeLiteral(questionnaire.Id), start, End));
-                while (reader.Read())
+                // Start is inclusive and end is exclusive. The dates go as parameters, so no
+                // culture formats them.
+                SelectedData data = ((DevExpress.Xpo.Session)uow).ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE >= @start AND CO.DATECREATE < @end;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@start", "@end" }, new object[] { questionnaire.Id, start, End });
+                foreach (SelectStatementResultRow row in data.ResultSet[0].Rows)
                 {
-                    addresses.Add(uow.GetObjectByKey<Address>(reader.GetInt32(0)));
+                    addresses.Add(uow.GetObjectByKey<Address>(Convert.ToInt32(row.Values[0])));
                 }
             }
             return addresses;
@@ -73,10 +76,10 @@ namespace LannoVio.Modules
             List<Address> addresses = new List<Address>();
             foreach (Questionnaire questionnaire in questionnaires)
             {
-                SqlDataReader reader = uow.ExecuteReader(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} ='{1}' AND Co.DATECREATE >= '{2}';", QuoteIdentifier(field.logicalName), EscapeLiteral(questionnaire.Id), start));
-                while (reader.Read())
+                SelectedData data = ((DevExpress.Xpo.Session)uow).ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE >= @start;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@start" }, new object[] { questionnaire.Id, start });
+                foreach (SelectStatementResultRow row in data.ResultSet[0].Rows)
                 {
-                    addresses.Add(uow.GetObjectByKey<Address>(reader.GetInt32(0)));
+                    addresses.Add(uow.GetObjectByKey<Address>(Convert.ToInt32(row.Values[0])));
                 }
             }
             return addresses;
@@ -87,10 +90,10 @@ namespace LannoVio.Modules
             foreach (Questionnaire questionnaire in questionnaires)
             {
                 // Unlike the two-date overload, the end date is inclusive here.
-                SqlDataReader reader = uow.ExecuteReader(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} ='{1}' AND Co.DATECREATE <= '{2}';", QuoteIdentifier(field.logicalName), EscapeLiteral(questionnaire.Id), end));
-                while (reader.Read())
+                SelectedData data = ((DevExpress.Xpo.Session)uow).ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE <= @end;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@end" }, new object[] { questionnaire.Id, end });
+                foreach (SelectStatementResultRow row in data.ResultSet[0].Rows)
                 {
-                    addresses.Add(uow.GetObjectByKey<Address>(reader.GetInt32(0)));
+                    addresses.Add(uow.GetObjectByKey<Address>(Convert.ToInt32(row.Values[0])));
                 }
             }
             return addresses;
