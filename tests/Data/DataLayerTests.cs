@@ -75,5 +75,22 @@ namespace Tests.Data
             Assert.Equal(lastDownload, loaded[0].lastDownload);
             Assert.Equal(lastDownload.AddDays(1), loaded[1].lastDownload);
         }
+
+        [Fact]
+        public void ANewAccountStoredWithSeveralMappingsGetsOneRow()
+        {
+            var manager = new ProgrammManager(cobra.Uow);
+            manager.CheckAndFixDatabaseTables(manager.UpdatedTable);
+            var account = new SnapAddyAccount { Name = "Hausmesse" };
+
+            new DatabaseManager(cobra.Uow).StoreAllAccountsByMapping(new List<SnapAddyMapping>
+            {
+                new SnapAddyMapping(account, new CobraField(), new Field()),
+                new SnapAddyMapping(account, new CobraField(), new Field()),
+            });
+
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM CL_snapaddy_Accounts WHERE Name = 'Hausmesse'"));
+            Assert.Equal(account.ID, Count("SELECT ID FROM CL_snapaddy_Accounts WHERE Name = 'Hausmesse'"));
+        }
     }
 }

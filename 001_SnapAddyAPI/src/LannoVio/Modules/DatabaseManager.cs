@@ -123,8 +123,8 @@ namespace LannoVio.Modules
         }
 
         /// <summary>
-        /// Inserted accounts keep the ID they already had here. Only StoreAllAccounts reads the
-        /// generated identity back.
+        /// As in StoreAllAccounts, an inserted account gets the generated identity, so its further
+        /// mappings update that row.
         /// </summary>
         public List<SnapAddyMapping> StoreAllAccountsByMapping(List<SnapAddyMapping> mappings)
         {
@@ -136,7 +136,7 @@ namespace LannoVio.Modules
                     if (Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT count(*) FROM CL_" + ProgramInfo.databaseName + "_Accounts WHERE ID = @accountID", new string[] { "@accountID" }, new object[] { account.ID })) > 0)
                         ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("update CL_" + ProgramInfo.databaseName + "_Accounts SET NAME = @name, apiKey = @apikey, lastDownload = @lastDownload WHERE ID = @accountID", new string[] { "@name", "@apikey", "@lastDownload", "@accountID" }, new object[] { account.Name, account.apiKey, account.lastDownload, account.ID });
                     else
-                        ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("insert into CL_" + ProgramInfo.databaseName + "_Accounts (NAME,apiKey,lastDownload) values (@name,@apikey,@lastDownload)", new string[] { "@name", "@apikey", "@lastDownload" }, new object[] { account.Name, account.apiKey, account.lastDownload });
+                        account.ID = Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("insert into CL_" + ProgramInfo.databaseName + "_Accounts (NAME,apiKey,lastDownload) values (@name,@apikey,@lastDownload); SELECT SCOPE_IDENTITY();", new string[] { "@name", "@apikey", "@lastDownload" }, new object[] { account.Name, account.apiKey, account.lastDownload }));
                 }
 
             }
