@@ -49,8 +49,8 @@ namespace SnapAddy_API.Commands
         /// <summary>
         /// Downloads visit reports for the selected accounts, stores them as addresses and
         /// contacts, then shows a summary. The command stays disabled while this runs. The early
-        /// returns after the prompts and checks below skip the final re-enable, so the command
-        /// stays disabled until StateChanged runs again.
+        /// returns after the prompts and the mapping check below skip the final re-enable, so the
+        /// command stays disabled until StateChanged runs again.
         /// </summary>
         public override void Execute()
         {
@@ -116,6 +116,8 @@ namespace SnapAddy_API.Commands
 
                 SelectDownload = new DlgSelectDownload(start, end, downloadSetting, accounts);
                 SelectDownload.ShowDialog();
+                // Its choices stay readable after the dialog is disposed.
+                SelectDownload.Dispose();
 
                 // The period is saved only when the user confirms. Cancelling re-enables the
                 // command and returns before any splash screen appears.
@@ -143,6 +145,9 @@ namespace SnapAddy_API.Commands
                 accounts = SelectDownload.SelectedAccount;
                 if (accounts.Count == 0)
                 {
+                    if (SplashScreenManager.Default != null)
+                        SplashScreenManager.CloseForm();
+                    Enabled = true;
                     XtraMessageBox.Show("Es wurden keine Accounts Gefunden.\n Bitte Konfigurieren Sie die Schnittstelle.",
                                   "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
@@ -211,6 +216,8 @@ namespace SnapAddy_API.Commands
             }
             catch (Exception ex)
             {
+                if (SplashScreenManager.Default != null)
+                    SplashScreenManager.CloseForm();
                 DlgError dlg = new DlgError(ex, "Herunterladen");
                 dlg.ShowDialog();
                 ProgramInfo.Logger.Error(ex);
