@@ -46,6 +46,7 @@ namespace LannoVio.Modules
                     SnapAddyAccount obj = new SnapAddyAccount(id, name, key, date);
                     list.Add(obj);
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -79,6 +80,7 @@ namespace LannoVio.Modules
                     SnapAddyAccount obj = new SnapAddyAccount(id, name, key, date);
                     list.Add(obj);
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -215,6 +217,7 @@ namespace LannoVio.Modules
                     string str3 = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
                     snapAddyMappingList.Add(new SnapAddyMapping(account, new CobraField(), new Field(str2, str1, Functions.SetDatataype(str3))));
                 }
+                reader.Close();
                 // If _subFields has no entry named NOENTRY, Find returns null and null is added to
                 // every field's choices.
                 SubField noEntry = _subFields.Find((Predicate<SubField>)(i => i.logicalName.Equals("NOENTRY")));
@@ -244,6 +247,7 @@ namespace LannoVio.Modules
                         mapping.cobraField = (CobraField)_subFields.Find((Predicate<SubField>)(x => x.logicalName.Equals(logicalName)));
                         mapping.ID = _id;
                     }
+                    reader.Close();
                 }
             }
             catch (Exception ex)
@@ -277,6 +281,7 @@ namespace LannoVio.Modules
                     if (!str1.Equals("ID") && !str1.Equals("GUID") && (!str1.Contains("USERGROUP") && !str1.Equals("MAINSUBMARK")) && (!str1.Equals("MAINID") && !str1.Equals("PRIVATEMARK") && (!str1.Equals("PRIVATEMARK") && !str1.Equals("OWNER"))) && !str1.Equals("ISPALM"))
                         mappings.Add(new SnapAddyMapping(account, new CobraField(num, str2, str1, Functions.SetDatataype(str3)), new Field()));
                 }
+                reader.Close();
                 SubField noEntry = _subFields.Find((Predicate<SubField>)(i => i.logicalName.Equals("NOENTRY")));
                 foreach (SnapAddyMapping mapping in mappings)
                 {
@@ -324,6 +329,7 @@ namespace LannoVio.Modules
                         ProgramInfo.Logger.Error((object)ex);
                     }
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -380,6 +386,7 @@ FROM
                     // Both sides are typed as string whatever their real column type.
                     list.Add(new SnapAddyMapping(account, new CobraField(_cobraID, cobraUser, cobraLog, typeof(string)), (Field)new CobraField(snapUser, snapLog, typeof(string), snapCustom), _mapID));
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -421,6 +428,7 @@ FROM
                     {
                     }
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -476,11 +484,12 @@ FROM
                     {
                     }
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
                 ProgramInfo.Logger.Error((object)ex);
-                new DlgError(ex, "Adressenfelder laden");
+                new DlgError(ex, "Adressenfelder laden").ShowDialog();
             }
             return fields;
         }
@@ -514,11 +523,12 @@ FROM
                     {
                     }
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
                 ProgramInfo.Logger.Error((object)ex);
-                new DlgError(ex, "Adressenfelder laden");
+                new DlgError(ex, "Adressenfelder laden").ShowDialog();
             }
             return fields;
         }
@@ -553,6 +563,7 @@ FROM
                     {
                     }
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -584,6 +595,7 @@ FROM
 
                     fields.Add(field);
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
@@ -745,14 +757,16 @@ FROM
             int ID = Convert.ToInt32(savedField);
             try
             {
-                System.Data.SqlClient.SqlDataReader reader = this.uow.ExecuteReader($"Select LOGICAL_NAME,USERLEVEL_NAME From AP_FIELDINFOS WHERE ID = {ID}");
-                // Only the first matching row is used. The ID is an int, so only digits reach the
-                // SQL.
-                while (reader.Read())
+                using (System.Data.SqlClient.SqlDataReader reader = this.uow.ExecuteReader($"Select LOGICAL_NAME,USERLEVEL_NAME From AP_FIELDINFOS WHERE ID = {ID}"))
                 {
-                    string logicalName = reader.GetString(0);
-                    string userlevelName = reader.GetString(1);
-                    return new CobraField(ID, userlevelName, logicalName, typeof(string));
+                    // Only the first matching row is used. The ID is an int, so only digits reach
+                    // the SQL.
+                    while (reader.Read())
+                    {
+                        string logicalName = reader.GetString(0);
+                        string userlevelName = reader.GetString(1);
+                        return new CobraField(ID, userlevelName, logicalName, typeof(string));
+                    }
                 }
             }
             catch (Exception ex)
@@ -778,11 +792,12 @@ FROM
                     string str3 = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
                     fields.Add(new CobraField(num, str2, str1, Functions.SetDatataype(str3)));
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
                 ProgramInfo.Logger.Error((object)ex);
-                new DlgError(ex, "");
+                new DlgError(ex, "").ShowDialog();
             }
             return fields;
         }
