@@ -74,8 +74,8 @@ namespace SnapAddy_API
 
         private void ConfirmDate(object sender, EventArgs e)
         {
-            // This is set before the date check, so if the message below is shown, go already
-            // reflects the account selection.
+            // This is set before the date check; the message below sets it back, so closing the
+            // window then downloads nothing.
             go = SelectedAccount.Count != 0;
 
             // The order is only enforced when the date panel is enabled. Otherwise both pickers
@@ -83,6 +83,7 @@ namespace SnapAddy_API
             if (deStart.DateTime > deEnd.DateTime && pcDateSelect.Enabled)
             {
                 XtraMessageBox.Show("Das Startdatum dar nicht größer als das Enddatum sein.\nBitte korrigieren Sie ihr Eingabe.", "Datumsauswahl", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                go = false;
                 return;
             }
 

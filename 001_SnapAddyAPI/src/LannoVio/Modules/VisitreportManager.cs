@@ -287,9 +287,9 @@ namespace LannoVio.Modules
                 //Lade Datum heruntergeladen
                 if (account.lastDownload != null)
                 {
-                    // The test is strict, so a participant created exactly at lastDownload is
-                    // imported again. With a null lastDownload, nothing is skipped.
-                    if ((downloadSettings == 0 || console) && participant.Created < account.lastDownload)
+                    // A participant created up to lastDownload was fetched before, as the counts
+                    // above take only later ones. With a null lastDownload, nothing is skipped.
+                    if ((downloadSettings == 0 || console) && participant.Created <= account.lastDownload)
                     {
                         count++;
                         continue;

@@ -48,9 +48,11 @@ namespace SnapAddy_API.Commands
                 ProgramInfo.permissionSystem = permissionModule.GetPermissionSetting(ProgramInfo.databaseName);
                 // Only non-admin users under the permission system are restricted here: the
                 // command is disabled while either the mapping table or the accounts table is
-                // empty. For anyone else Enabled keeps its previous value, true at first.
+                // empty. For anyone else it is enabled.
                 if (!Functions.IsSystemverwalter() && ProgramInfo.permissionSystem)
                     Enabled = (Convert.ToInt32(uow.ExecuteScalar("SELECT count(*) FROM CL_SnapAddy_Mapping"))==0 || Convert.ToInt32(uow.ExecuteScalar("SELECT count(*) FROM CL_SnapAddy_Accounts"))==0) ? false : true;
+                else
+                    Enabled = true;
             }
             catch
             {

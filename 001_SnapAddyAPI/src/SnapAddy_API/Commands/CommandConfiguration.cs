@@ -36,8 +36,8 @@ namespace SnapAddy_API.Commands
         /// </summary>
         public override void Execute()
         {
-            var dialog = new DlgSnapAddyConfiguration();
-            dialog.ShowDialog();
+            using (var dialog = new DlgSnapAddyConfiguration())
+                dialog.ShowDialog();
             Program.downloadReport.StateChanged(CommandStates.None, null);
             Program.CommandQuery.StateChanged(CommandStates.None, null);
         }

@@ -18,7 +18,7 @@ namespace SnapAddy_API.Dialogs
     public partial class DlgContactSettings : XtraForm
     {
         private readonly ManagerWrapper ManagerWrapper;
-        private LannoVio.Entities.ContactSettings settings;
+        private LannoVio.Entities.ContactSettings settings = new LannoVio.Entities.ContactSettings();
 
         private List<ContactType> contactTypes;
 
@@ -371,11 +371,10 @@ namespace SnapAddy_API.Dialogs
                 for (int i = 0; i < columns.Count; i++)
                 {
                     string match = columns[i].ToString();
-                    // Each match still has its angle brackets, and Contains picks the first field
-                    // whose userlevelName occurs anywhere inside it. So "<Firma Name>" can resolve
-                    // to a field "Name" if that comes first in the list. A placeholder that
-                    // matches no field adds null.
-                    notes.Add(snapaddyField.Find(x => match.Contains(x.userlevelName)));
+                    // Each match still has its angle brackets, so it is compared with the whole
+                    // "<userlevelName>" that the download replaces. A placeholder that matches no
+                    // field adds null.
+                    notes.Add(snapaddyField.Find(x => match.Equals("<" + x.userlevelName + ">")));
                 }
 
                 return notes;

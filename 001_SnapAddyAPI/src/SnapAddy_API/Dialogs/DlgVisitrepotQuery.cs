@@ -195,7 +195,8 @@ namespace SnapAddy_API.Dialogs
                 addresses = this.manager.CobraManager.getAddressesbyQuestionnaireID(this.selectedQuestionnaires, this.contactField);
             }
             // The result window is modal, and this dialog stays open for further queries.
-            new Query(addresses).ShowDialog();
+            using (Query query = new Query(addresses))
+                query.ShowDialog();
         }
 
         private void BtnCancel_Click(object sender, EventArgs e)
