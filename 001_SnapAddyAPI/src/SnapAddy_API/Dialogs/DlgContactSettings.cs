@@ -18,7 +18,7 @@ namespace SnapAddy_API.Dialogs
     public partial class DlgContactSettings : XtraForm
     {
         private readonly ManagerWrapper ManagerWrapper;
-        private LannoVio.Entities.ContactSettings settings;
+        private LannoVio.Entities.ContactSettings settings = new LannoVio.Entities.ContactSettings();
 
         private List<ContactType> contactTypes;
 
@@ -180,6 +180,9 @@ namespace SnapAddy_API.Dialogs
         {
                 // Early returns leave the button disabled until another edit re-enables it.
                 btnSave.Enabled = false;
+                // Only the note check below sets close again, so an early return keeps the dialog
+                // open.
+                close = false;
 
                 // Contact type and document field are stored before the path check, so they
                 // persist even when the path message stops the save.
@@ -205,16 +208,16 @@ namespace SnapAddy_API.Dialogs
                 }
 
                 // silent suppresses only the success message; warnings still appear. The check
-                // also sets close, which BtnOK_Click reads.
+                // also sets close, which BtnOK_Click reads; a format that fails it is not stored.
                 silent = true;
                 BtnCheckNoteMapping_Click(sender, e);
                 silent = false;
                 Field currentField = lueNotes.EditValue as Field;
-                if (currentField != null)
+                if (currentField != null && close)
                     ManagerWrapper.DatabaseManager.StoreNotesText(currentField, this.meNotes.Text);
 
-                // Checked last, so every earlier setting and the notes format are already stored
-                // when this message appears.
+                // Checked last, so every earlier setting and a valid notes format are already
+                // stored when this message appears.
                 var cobraField = lueQuestionary.EditValue as CobraField;
                 if (cobraField == null)
                 {
@@ -233,7 +236,7 @@ namespace SnapAddy_API.Dialogs
         {
             BtnSave_Click(null, null);
             // close is set only by the note check. If the save returns before reaching it, close
-            // keeps the value from the last check (false initially).
+            // stays false.
             if (close)
             {
                 Close();
@@ -368,11 +371,10 @@ namespace SnapAddy_API.Dialogs
                 for (int i = 0; i < columns.Count; i++)
                 {
                     string match = columns[i].ToString();
-                    // Each match still has its angle brackets, and Contains picks the first field
-                    // whose userlevelName occurs anywhere inside it. So "<Firma Name>" can resolve
-                    // to a field "Name" if that comes first in the list. A placeholder that
-                    // matches no field adds null.
-                    notes.Add(snapaddyField.Find(x => match.Contains(x.userlevelName)));
+                    // Each match still has its angle brackets, so it is compared with the whole
+                    // "<userlevelName>" that the download replaces. A placeholder that matches no
+                    // field adds null.
+                    notes.Add(snapaddyField.Find(x => match.Equals("<" + x.userlevelName + ">")));
                 }
 
                 return notes;
