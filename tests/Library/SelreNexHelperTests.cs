@@ -1,5 +1,5 @@
 // SelreNex's helpers for its callers: API-key and throttle checks, the AutoSync task queue, query and blacklist
-// statements, account tracking and the newsletter functions.
+// statements, account tracking, the newsletter functions and contact types.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -212,6 +212,18 @@ namespace Tests.Library
             Assert.Equal(new[] { 1 }, invalid);
             Assert.False(CL_Newsletter_Functions.IsValidEmail("kein.at-zeichen.example.com"));
             Assert.False(CL_Newsletter_Functions.IsValidEmail("jürgen@example.com"));
+        }
+
+        [Fact]
+        public void ContactTypeLookupsLeaveNoConnectionHeld()
+        {
+            int held = Helpers.HeldConnections(cobra.Server.Port);
+            Assert.Equal(new[] { "TE", "BE", "EM" }, Functions.GetContactTypes().Select(t => t.ShortName));
+            Assert.Equal(3, Functions.GetContactTypes(cobra.Uow, CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB).Count);
+            Assert.Equal("Besuch", Functions.GetContactTypeByID(2).DisplayName);
+            Assert.Equal("Besuch", Functions.GetContactTypeByID(2, cobra.Uow).DisplayName);
+            Assert.Equal("Besuch", Functions.GetContactTypeByShortName("BE", cobra.Uow).DisplayName);
+            Assert.Equal(held, Helpers.HeldConnections(cobra.Server.Port));
         }
     }
 }

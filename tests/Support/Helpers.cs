@@ -1,6 +1,8 @@
 // Test support: small helpers shared by the tests that drive the add-ins' forms on the host's services.
 using System;
+using System.Data.SqlClient;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Windows.Forms;
 using Cobra.Common;
@@ -20,6 +22,17 @@ namespace Tests.Support
         public static int FieldId(string table, string field) =>
             Convert.ToInt32(Uow.ExecuteScalar("SELECT FI.ID FROM AP_FIELDINFOS FI JOIN AP_TABLES T ON FI.TABLE_ID = T.ID " +
                 $"WHERE T.LOGICAL_NAME = '{table}' AND FI.LOGICAL_NAME = '{field}'"));
+
+        /// <summary>
+        /// The connections to the SQL Server stand-in on this port that are still held, e.g. by a data reader never
+        /// closed; the pool's idle ones are closed first.
+        /// </summary>
+        public static int HeldConnections(int port)
+        {
+            SqlConnection.ClearAllPools();
+            return IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+                .Count(c => c.RemoteEndPoint.Port == port && c.State == TcpState.Established);
+        }
 
         public static T Find<T>(Control root, string name) where T : Control =>
             (T)root.Controls.Find(name, true).Single();

@@ -974,12 +974,12 @@ namespace SelreNex.staticFunctions
       {
         Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
         Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
-        SqlDataReader sqlDataReader = Functions.uow.ExecuteReader("SELECT [ID]\r\n                                        ,[DisplayName]\r\n                                        ,[ShortName]\r\n                                        ,[IconImage]\r\n                                    FROM [" + Functions.uowSDB.DatabaseName + "].[dbo].[ContactTypes]\r\n                                    where IsEnable = 1");
-        while (sqlDataReader.Read())
-        {
-          ContactType objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
-          contactTypes.Add(objectByKey);
-        }
+        using (SqlDataReader sqlDataReader = Functions.uow.ExecuteReader("SELECT [ID]\r\n                                        ,[DisplayName]\r\n                                        ,[ShortName]\r\n                                        ,[IconImage]\r\n                                    FROM [" + Functions.uowSDB.DatabaseName + "].[dbo].[ContactTypes]\r\n                                    where IsEnable = 1"))
+          while (sqlDataReader.Read())
+          {
+            ContactType objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+            contactTypes.Add(objectByKey);
+          }
         return contactTypes;
       }
       catch
@@ -1000,12 +1000,12 @@ namespace SelreNex.staticFunctions
       try
       {
         Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
-        SqlDataReader sqlDataReader = uowAddressDatabase.ExecuteReader("SELECT [ID]\r\n                          ,[DisplayName]\r\n                          ,[ShortName]\r\n                          ,[IconImage]\r\n                      FROM [" + uowSystemDatabase.DatabaseName + "].[dbo].[ContactTypes]\r\n                      where IsEnable = 1");
-        while (sqlDataReader.Read())
-        {
-          ContactType objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
-          contactTypes.Add(objectByKey);
-        }
+        using (SqlDataReader sqlDataReader = uowAddressDatabase.ExecuteReader("SELECT [ID]\r\n                          ,[DisplayName]\r\n                          ,[ShortName]\r\n                          ,[IconImage]\r\n                      FROM [" + uowSystemDatabase.DatabaseName + "].[dbo].[ContactTypes]\r\n                      where IsEnable = 1"))
+          while (sqlDataReader.Read())
+          {
+            ContactType objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+            contactTypes.Add(objectByKey);
+          }
         return contactTypes;
       }
       catch
@@ -1025,9 +1025,9 @@ namespace SelreNex.staticFunctions
       ContactType objectByKey = (ContactType) null;
       try
       {
-        SqlDataReader sqlDataReader = Functions.uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ID = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''")));
-        while (sqlDataReader.Read())
-          objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+        using (SqlDataReader sqlDataReader = Functions.uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ID = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''"))))
+          while (sqlDataReader.Read())
+            objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
       }
       catch
       {
@@ -1042,9 +1042,9 @@ namespace SelreNex.staticFunctions
       ContactType objectByKey = (ContactType) null;
       try
       {
-        SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                              ,[DisplayName]\r\n                              ,[ShortName]\r\n                              ,[IconImage]\r\n                          FROM [{0}].[dbo].[ContactTypes]\r\n                          where IsEnable = 1 AND ID = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''")));
-        while (sqlDataReader.Read())
-          objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+        using (SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                              ,[DisplayName]\r\n                              ,[ShortName]\r\n                              ,[IconImage]\r\n                          FROM [{0}].[dbo].[ContactTypes]\r\n                          where IsEnable = 1 AND ID = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''"))))
+          while (sqlDataReader.Read())
+            objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
       }
       catch
       {
@@ -1062,9 +1062,9 @@ namespace SelreNex.staticFunctions
       ContactType objectByKey = (ContactType) null;
       try
       {
-        SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ShortName = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''")));
-        while (sqlDataReader.Read())
-          objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+        using (SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ShortName = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''"))))
+          while (sqlDataReader.Read())
+            objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
       }
       catch
       {
