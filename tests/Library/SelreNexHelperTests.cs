@@ -1,8 +1,9 @@
 // SelreNex's helpers for its callers: API-key and throttle checks, the AutoSync task queue, query and blacklist
-// statements, account tracking, the newsletter functions and contact types.
+// statements, account tracking, the newsletter functions, contact types and messages.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -12,6 +13,7 @@ using Cobra.Common.Database.Data;
 using LannoVio.Entities;
 using LannoVio.Modules;
 using Newtonsoft.Json.Linq;
+using SelreNex;
 using SelreNex.CL_Newsletter;
 using SelreNex.Entities;
 using SelreNex.LanvaRia.Libraries;
@@ -224,6 +226,21 @@ namespace Tests.Library
             Assert.Equal("Besuch", Functions.GetContactTypeByID(2, cobra.Uow).DisplayName);
             Assert.Equal("Besuch", Functions.GetContactTypeByShortName("BE", cobra.Uow).DisplayName);
             Assert.Equal(held, Helpers.HeldConnections(cobra.Server.Port));
+        }
+
+        [Fact]
+        public void AUserInterfaceLanguageWithoutMessagesGetsTheGermanOnes()
+        {
+            CultureInfo culture = CultureInfo.CurrentUICulture;
+            CultureInfo.CurrentUICulture = new CultureInfo("it-IT");
+            try
+            {
+                Assert.Equal("Abbrechen", CL_Functions.getLanguageString("Abbrechen"));
+            }
+            finally
+            {
+                CultureInfo.CurrentUICulture = culture;
+            }
         }
     }
 }

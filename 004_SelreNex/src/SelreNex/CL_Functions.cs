@@ -32,6 +32,11 @@ namespace SelreNex
         public static string getLanguageString(string label)
         {
             string _lang = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+            // A language without its own messages gets the German ones.
+            if (typeof(SelreNex.Languages.Messages_de).Assembly.GetManifestResourceInfo("SelreNex.Languages.Messages_" + _lang + ".resources") == null)
+            {
+                _lang = "de";
+            }
             ResourceManager rm = new ResourceManager("SelreNex.Languages.Messages_" + _lang, typeof(SelreNex.Languages.Messages_de).Assembly);
             return rm.GetString(label);
         }
