@@ -1,8 +1,11 @@
-// SelreNex's account tracking (licence manager and CL_Main_Settings' account table), as the add-ins' configuration calls it.
+// SelreNex's account tracking (licence manager and CL_Main_Settings' account table), as the add-ins' configuration calls it,
+// and the query dialog on the host's grid.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using Cobra.Common;
+using DevExpress.XtraEditors;
 using LannoVio.Entities;
 using LannoVio.Modules;
 using SelreNex;
@@ -18,7 +21,7 @@ namespace Tests.Library
 {
     /// <summary>
     /// cls_DBTable_Main_Settings keeps the system database it first meets, so this runs on the host's services
-    /// with the CL Admin tests.
+    /// with the CL Admin tests; Query works on the host's grid.
     /// </summary>
     [Collection("Host")]
     public class AccountTrackingTests
@@ -55,6 +58,34 @@ namespace Tests.Library
             Assert.Equal(1, Convert.ToInt32(CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.ExecuteScalar(
                 "SELECT COUNT(*) FROM GALROZA_AccountSettings WHERE AccountData = @key AND Info = @info AND DateTracked IS NOT NULL",
                 new[] { "@key", "@info" }, new object[] { "demo-api-key-2", "snapADDy" })));
+        }
+
+        [Fact]
+        public void QueryOptionsThatReadTheQueryTableLeaveNoConnectionHeld()
+        {
+            fixture.Host.View.AddToQuery(1);
+            fixture.Host.View.AddToQuery(2);
+            int held = HeldConnections(fixture.Sql.Port);
+            try
+            {
+                // "New query" (preselected) and "search within".
+                foreach (int option in new[] { 0, 2 })
+                {
+                    AnsweringForms(form => form is Query query ? () =>
+                    {
+                        Find<RadioGroup>(query, "radioQuery").SelectedIndex = option;
+                        Click(Find<Control>(query, "btnConfirm"));
+                    } : (Action)null, () => new Query(new List<int> { 2, 3 }).ShowDialog());
+                }
+                Assert.Equal(new[] { 2, 3 }, fixture.Host.View.QueriedIds());
+                Assert.Equal(held, HeldConnections(fixture.Sql.Port));
+            }
+            finally
+            {
+                // The other tests of the collection work on the whole grid.
+                Uow.ExecuteNonQuery("DELETE FROM QUERY_ADDRESSES");
+                fixture.Host.View.SetQuery(false);
+            }
         }
     }
 }

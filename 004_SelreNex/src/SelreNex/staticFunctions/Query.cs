@@ -98,6 +98,7 @@ namespace SelreNex.staticFunctions
                         if (!queryID.Contains(reader.GetInt32(0)))
                             bridge.RemoveFromQuery(gridControl.DataSourceInfo, reader.GetInt32(0));
                     }
+                    reader.Close();
                 }
             }
             else if (radioQuery.SelectedIndex == radioQuery.Properties.Items.IndexOf(searchIn))
@@ -112,6 +113,7 @@ namespace SelreNex.staticFunctions
                     if (!queryID.Contains(reader.GetInt32(0)))
                         bridge.RemoveFromQuery(gridControl.DataSourceInfo, reader.GetInt32(0));
                 }
+                reader.Close();
             }
             // Both messages are sent after every option, in this order.
             ModuleManager.SendModuleMessage(APModules.ModTypeString(ModTYPE.CRM), "$SYS_MODMSG_QUERYONOFF", 0); 
