@@ -1,5 +1,5 @@
 // SelreNex's account tracking (licence manager and CL_Main_Settings' account table), as the add-ins' configuration calls it,
-// and the query dialog on the host's grid.
+// the environment settings in CL_Main_Settings, and the query dialog on the host's grid.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +58,17 @@ namespace Tests.Library
             Assert.Equal(1, Convert.ToInt32(CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.ExecuteScalar(
                 "SELECT COUNT(*) FROM GALROZA_AccountSettings WHERE AccountData = @key AND Info = @info AND DateTracked IS NOT NULL",
                 new[] { "@key", "@info" }, new object[] { "demo-api-key-2", "snapADDy" })));
+        }
+
+        [Fact]
+        public void StoringTheEnvironmentSettingsLeavesNoConnectionHeld()
+        {
+            var settings = new cls_DBTable_Main_Settings();
+            Assert.Equal(1, settings.CheckInstallation());
+            int held = HeldConnections(fixture.Sql.Port);
+            settings.SetSettings();
+            Assert.Equal(held, HeldConnections(fixture.Sql.Port));
+            Assert.Equal(fixture.Host.Settings.Server, settings.GetValue(cls_DBTable_Main_Settings.SqlServer));
         }
 
         [Fact]

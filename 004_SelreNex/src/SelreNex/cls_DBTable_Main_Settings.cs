@@ -481,6 +481,7 @@ namespace SelreNex
                 sqlVersion = string.Format("{0}", reader.GetString(0));
             }
 
+            reader.Close();
             reader = uoWSys.ExecuteReader("SELECT CAST(SERVERPROPERTY('productlevel') as nvarchar(50))");
             if (reader.Read())
             {
@@ -490,6 +491,7 @@ namespace SelreNex
                 sqlVersion = $"{sqlVersion} {string.Format("{0}", reader.GetString(0))}";
             }
 
+            reader.Close();
             reader = uoWSys.ExecuteReader("SELECT CAST(SERVERPROPERTY('edition') as nvarchar(50))");
             if (reader.Read())
             {
