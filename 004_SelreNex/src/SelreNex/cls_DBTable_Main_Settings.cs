@@ -198,12 +198,13 @@ namespace SelreNex
 
                 if (!DoesTableExist(Properties.Resources.CL_DBTable_Main_LoginProtocol))
                 {
+                    uoWSys.CommitChanges();
                     return;
                 }
                 // Removes every directory user whose GUID is not in the login protocol, including
                 // rows just inserted above, so the table ends up holding only users who appear
-                // there. Without the protocol table the method returns before this delete and
-                // before the commit below.
+                // there. Without the protocol table the inserted users are committed and the
+                // method returns before this delete.
                 uoWSys.ExecuteSql("DELETE FROM [" + uoWSys.DatabaseName + "].[dbo].[" + tableNameAD + "] " +
                                         "WHERE USERID NOT IN(SELECT DISTINCT(UserGUID) " +
                                         "FROM [" + uoWSys.DatabaseName + "].[dbo].[" + Properties.Resources.CL_DBTable_Main_LoginProtocol + "])", 60);
