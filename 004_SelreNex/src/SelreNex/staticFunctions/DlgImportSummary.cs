@@ -31,9 +31,9 @@ namespace SelreNex.staticFunctions
         {
             InitializeComponent();
             FormBorderStyle = FormBorderStyle.FixedSingle;
-            lblService.Text = "Nach dem Herunterladen wurden folgende Besuchsberichte automatisch\r\n" +
-                              "akzeptiert und Adressen erstellt. Eine PDF des Berichts wurde\r\n" +
-                              "in der Kontakthistorie hinterlegt.";
+            lblService.Text = "Nach dem Herunterladen aus service wurden folgende Besuchsberichte\r\n" +
+                              "automatisch akzeptiert und Adressen erstellt. Eine PDF des Berichts\r\n" +
+                              "wurde in der Kontakthistorie hinterlegt.";
             lblService.Text = lblService.Text?.Replace("service", programmName);
             Height = 215;
             allAddresses = addresses.Count();
@@ -94,7 +94,10 @@ namespace SelreNex.staticFunctions
                 }
             }
 
-            new Query(newQuery).ShowDialog();
+            using (Query query = new Query(newQuery))
+            {
+                query.ShowDialog();
+            }
         }
 
         private void SetQuery(IGridControllerBridge gcb)
