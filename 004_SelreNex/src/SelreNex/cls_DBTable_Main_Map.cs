@@ -16,7 +16,8 @@ namespace SelreNex
 {
     /// <summary>
     /// Caches geocoding results in the system database, keyed by street, zip, city and country.
-    /// Failed lookups are stored too, with geocoded 0, so the same address is not requested again.
+    /// Failed lookups are stored too, with geocoded 0, so the same address is not requested again;
+    /// a failed download or an exceeded quota is not stored, so the address is requested again.
     /// </summary>
     public class cls_DBTable_Main_Map : CobraCommandBase
     {
@@ -71,8 +72,8 @@ namespace SelreNex
 
         /// <summary>
         /// Returns 1 when the address has coordinates, whether new or cached, and 0 otherwise.
-        /// showMsgBox only controls the dialogs, never the stored row. A new address always gets
-        /// exactly one row, success or not.
+        /// showMsgBox only controls the dialogs, never the stored row. A new address gets exactly
+        /// one row, success or not, unless the download failed or the quota was exceeded.
         /// </summary>
         public int CheckAddress(string street, string plz, string city, string country, bool showMsgBox)
         {
@@ -147,7 +148,10 @@ namespace SelreNex
                     // When the response has no result element, the Element chain throws. The catch
                     // then picks the message from the status text in loc. If the download itself
                     // fails, loc stays null and the generic message is shown.
-                    loc = XDocument.Load(WebRequest.Create(string.Format("https://maps.googleapis.com/maps/api/geocode/xml?address={0}&sensor=false&key=" + googleapikey, Uri.EscapeDataString(label))).GetResponse().GetResponseStream());
+                    using (WebResponse response = WebRequest.Create(string.Format("https://maps.googleapis.com/maps/api/geocode/xml?address={0}&sensor=false&key=" + googleapikey, Uri.EscapeDataString(label))).GetResponse())
+                    {
+                        loc = XDocument.Load(response.GetResponseStream());
+                    }
                     XElement locationElement = loc.Element("GeocodeResponse").Element("result").Element("geometry").Element("location");
                     XElement latitude = locationElement.Element("lat");
                     XElement longitude = locationElement.Element("lng");
@@ -191,6 +195,7 @@ namespace SelreNex
                             Dlg_StatusMessage myMsg = new Dlg_StatusMessage(CL_Functions.getLanguageString("KarteOeffnen"), CL_Functions.getLanguageString("KarteMaxRequests"), Properties.Resources.cancel_32x32);
                             _ = myMsg.ShowDialog();
                         }
+                        return status;
                     }
                     else
                     {
@@ -198,6 +203,10 @@ namespace SelreNex
                         {
                             Dlg_StatusMessage myMsg = new Dlg_StatusMessage(CL_Functions.getLanguageString("KarteOeffnen"), CL_Functions.getLanguageString("Error_AddressNotFound"), Properties.Resources.cancel_32x32);
                             _ = myMsg.ShowDialog();
+                        }
+                        if (loc == null)
+                        {
+                            return status;
                         }
                     }
                 }//Ende Catch
