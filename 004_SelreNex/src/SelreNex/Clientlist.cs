@@ -19,7 +19,7 @@ namespace SelreNex
         {
             this.pcname = string.IsNullOrEmpty(PcName) ? string.Empty : PcName;
             this.pcip = string.IsNullOrEmpty(PcIP) ? string.Empty : PcIP;
-            this.lastlogin = string.IsNullOrEmpty(LastLogin.ToString()) ? (DateTime?)null : DateTime.Parse(LastLogin.ToString());
+            this.lastlogin = string.IsNullOrEmpty(LastLogin) ? (DateTime?)null : DateTime.Parse(LastLogin);
             this.cobraclient = string.IsNullOrEmpty(CobraClient) ? string.Empty : CobraClient;
             this.cobraversion = string.IsNullOrEmpty(CobraVersion) ? string.Empty : CobraVersion;
             this.programdir = string.IsNullOrEmpty(ProgramDir) ? string.Empty : ProgramDir;

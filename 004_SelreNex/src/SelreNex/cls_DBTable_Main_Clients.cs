@@ -82,6 +82,8 @@ namespace SelreNex
                 monitor = "";
                 status = -1;
             }
+
+            oDataReader.Close();
         }
     }
 
