@@ -1093,8 +1093,8 @@ namespace SelreNex.staticFunctions
     }
 
     /// <summary>
-    /// Null input returns null, and "" means both fields exist. Field_NoMail is checked first, so
-    /// when both are missing only the NoMail message is returned.
+    /// Null input returns null, and "" means both fields exist. With neither field the message names
+    /// both; otherwise Field_NoMail is checked first.
     /// </summary>
     public static string CheckRestrictions(Dictionary<Functions.RestrictionField, string> restrictions)
     {
@@ -1103,7 +1103,7 @@ namespace SelreNex.staticFunctions
         return (string) null;
       if (restrictions.Count == 0)
         restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk und inaktive Adressen in der Adress-Tabelle an.";
-      if (!((IEnumerable<Functions.RestrictionField>) restrictions.Keys).Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_NoMail))
+      else if (!((IEnumerable<Functions.RestrictionField>) restrictions.Keys).Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_NoMail))
         restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk in der Adress-Tabelle an.";
       else if (!((IEnumerable<Functions.RestrictionField>) restrictions.Keys).Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_Inactiv))
         restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für inaktive Adressen in der Adress-Tabelle an.";
