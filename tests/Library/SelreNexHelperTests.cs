@@ -1,8 +1,9 @@
 // SelreNex's helpers for its callers: API-key and throttle checks, the AutoSync task queue, query and blacklist
-// statements, account tracking and the newsletter functions.
+// statements, account tracking, the newsletter functions, contact types and messages.
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -12,6 +13,7 @@ using Cobra.Common.Database.Data;
 using LannoVio.Entities;
 using LannoVio.Modules;
 using Newtonsoft.Json.Linq;
+using SelreNex;
 using SelreNex.CL_Newsletter;
 using SelreNex.Entities;
 using SelreNex.LanvaRia.Libraries;
@@ -212,6 +214,33 @@ namespace Tests.Library
             Assert.Equal(new[] { 1 }, invalid);
             Assert.False(CL_Newsletter_Functions.IsValidEmail("kein.at-zeichen.example.com"));
             Assert.False(CL_Newsletter_Functions.IsValidEmail("jürgen@example.com"));
+        }
+
+        [Fact]
+        public void ContactTypeLookupsLeaveNoConnectionHeld()
+        {
+            int held = Helpers.HeldConnections(cobra.Server.Port);
+            Assert.Equal(new[] { "TE", "BE", "EM" }, Functions.GetContactTypes().Select(t => t.ShortName));
+            Assert.Equal(3, Functions.GetContactTypes(cobra.Uow, CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB).Count);
+            Assert.Equal("Besuch", Functions.GetContactTypeByID(2).DisplayName);
+            Assert.Equal("Besuch", Functions.GetContactTypeByID(2, cobra.Uow).DisplayName);
+            Assert.Equal("Besuch", Functions.GetContactTypeByShortName("BE", cobra.Uow).DisplayName);
+            Assert.Equal(held, Helpers.HeldConnections(cobra.Server.Port));
+        }
+
+        [Fact]
+        public void AUserInterfaceLanguageWithoutMessagesGetsTheGermanOnes()
+        {
+            CultureInfo culture = CultureInfo.CurrentUICulture;
+            CultureInfo.CurrentUICulture = new CultureInfo("it-IT");
+            try
+            {
+                Assert.Equal("Abbrechen", CL_Functions.getLanguageString("Abbrechen"));
+            }
+            finally
+            {
+                CultureInfo.CurrentUICulture = culture;
+            }
         }
     }
 }

@@ -198,12 +198,13 @@ namespace SelreNex
 
                 if (!DoesTableExist(Properties.Resources.CL_DBTable_Main_LoginProtocol))
                 {
+                    uoWSys.CommitChanges();
                     return;
                 }
                 // Removes every directory user whose GUID is not in the login protocol, including
                 // rows just inserted above, so the table ends up holding only users who appear
-                // there. Without the protocol table the method returns before this delete and
-                // before the commit below.
+                // there. Without the protocol table the inserted users are committed and the
+                // method returns before this delete.
                 uoWSys.ExecuteSql("DELETE FROM [" + uoWSys.DatabaseName + "].[dbo].[" + tableNameAD + "] " +
                                         "WHERE USERID NOT IN(SELECT DISTINCT(UserGUID) " +
                                         "FROM [" + uoWSys.DatabaseName + "].[dbo].[" + Properties.Resources.CL_DBTable_Main_LoginProtocol + "])", 60);
@@ -481,6 +482,7 @@ namespace SelreNex
                 sqlVersion = string.Format("{0}", reader.GetString(0));
             }
 
+            reader.Close();
             reader = uoWSys.ExecuteReader("SELECT CAST(SERVERPROPERTY('productlevel') as nvarchar(50))");
             if (reader.Read())
             {
@@ -490,6 +492,7 @@ namespace SelreNex
                 sqlVersion = $"{sqlVersion} {string.Format("{0}", reader.GetString(0))}";
             }
 
+            reader.Close();
             reader = uoWSys.ExecuteReader("SELECT CAST(SERVERPROPERTY('edition') as nvarchar(50))");
             if (reader.Read())
             {
@@ -529,8 +532,8 @@ namespace SelreNex
                 }
             }
 
-            uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
-                "] SET [Value]='" + CobraMain.SystemPath + "' WHERE [Setting] = '" + CobraSystemPath + "'", 60);
+            ((DevExpress.Xpo.Session)uoWSys).ExecuteNonQuery("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
+                "] SET [Value]=@value WHERE [Setting] = '" + CobraSystemPath + "'", new string[] { "@value" }, new object[] { CobraMain.SystemPath });
             uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
                 "] SET [Value]='" + CobraMain.CobraSystemInfo.LicenseCount + "' WHERE [Setting] = '" + CobraLicenseCount + "'", 60);
             // The domain of the Windows user running the process.
@@ -540,8 +543,8 @@ namespace SelreNex
                 "] SET [Value]='" + uoWSys.ServerName + "' WHERE [Setting] = '" + SqlServer + "'", 60);
             uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
                 "] SET [Value]='" + sqlVersion + "' WHERE [Setting] = '" + SqlVersion + "'", 60);
-            uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
-                "] SET [Value]='" + uoWSys.SQLConnectionString + "' WHERE [Setting] = '" + SqlConnString + "'", 60);
+            ((DevExpress.Xpo.Session)uoWSys).ExecuteNonQuery("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
+                "] SET [Value]=@value WHERE [Setting] = '" + SqlConnString + "'", new string[] { "@value" }, new object[] { uoWSys.SQLConnectionString });
             uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
                 "] SET [Value]='" + CobraMain.UnitOfWorkProvider.UnitOfWorkUserDB.DatabaseName + "' WHERE [Setting] = '" +
                 SqlDbUsers + "'", 60);
