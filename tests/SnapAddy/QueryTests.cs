@@ -72,6 +72,8 @@ namespace Tests.SnapAddy
             Assert.False(Program.CommandQuery.Enabled);
             Assert.Equal(new[] { "q-1001", "q-1002" }, Find<CheckedComboBoxEdit>(dialog, "ccbeVisitReport").Properties.Items.Select(i => i.Value));
 
+            // OK before any questionnaire is checked finds nothing.
+            Assert.Empty(Search(dialog, NewQuery));
             Assert.Equal(visits, Search(dialog, NewQuery, "q-1001", "q-1002"));
             Assert.True(host.Host.View.QueryOn);
 

@@ -21,7 +21,7 @@ namespace SnapAddy_API.Dialogs
         private ManagerWrapper manager;
         private GridControl gridControl;
         private List<Questionnaire> questionnaires;
-        private List<Questionnaire> selectedQuestionnaires;
+        private List<Questionnaire> selectedQuestionnaires = new List<Questionnaire>();
         private CobraField contactField;
         private DateTime? startDate;
         private DateTime? endDate;
