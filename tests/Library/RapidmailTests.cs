@@ -141,7 +141,10 @@ namespace Tests.Library
             Assert.Equal("0", offline.GetRecipients<RapidMailAPIResponse>(null, 5001).aPIInformation.status);
             using (var proxy = new FailingServer(502, "text/html", "<html><body>Bad Gateway</body></html>"))
             {
-                Assert.NotNull(new GetRequest(proxy.Url, User, Password).GetMailings<RapidMailAPIResponse>().aPIInformation);
+                var get = new GetRequest(proxy.Url, User, Password);
+                Assert.NotNull(get.GetMailings<RapidMailAPIResponse>().aPIInformation);
+                Assert.Contains("Bad Gateway", get.GetMailings<RapidMailAPIResponse>(null, 7002).aPIInformation.detail);
+                Assert.Contains("Bad Gateway", get.GetRecipients<RapidMailAPIResponse>(null, 5001).aPIInformation.detail);
                 Assert.NotNull(new PatchRequest(proxy.Url, User, Password).PatchRecipient<RapidMailAPIResponse>(new Recipient { lastname = "Weber" }, 5001).aPIInformation);
             }
         }

@@ -446,7 +446,17 @@ namespace LanvaRia.Communications
                     final.aPIInformation = SetNoConnection();
                     break;
                 }
-                JObject response = JObject.Parse(restResponse.Content);
+                JObject response;
+                try
+                {
+                    response = JObject.Parse(restResponse.Content);
+                }
+                catch (JsonReaderException)
+                {
+                    // An error page that is no JSON is reported with its text as detail.
+                    final.aPIInformation = new APIInformation { detail = restResponse.Content };
+                    break;
+                }
                 if (restResponse.StatusCode == HttpStatusCode.OK)
                 {
                     /*ANSWERS*/
@@ -495,7 +505,20 @@ namespace LanvaRia.Communications
                 final.aPIInformation = SetNoConnection();
                 return final;
             }
-            JObject response = JObject.Parse(restResponse.Content);
+            JObject response;
+            try
+            {
+                response = JObject.Parse(restResponse.Content);
+            }
+            catch (JsonReaderException)
+            {
+                // An error page that is no JSON is reported with its text as detail, next to the
+                // mailing with empty statistics as for any error status.
+                final.aPIInformation = new APIInformation { detail = restResponse.Content };
+                mailings.statistics = new MailingStatistics();
+                final.Mailings = mailings;
+                return final;
+            }
 
             /*ANSWERS*/
             if (restResponse.StatusCode == HttpStatusCode.OK)
@@ -734,7 +757,17 @@ namespace LanvaRia.Communications
                 final.aPIInformation = SetNoConnection();
                 return final;
             }
-            JObject response = JObject.Parse(rapidResponse.Content);
+            JObject response;
+            try
+            {
+                response = JObject.Parse(rapidResponse.Content);
+            }
+            catch (JsonReaderException)
+            {
+                // An error page that is no JSON is reported with its text as detail.
+                final.aPIInformation = new APIInformation { detail = rapidResponse.Content };
+                return final;
+            }
 
             try
             {
