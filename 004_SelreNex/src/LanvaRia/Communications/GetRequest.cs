@@ -446,15 +446,9 @@ namespace LanvaRia.Communications
                     final.aPIInformation = SetNoConnection();
                     break;
                 }
-                JObject response;
-                try
+                JObject response = ParseBody(restResponse, final);
+                if (response == null)
                 {
-                    response = JObject.Parse(restResponse.Content);
-                }
-                catch (JsonReaderException)
-                {
-                    // An error page that is no JSON is reported with its text as detail.
-                    final.aPIInformation = new APIInformation { detail = restResponse.Content };
                     break;
                 }
                 if (restResponse.StatusCode == HttpStatusCode.OK)
@@ -505,16 +499,11 @@ namespace LanvaRia.Communications
                 final.aPIInformation = SetNoConnection();
                 return final;
             }
-            JObject response;
-            try
+            JObject response = ParseBody(restResponse, final);
+            if (response == null)
             {
-                response = JObject.Parse(restResponse.Content);
-            }
-            catch (JsonReaderException)
-            {
-                // An error page that is no JSON is reported with its text as detail, next to the
-                // mailing with empty statistics as for any error status.
-                final.aPIInformation = new APIInformation { detail = restResponse.Content };
+                // The error page's text comes next to the mailing with empty statistics, as for
+                // any error status.
                 mailings.statistics = new MailingStatistics();
                 final.Mailings = mailings;
                 return final;
@@ -757,15 +746,9 @@ namespace LanvaRia.Communications
                 final.aPIInformation = SetNoConnection();
                 return final;
             }
-            JObject response;
-            try
+            JObject response = ParseBody(rapidResponse, final);
+            if (response == null)
             {
-                response = JObject.Parse(rapidResponse.Content);
-            }
-            catch (JsonReaderException)
-            {
-                // An error page that is no JSON is reported with its text as detail.
-                final.aPIInformation = new APIInformation { detail = rapidResponse.Content };
                 return final;
             }
 
@@ -2792,6 +2775,23 @@ namespace LanvaRia.Communications
             {
                 aPIResponse.aPIInformation = JObject.Parse(response.Content).ToObject<APIInformation>();
                 return aPIResponse;
+            }
+        }
+
+        /// <summary>
+        /// Parses a Rapidmail reply. An error page that is no JSON gives null, and its text is
+        /// reported as detail in final.
+        /// </summary>
+        private static JObject ParseBody(IRestResponse restResponse, RapidMailAPIResponse final)
+        {
+            try
+            {
+                return JObject.Parse(restResponse.Content);
+            }
+            catch (JsonReaderException)
+            {
+                final.aPIInformation = new APIInformation { detail = restResponse.Content };
+                return null;
             }
         }
 
