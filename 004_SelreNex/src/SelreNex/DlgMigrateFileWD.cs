@@ -137,7 +137,8 @@ namespace SelreNex
 
         private void DeleteButtonClick(object sender, ButtonPressedEventArgs e)
         {
-            // The row handle counts in the view's order, which sorting changes, so the table row is looked up by it.
+            // The row handle counts in the view's order, which sorting changes, so the table row
+            // is looked up by it.
             int rowindex = ((GridView)gridControlIndexMapping.FocusedView).FocusedRowHandle;
 
             // The new-item row has a negative handle and is never removed here.
