@@ -83,7 +83,7 @@ namespace Cobra.CobraCommonProxy
                     {
                         leakAssemblys.Add(e.Name);
 
-                        Assembly rr = null;
+                        Assembly assembly = null;
 
                         Proxy executor = new Proxy();
 
@@ -94,22 +94,22 @@ namespace Cobra.CobraCommonProxy
                         {
                             // The folder search by simple name comes first. Loading by the full
                             // display name through Assembly.Load is the fallback.
-                            rr = LoadAssembly(executor, assemblyString.Value, proxyTypes);
+                            assembly = LoadAssembly(executor, assemblyString.Value, proxyTypes);
                         }
 
-                        if (rr == null)
+                        if (assembly == null)
                         {
-                            rr = executor.GetAssembly(e.Name);
+                            assembly = executor.GetAssembly(e.Name);
                         }
 
-                        return rr;
+                        return assembly;
                     }
                 });
         }
 
         private Assembly LoadAssembly(Proxy proxy, string name, AssemblyTypes proxyTypes)
         {
-            Assembly rr = null;
+            Assembly assembly = null;
 
             // DynamicLinkLibraries is 0, so this test always holds and the .dll name is always
             // built. The .exe name exists only when Executables is set.
@@ -123,22 +123,22 @@ namespace Cobra.CobraCommonProxy
 
                 // Within a folder .dll wins over .exe. Folders are searched in the order they were
                 // added, and the first hit ends the search.
-                if (System.IO.File.Exists(path) && rr == null)
+                if (System.IO.File.Exists(path) && assembly == null)
                 {
-                    rr = proxy.GetAssemblyFrom(path);
+                    assembly = proxy.GetAssemblyFrom(path);
                 }
                 // File.Exists returns false for null, so a missing .exe name just skips this
                 // check.
-                if (System.IO.File.Exists(executableString) && rr == null)
+                if (System.IO.File.Exists(executableString) && assembly == null)
                 {
-                    rr = proxy.GetAssemblyFrom(executableString);
+                    assembly = proxy.GetAssemblyFrom(executableString);
                 }
-                if (rr != null)
+                if (assembly != null)
                 {
                     break;
                 }
             }
-            return rr;
+            return assembly;
         }
 
         /// <summary>
