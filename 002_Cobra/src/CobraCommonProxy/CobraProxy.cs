@@ -69,19 +69,19 @@ namespace Cobra.CobraCommonProxy
             // Each name is tried only once per instance. Assembly.Load inside the handler can
             // raise AssemblyResolve again for the same name, and this list makes that nested call
             // return null instead of recursing. A name that failed once is not retried.
-            var leakAssemblys = new System.Collections.Generic.List<string>();
+            var triedNames = new System.Collections.Generic.List<string>();
             // Every instance adds its own handler, and it stays attached for the life of the
             // AppDomain.
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(
                 (s, e) =>
                 {
-                    if (leakAssemblys.Contains(e.Name))
+                    if (triedNames.Contains(e.Name))
                     {
                         return null;
                     }
                     else
                     {
-                        leakAssemblys.Add(e.Name);
+                        triedNames.Add(e.Name);
 
                         Assembly assembly = null;
 
