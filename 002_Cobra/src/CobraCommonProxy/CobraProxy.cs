@@ -153,21 +153,21 @@ namespace Cobra.CobraCommonProxy
             {
                 // get install directory from cobra
                 // class name for com component:
-                RegistryKey oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"APModuleManagerModule12.APModuleManager\CLSID");
-                string szGuid = oRgistryCurVer.GetValue("") as string;
-                oRgistryCurVer.Close();
-                oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"CLSID\" + szGuid + @"\InprocServer32");
+                RegistryKey registryKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"APModuleManagerModule12.APModuleManager\CLSID");
+                string szGuid = registryKey.GetValue("") as string;
+                registryKey.Close();
+                registryKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"CLSID\" + szGuid + @"\InprocServer32");
 
-                if (oRgistryCurVer == null)
+                if (registryKey == null)
                 {
                     // Covers a 32-bit registration seen from a 64-bit process.
-                    oRgistryCurVer = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"Wow6432Node\CLSID\" + szGuid + @"\InprocServer32");
+                    registryKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"Wow6432Node\CLSID\" + szGuid + @"\InprocServer32");
                 }
 
-                if (oRgistryCurVer != null)
+                if (registryKey != null)
                 {
-                    string szPath = oRgistryCurVer.GetValue("") as string;
-                    oRgistryCurVer.Close();
+                    string szPath = registryKey.GetValue("") as string;
+                    registryKey.Close();
 
                     if (!string.IsNullOrEmpty(szPath))
                     {
