@@ -28,13 +28,13 @@ namespace Cobra.CobraCommonProxy
         }
 
         //loads the assembly.
-        public Assembly GetAssembly(string AssemblyPath)
+        public Assembly GetAssembly(string assemblyName)
         {
             try
             {
                 // Takes a display name, not a path. Inside AssemblyResolve this call can raise the
                 // event again.
-                return Assembly.Load(AssemblyPath);
+                return Assembly.Load(assemblyName);
             }
             catch (Exception)
             {
