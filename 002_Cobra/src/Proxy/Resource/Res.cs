@@ -282,13 +282,13 @@ namespace Cobra.Proxy.Resource
                 if (view != null)
                 {
                     using (view)
-                    using (var view2 = view.OpenSubKey(keyPath))
+                    using (var viewSubKey = view.OpenSubKey(keyPath))
                     {
-                        if (view2 != null)
+                        if (viewSubKey != null)
                         {
                             // A missing value here gives an empty string rather than null, so
                             // defaultValue is not used in that case.
-                            retVal = view2.GetValue(valueName, string.Empty);
+                            retVal = viewSubKey.GetValue(valueName, string.Empty);
 
                             // The native key is missing and may not be writable (the machine-wide one needs
                             // administrator rights); the value read from the 32-bit view is kept either way.
