@@ -35,8 +35,8 @@ namespace SnapAddy_Client
 			this.SetTab();
 			try
 			{
-				string text = CobraMain.SystemPath + "RenraNex\\SelreNex.dll";
-				if (!File.Exists(text))
+				string dllPath = CobraMain.SystemPath + "RenraNex\\SelreNex.dll";
+				if (!File.Exists(dllPath))
 				{
 					File.AppendAllText(Path.GetTempPath() + "cobra_snapADDYapi.log", string.Format("{0} -> SelreNex.dll nicht gefunden", DateTime.UtcNow));
 				}
@@ -44,23 +44,23 @@ namespace SnapAddy_Client
 				{
 					// The helper libraries load in order, and each later file is checked only when
 					// the earlier ones were found.
-					Assembly.UnsafeLoadFrom(text);
-					text = CobraMain.SystemPath + "RenraNex\\log4net.dll";
-					if (!File.Exists(text))
+					Assembly.UnsafeLoadFrom(dllPath);
+					dllPath = CobraMain.SystemPath + "RenraNex\\log4net.dll";
+					if (!File.Exists(dllPath))
 					{
 						File.AppendAllText(Path.GetTempPath() + "cobra_snapADDYapi.log", string.Format("{0} -> log4net.dll nicht gefunden", DateTime.UtcNow));
 					}
 					else
 					{
-						Assembly.UnsafeLoadFrom(text);
-						text = CobraMain.SystemPath + "RenraNex\\SnapAddyApi\\SnapAddy_API.dll";
-						if (!File.Exists(text))
+						Assembly.UnsafeLoadFrom(dllPath);
+						dllPath = CobraMain.SystemPath + "RenraNex\\SnapAddyApi\\SnapAddy_API.dll";
+						if (!File.Exists(dllPath))
 						{
 							File.AppendAllText(Path.GetTempPath() + "cobra_snapADDYapi.log", string.Format("{0} -> SnapAddy_API.dll nicht gefunden", DateTime.UtcNow));
 						}
 						else
 						{
-							Type type = Assembly.UnsafeLoadFrom(text).GetType("SnapAddy_API.Program");
+							Type type = Assembly.UnsafeLoadFrom(dllPath).GetType("SnapAddy_API.Program");
 							object obj = Activator.CreateInstance(type);
 							MethodInfo method = type.GetMethod("Init");
 							// Init is called with no arguments. If it returns anything other than
