@@ -61,11 +61,11 @@ namespace SnapAddy_Client
 						else
 						{
 							Type type = Assembly.UnsafeLoadFrom(dllPath).GetType("SnapAddy_API.Program");
-							object obj = Activator.CreateInstance(type);
+							object program = Activator.CreateInstance(type);
 							MethodInfo method = type.GetMethod("Init");
 							// Init is called with no arguments. If it returns anything other than
 							// a List<RibbonTab>, the cast throws and the catch below handles it.
-							this._tabs = (List<RibbonTab>)method.Invoke(obj, null);
+							this._tabs = (List<RibbonTab>)method.Invoke(program, null);
 						}
 					}
 				}
