@@ -123,19 +123,19 @@ namespace Cobra.Proxy.Resource
             }
 
             // An unknown or empty value ends up as an empty string.
-            return GetLanguageByCalendarId(cultureInfo);
+            return GetLanguageByLanguageId(cultureInfo);
         }
 
         /// <summary>
-        /// Übersetzt eine Kalender ID in eine Sprache
+        /// Übersetzt eine Sprach-ID in eine Sprache
         /// </summary>
-        /// <param name="calendarId">Sprache zb. '9'</param>
+        /// <param name="languageId">Sprache zb. '9'</param>
         /// <returns></returns>
-        private static string GetLanguageByCalendarId(string calendarId)
+        private static string GetLanguageByLanguageId(string languageId)
         {
             // Matching is on the exact text, so "0704" and "704" are different keys. For example,
             // "1031" gives "de-DE" and "9" gives "en".
-            switch (calendarId)
+            switch (languageId)
             {
                 case "7":
                     {
