@@ -48,7 +48,7 @@ namespace SelreNex
             // either case counts as no configuration.
             if (setting_windreamECM.Length == 0)
             {
-                Form dlg_Fehler = (Form)new Dlg_StatusMessage(
+                Form dlg_Fehler = new Dlg_StatusMessage(
                     CL_Functions.getLanguageString("windreamSystemInfo"),
                     CL_Functions.getLanguageString("windreamConfigMissing"),
                     Properties.Resources.cancel_32x32);
@@ -72,7 +72,7 @@ namespace SelreNex
             }
             catch
             {
-                Form dlg_Fehler = (Form)new Dlg_StatusMessage(
+                Form dlg_Fehler = new Dlg_StatusMessage(
                     CL_Functions.getLanguageString("windreamSystemInfo"),
                     CL_Functions.getLanguageString("windreamConfigInvalid"),
                     Properties.Resources.cancel_32x32);
@@ -199,7 +199,7 @@ namespace SelreNex
             }
             catch 
             {
-                Form dlg_Fehler = (Form)new Dlg_StatusMessage(
+                Form dlg_Fehler = new Dlg_StatusMessage(
                 CL_Functions.getLanguageString("windreamSystemInfo"),
                 CL_Functions.getLanguageString("windreamIndexesFailed"),
                 Properties.Resources.cancel_32x32);

@@ -618,7 +618,7 @@ namespace SelreNex
             {
                 // With a limit, progress follows migrated documents against the limit, e.g. 30 of
                 // 50 gives 60.
-                this.MigProgress.Position = (int)((100 * this.migrated) / this.stopLimit);
+                this.MigProgress.Position = (100 * this.migrated) / this.stopLimit;
             }
             else
             {

@@ -338,7 +338,7 @@ namespace SelreNex
                 Session _CobraSession = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
                 // The database GUID is stored as a Setting row named "DBGuid". A missing row or
                 // any exception gives an empty string, and errors are logged, not thrown.
-                var setting = ((Session)_CobraSession).FindObject<Cobra.Common.Database.Setting>(CriteriaOperator.Parse("[PropertyName]=?", "DBGuid"));
+                var setting = _CobraSession.FindObject<Cobra.Common.Database.Setting>(CriteriaOperator.Parse("[PropertyName]=?", "DBGuid"));
 
                 if (setting != null)
                 {

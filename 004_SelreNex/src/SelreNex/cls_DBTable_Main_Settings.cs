@@ -532,7 +532,7 @@ namespace SelreNex
                 }
             }
 
-            ((DevExpress.Xpo.Session)uoWSys).ExecuteNonQuery("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
+            uoWSys.ExecuteNonQuery("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
                 "] SET [Value]=@value WHERE [Setting] = '" + CobraSystemPath + "'", new string[] { "@value" }, new object[] { CobraMain.SystemPath });
             uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
                 "] SET [Value]='" + CobraMain.CobraSystemInfo.LicenseCount + "' WHERE [Setting] = '" + CobraLicenseCount + "'", 60);
@@ -543,7 +543,7 @@ namespace SelreNex
                 "] SET [Value]='" + uoWSys.ServerName + "' WHERE [Setting] = '" + SqlServer + "'", 60);
             uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
                 "] SET [Value]='" + sqlVersion + "' WHERE [Setting] = '" + SqlVersion + "'", 60);
-            ((DevExpress.Xpo.Session)uoWSys).ExecuteNonQuery("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
+            uoWSys.ExecuteNonQuery("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
                 "] SET [Value]=@value WHERE [Setting] = '" + SqlConnString + "'", new string[] { "@value" }, new object[] { uoWSys.SQLConnectionString });
             uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName +
                 "] SET [Value]='" + CobraMain.UnitOfWorkProvider.UnitOfWorkUserDB.DatabaseName + "' WHERE [Setting] = '" +
