@@ -68,7 +68,7 @@ namespace SelreNex
                 configexists = true;
 
                 XmlNode pathnode = xdoc.SelectSingleNode("/Settings/CobraRoot");
-                rootpath = pathnode.InnerText.ToString();
+                rootpath = pathnode.InnerText;
             }
             catch
             {

@@ -237,7 +237,7 @@ namespace SelreNex
                                         {
                                             filepath = DMSFile.GetPath(fileidentifier);
                                             strIndexPathShort = DMSFile.GetRelPath(fileidentifier);
-                                            txtCurrentDoc.Text = filepath.ToString();
+                                            txtCurrentDoc.Text = filepath;
                                             txtCurrentDoc.Refresh();
                                         }
                                     }
@@ -247,7 +247,7 @@ namespace SelreNex
                                         if (DMSFile_NoDMS.DoesFileExist(fileidentifier))
                                         {
                                             filepath = DMSFile_NoDMS.GetPath(fileidentifier);
-                                            txtCurrentDoc.Text = filepath.ToString();
+                                            txtCurrentDoc.Text = filepath;
                                             txtCurrentDoc.Refresh();
                                         }
                                     }
@@ -258,7 +258,7 @@ namespace SelreNex
                                         if (DMSFile_NoDMS.DoesFileExist(fileidentifier))
                                         {
                                             filepath = DMSFile_NoDMS.GetPath(fileidentifier);
-                                            txtCurrentDoc.Text = filepath.ToString();
+                                            txtCurrentDoc.Text = filepath;
                                             txtCurrentDoc.Refresh();
                                         }
                                     }

@@ -54,7 +54,6 @@ namespace SelreNex
         {
             CL_Functions.logUsage("windream System Info");
             this.Show();
-            var definedUnitOfWork = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
             // Overrides the fixed title set in InitializeComponent.
             this.Text = Properties.Resources.CL_ProductName + " - windream System Info";
             this.windreamConnection = new CL_windreamConnection();
@@ -62,7 +61,7 @@ namespace SelreNex
             // the connection object holds, and the session is still ended.
             if (!this.windreamConnection.Login2Windream())
             {
-                int num = (int) new Dlg_StatusMessage(CL_Functions.getLanguageString("windreamSystemInfo"), CL_Functions.getLanguageString("windreamLoginFailed"), Properties.Resources.cancel_32x32).ShowDialog();
+                new Dlg_StatusMessage(CL_Functions.getLanguageString("windreamSystemInfo"), CL_Functions.getLanguageString("windreamLoginFailed"), Properties.Resources.cancel_32x32).ShowDialog();
             }
             this.txtWDUser.Text = this.windreamConnection.WDuser;
             this.txtWDServername.Text = this.windreamConnection.WDServername;

@@ -386,8 +386,7 @@ namespace SelreNex
                     // among the routes found.
                     if (routeToField == null)
                     {
-                        TableInfo tableInfoFromRO = tiFromRO;
-                        List<RelationRoute> allRoutes = ids.GetRelationRoutes(tableInfoFromRO, documentField.Table).ToList();
+                        List<RelationRoute> allRoutes = ids.GetRelationRoutes(tiFromRO, documentField.Table).ToList();
 
                         if (allRoutes.Count > 0)
                         {
@@ -678,7 +677,7 @@ namespace SelreNex
                 return kwValue.ToString();
             }
 
-            return string.Empty; ;
+            return string.Empty;
         }
 
         // Bevorzugt die SuperID-Route, sonst die erste gefundene Route
