@@ -73,7 +73,7 @@ namespace SelreNex
             cmbWMObjectType.Properties.Items.AddRange(_wmObjects.Keys);
         }
 
-        void DlgMigrateCobraWDLoad(object sender, EventArgs e)
+        void DlgMigrateFileWDLoad(object sender, EventArgs e)
         {
             CL_Functions.logUsage("windream Dokumentenübernahme");
             Text = Properties.Resources.CL_ProductName + " - windream Dokumentenübernahme";
@@ -708,7 +708,7 @@ namespace SelreNex
             this.Name = "DlgMigrateFileWD";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "CL CRMTools - windream Dokumentenübernahme";
-            this.Load += new System.EventHandler(this.DlgMigrateCobraWDLoad);
+            this.Load += new System.EventHandler(this.DlgMigrateFileWDLoad);
             ((System.ComponentModel.ISupportInitialize)(this.bindingSource1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.checkLimitFiles.Properties)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.comboMigDocs.Properties)).EndInit();
