@@ -37,7 +37,7 @@ namespace SelreNex
 
             int inst = dbts.CheckInstallation();
             // A role id of 0 means the address has no link row.
-            int roleid1 = 0, roleid2 = 0, addressid = 0;
+            int roleid1 = 0, roleid2 = 0, linkid2 = 0;
             string fn = "", ln = "";
 
             if (inst != 0)
@@ -74,7 +74,7 @@ namespace SelreNex
                         if (_reader.Read())
                         {
                             roleid2 = int.Parse(string.Format("{0}", _reader.GetString(0)));
-                            addressid = int.Parse(string.Format("{0}", _reader.GetString(1)));
+                            linkid2 = int.Parse(string.Format("{0}", _reader.GetString(1)));
                         }
                         _reader.Close();
 
@@ -92,16 +92,16 @@ namespace SelreNex
                             {
                                 _uow.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] SET [" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "]='" + roleid1 + "' WHERE [" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "]='" + roleid2 + "'", 60);
                                 _uow.ExecuteSql("DELETE FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_Roles) + "] WHERE [ID]='" + roleid2 + "'", 60);
-                                // addressid is adr2's link row, which now points to role1.
-                                _protocol.ProceedCobraURL("cobra://goto/" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "/ID=" + addressid.ToString());
+                                // linkid2 is adr2's link row, which now points to role1.
+                                _protocol.ProceedCobraURL("cobra://goto/" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "/ID=" + linkid2.ToString());
                             }
                             else
                             {
                                 // Only adr1 has a role, so adr2 joins it and the new link row is
                                 // shown.
-                                int newrole = (int)_uow.ExecuteScalar("INSERT INTO [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] (" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "," + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKAddresses) + ") VALUES (" + roleid1 + "," + adr2 + ");SELECT CAST(scope_identity() AS int)");
+                                int newlink = (int)_uow.ExecuteScalar("INSERT INTO [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] (" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "," + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKAddresses) + ") VALUES (" + roleid1 + "," + adr2 + ");SELECT CAST(scope_identity() AS int)");
                                 _uow.CommitChanges();
-                                _protocol.ProceedCobraURL("cobra://goto/" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "/ID=" + newrole.ToString());
+                                _protocol.ProceedCobraURL("cobra://goto/" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "/ID=" + newlink.ToString());
                             }
                         }
                         else if (roleid2 > 0)
@@ -110,7 +110,7 @@ namespace SelreNex
                             // existing link row.
                             _ = (int)_uow.ExecuteScalar("INSERT INTO [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] (" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "," + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKAddresses) + ") VALUES (" + roleid2 + "," + adr1 + ");SELECT CAST(scope_identity() AS int)");
                             _uow.CommitChanges();
-                            _protocol.ProceedCobraURL("cobra://goto/" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "/ID=" + addressid.ToString());
+                            _protocol.ProceedCobraURL("cobra://goto/" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "/ID=" + linkid2.ToString());
                         }
                         else
                         {
@@ -119,9 +119,9 @@ namespace SelreNex
                             // the names are doubled so they stay inside the SQL string literals.
                             int newrole = (int)_uow.ExecuteScalar("INSERT INTO [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_Roles) + "] (" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_Lastname) + "," + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_Firstname) + ") VALUES ('" + ln.Replace("'", "''") + "','" + fn.Replace("'", "''") + "');SELECT CAST(scope_identity() AS int)");
                             _uow.ExecuteSql("INSERT INTO [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] (" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "," + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKAddresses) + ") VALUES (" + newrole + "," + adr1 + ")", 60);
-                            int newaddress = (int)_uow.ExecuteScalar("INSERT INTO [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] (" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "," + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKAddresses) + ") VALUES (" + newrole + "," + adr2 + ");SELECT CAST(scope_identity() AS int)");
+                            int newlink = (int)_uow.ExecuteScalar("INSERT INTO [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "] (" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKRoles) + "," + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Field_FKAddresses) + ") VALUES (" + newrole + "," + adr2 + ");SELECT CAST(scope_identity() AS int)");
                             _uow.CommitChanges();
-                            _protocol.ProceedCobraURL("cobra://goto/" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "/ID=" + newaddress.ToString());
+                            _protocol.ProceedCobraURL("cobra://goto/" + dbts.GetValue(Resources.CL_Module_Roles, Resources.CL_DBEntry_Roles_Table_AddressLink) + "/ID=" + newlink.ToString());
                         }
                         // Resetting the caption and both ids returns the command to its first
                         // step, whatever branch ran.
