@@ -186,8 +186,8 @@ namespace SelreNex
 
                 StringBuilder sbLogging = new StringBuilder();
                 //header line
-                string logheader = string.Format("Referenz;Quelle;Ziel");
-                sbLogging.AppendLine(logheader);
+                string logLine = string.Format("Referenz;Quelle;Ziel");
+                sbLogging.AppendLine(logLine);
 
                 // In T-SQL LIKE, '*' is a literal character and '%' is the wildcard, so this
                 // excludes values that start with "WindreamECM*" and empty values. Each distinct
@@ -265,8 +265,8 @@ namespace SelreNex
                                 }
                                 catch
                                 {
-                                    logheader = string.Format("{0};{1};{2}", fileidentifier, "Unknown error", "");
-                                    sbLogging.AppendLine(logheader);
+                                    logLine = string.Format("{0};{1};{2}", fileidentifier, "Unknown error", "");
+                                    sbLogging.AppendLine(logLine);
                                 }
 
                                 if (filepath != "")
@@ -525,24 +525,24 @@ namespace SelreNex
                                         // leaving the target column empty.
                                         sourceLogging = filepath;
 
-                                        logheader = string.Format("{0};{1};{2}", fileidentifier, sourceLogging, targetLogging);
+                                        logLine = string.Format("{0};{1};{2}", fileidentifier, sourceLogging, targetLogging);
 
-                                        sbLogging.AppendLine(logheader);
+                                        sbLogging.AppendLine(logLine);
                                     }
                                     catch (COMException ze) {
-                                        logheader = string.Format("{0};{1};{2}", fileidentifier, filepath, (ze.Message + " (" + strPath + strFilename + ")"));
-                                        sbLogging.AppendLine(logheader);
+                                        logLine = string.Format("{0};{1};{2}", fileidentifier, filepath, (ze.Message + " (" + strPath + strFilename + ")"));
+                                        sbLogging.AppendLine(logLine);
                                     }
                                     catch (Exception ex)
                                     {
-                                        logheader = string.Format("{0};{1};{2}", fileidentifier, filepath, (ex.Message + " (" + strPath + strFilename + ")"));
-                                        sbLogging.AppendLine(logheader);
+                                        logLine = string.Format("{0};{1};{2}", fileidentifier, filepath, (ex.Message + " (" + strPath + strFilename + ")"));
+                                        sbLogging.AppendLine(logLine);
                                     }
                                 }
                                 else
                                 {
-                                    logheader = string.Format("{0};{1};{2}", fileidentifier, "File Not Found", "");
-                                    sbLogging.AppendLine(logheader);
+                                    logLine = string.Format("{0};{1};{2}", fileidentifier, "File Not Found", "");
+                                    sbLogging.AppendLine(logLine);
                                 }
 
                                 // Every record counts as checked, including failed and not-found
@@ -569,8 +569,8 @@ namespace SelreNex
                         }
                         catch
                         {
-                            logheader = string.Format("{0};{1};{2}", fileidentifier, "Error", "");
-                            sbLogging.AppendLine(logheader);
+                            logLine = string.Format("{0};{1};{2}", fileidentifier, "Error", "");
+                            sbLogging.AppendLine(logLine);
                         }
 
                     }

@@ -357,11 +357,11 @@ namespace SelreNex
             RepositoryItemGridLookUpEdit ri = new RepositoryItemGridLookUpEdit();
             ri.DisplayMember = "Name";
             ri.ValueMember = "Spalte";
-            _wmObjects.TryGetValue(cmbWMObjectType.Text, out List<WindreamIndex> tmpVal);
+            _wmObjects.TryGetValue(cmbWMObjectType.Text, out List<WindreamIndex> indexFields);
             // For a type name missing from _wmObjects, the lookup is left without a data source.
-            if (tmpVal != null)
+            if (indexFields != null)
             {
-                ri.DataSource = tmpVal;
+                ri.DataSource = indexFields;
             }
             gridViewIndexMapping.Columns["windream"].ColumnEdit = ri;
         }
