@@ -69,8 +69,8 @@ namespace SelreNex
         public static void CheckFuncDecimalToBinaryExist()
         {
             CobraUnitOfWork dwh = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-            string f = dwh.ExecuteScalar("SELECT COUNT(*) FROM [dbo].[sysobjects] WHERE [name] = 'CL_DecimalToBinary' AND [type]='FN'").ToString();
-            if(f == "0")
+            string count = dwh.ExecuteScalar("SELECT COUNT(*) FROM [dbo].[sysobjects] WHERE [name] = 'CL_DecimalToBinary' AND [type]='FN'").ToString();
+            if(count == "0")
             {
                 dwh.ExecuteSql("CREATE FUNCTION [dbo].[CL_DecimalToBinary] (@Input bigint) RETURNS varchar(255) AS BEGIN DECLARE @Output varchar(255) = '' WHILE @Input > 0 BEGIN SET @Output = @Output + CAST((@Input % 2) AS varchar) SET @Input = @Input / 2 END RETURN REVERSE(@Output) END", 60);
             }
@@ -104,12 +104,12 @@ namespace SelreNex
             CobraUnitOfWork dwh = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
             List<string[]> result = new List<string[]>();
 
-            SqlDataReader fkReader = dwh.ExecuteReader("SELECT fi.[USERLEVEL_NAME],fi.[LOGICAL_NAME],t.[USERLEVEL_NAME],t.[LOGICAL_NAME] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_FIELDINFOS] fi,[" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_TABLES] t WHERE t.ID=fi.TABLE_ID AND fi.LOGICAL_NAME LIKE 'STREET%' AND t.[LOGICAL_NAME]='ADDRESSES' ORDER BY fi.USERLEVEL_NAME ASC");
-            while (fkReader.Read())
+            SqlDataReader reader = dwh.ExecuteReader("SELECT fi.[USERLEVEL_NAME],fi.[LOGICAL_NAME],t.[USERLEVEL_NAME],t.[LOGICAL_NAME] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_FIELDINFOS] fi,[" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_TABLES] t WHERE t.ID=fi.TABLE_ID AND fi.LOGICAL_NAME LIKE 'STREET%' AND t.[LOGICAL_NAME]='ADDRESSES' ORDER BY fi.USERLEVEL_NAME ASC");
+            while (reader.Read())
             {
-                result.Add(new string[] { String.Format("{0}", fkReader.GetString(3)), String.Format("{0}", fkReader.GetString(1)), String.Format("{0}", fkReader.GetString(2)), String.Format("{0}", fkReader.GetString(0)) });
+                result.Add(new string[] { String.Format("{0}", reader.GetString(3)), String.Format("{0}", reader.GetString(1)), String.Format("{0}", reader.GetString(2)), String.Format("{0}", reader.GetString(0)) });
             }
-            fkReader.Close();
+            reader.Close();
 
             return result;
         }
@@ -123,12 +123,12 @@ namespace SelreNex
             CobraUnitOfWork dwh = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
             List<string[]> result = new List<string[]>();
 
-            SqlDataReader fkReader = dwh.ExecuteReader("SELECT fi.[USERLEVEL_NAME],fi.[LOGICAL_NAME],t.[USERLEVEL_NAME],t.[LOGICAL_NAME] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_FIELDINFOS] fi,[" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_TABLES] t WHERE t.ID=fi.TABLE_ID AND fi.LOGICAL_NAME LIKE 'COUNTRY%' AND t.[LOGICAL_NAME]='ADDRESSES' ORDER BY fi.USERLEVEL_NAME ASC");
-            while (fkReader.Read())
+            SqlDataReader reader = dwh.ExecuteReader("SELECT fi.[USERLEVEL_NAME],fi.[LOGICAL_NAME],t.[USERLEVEL_NAME],t.[LOGICAL_NAME] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_FIELDINFOS] fi,[" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_TABLES] t WHERE t.ID=fi.TABLE_ID AND fi.LOGICAL_NAME LIKE 'COUNTRY%' AND t.[LOGICAL_NAME]='ADDRESSES' ORDER BY fi.USERLEVEL_NAME ASC");
+            while (reader.Read())
             {
-                result.Add(new string[] { String.Format("{0}", fkReader.GetString(3)), String.Format("{0}", fkReader.GetString(1)), String.Format("{0}", fkReader.GetString(2)), String.Format("{0}", fkReader.GetString(0)) });
+                result.Add(new string[] { String.Format("{0}", reader.GetString(3)), String.Format("{0}", reader.GetString(1)), String.Format("{0}", reader.GetString(2)), String.Format("{0}", reader.GetString(0)) });
             }
-            fkReader.Close();
+            reader.Close();
 
             return result;
         }
@@ -142,12 +142,12 @@ namespace SelreNex
             CobraUnitOfWork dwh = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
             List<string[]> result = new List<string[]>();
 
-            SqlDataReader fkReader = dwh.ExecuteReader("SELECT fi.[USERLEVEL_NAME],fi.[LOGICAL_NAME],t.[USERLEVEL_NAME],t.[LOGICAL_NAME] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_FIELDINFOS] fi,[" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_TABLES] t WHERE t.ID=fi.TABLE_ID AND fi.LOGICAL_NAME LIKE 'ZIP%' AND t.[LOGICAL_NAME]='ADDRESSES' ORDER BY fi.USERLEVEL_NAME ASC");
-            while (fkReader.Read())
+            SqlDataReader reader = dwh.ExecuteReader("SELECT fi.[USERLEVEL_NAME],fi.[LOGICAL_NAME],t.[USERLEVEL_NAME],t.[LOGICAL_NAME] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_FIELDINFOS] fi,[" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_TABLES] t WHERE t.ID=fi.TABLE_ID AND fi.LOGICAL_NAME LIKE 'ZIP%' AND t.[LOGICAL_NAME]='ADDRESSES' ORDER BY fi.USERLEVEL_NAME ASC");
+            while (reader.Read())
             {
-                result.Add(new string[] { String.Format("{0}", fkReader.GetString(3)), String.Format("{0}", fkReader.GetString(1)), String.Format("{0}", fkReader.GetString(2)), String.Format("{0}", fkReader.GetString(0)) });
+                result.Add(new string[] { String.Format("{0}", reader.GetString(3)), String.Format("{0}", reader.GetString(1)), String.Format("{0}", reader.GetString(2)), String.Format("{0}", reader.GetString(0)) });
             }
-            fkReader.Close();
+            reader.Close();
 
             return result;
         }
@@ -161,12 +161,12 @@ namespace SelreNex
             CobraUnitOfWork dwh = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
             List<string[]> result = new List<string[]>();
 
-            SqlDataReader fkReader = dwh.ExecuteReader("SELECT fi.[USERLEVEL_NAME],fi.[LOGICAL_NAME],t.[USERLEVEL_NAME],t.[LOGICAL_NAME] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_FIELDINFOS] fi,[" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_TABLES] t WHERE t.ID=fi.TABLE_ID AND fi.LOGICAL_NAME LIKE 'CITY%' AND t.[LOGICAL_NAME]='ADDRESSES' ORDER BY fi.USERLEVEL_NAME ASC");
-            while (fkReader.Read())
+            SqlDataReader reader = dwh.ExecuteReader("SELECT fi.[USERLEVEL_NAME],fi.[LOGICAL_NAME],t.[USERLEVEL_NAME],t.[LOGICAL_NAME] FROM [" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_FIELDINFOS] fi,[" + CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.DatabaseName + "].[dbo].[AP_TABLES] t WHERE t.ID=fi.TABLE_ID AND fi.LOGICAL_NAME LIKE 'CITY%' AND t.[LOGICAL_NAME]='ADDRESSES' ORDER BY fi.USERLEVEL_NAME ASC");
+            while (reader.Read())
             {
-                result.Add(new string[] { String.Format("{0}", fkReader.GetString(3)), String.Format("{0}", fkReader.GetString(1)), String.Format("{0}", fkReader.GetString(2)), String.Format("{0}", fkReader.GetString(0)) });
+                result.Add(new string[] { String.Format("{0}", reader.GetString(3)), String.Format("{0}", reader.GetString(1)), String.Format("{0}", reader.GetString(2)), String.Format("{0}", reader.GetString(0)) });
             }
-            fkReader.Close();
+            reader.Close();
 
             return result;
         }

@@ -752,15 +752,15 @@ namespace SelreNex
         private string GetFieldValue(DmsKeywordDef kwDef, string TableName, int recordId)
         {
             object kwValue = "";
-            ReadOnlyDynamicClass o = null;
+            ReadOnlyDynamicClass record = null;
 
             if (recordId != 0)
             {
                 TableInfo ti = CobraMain.Container.ResolveType<IDatabaseSchema>().GetTableByName(TableName);
-                o = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.GetObjectByKey(ti.GetXPClassInfo(), recordId) as Cobra.Common.Database.Data.ReadOnlyDynamicClass;
+                record = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork.GetObjectByKey(ti.GetXPClassInfo(), recordId) as Cobra.Common.Database.Data.ReadOnlyDynamicClass;
             }
 
-            kwValue = GetFieldValue(kwDef, TableName, o, null);
+            kwValue = GetFieldValue(kwDef, TableName, record, null);
 
             if (kwValue != null)
             {

@@ -159,7 +159,7 @@ namespace SelreNex
             ManagementObject oselement = new ManagementObjectSearcher("select * from Win32_OperatingSystem").Get().Cast<ManagementObject>().First();
             // Caption is trimmed before joining. For example, Caption "Windows X ", Version "1.2"
             // and architecture "64-bit" give "Windows X 1.2 (64-bit)".
-            string mymyos = ((string)oselement["Caption"]).Trim() + " " + (string)oselement["Version"] + " (" + (string)oselement["OSArchitecture"] + ")";
+            string myos = ((string)oselement["Caption"]).Trim() + " " + (string)oselement["Version"] + " (" + (string)oselement["OSArchitecture"] + ")";
 
             //Pfad und Programmname auslesen
             string myfilepath = System.String.Empty;
@@ -257,14 +257,14 @@ namespace SelreNex
 
                 // PcIP is always written as an empty string, and LastLogin comes from the server
                 // clock. One row per PcName is kept only by this count-then-insert.
-                uoWSys.ExecuteSql("INSERT INTO [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName + "] ([PcName],[PcIP],[LastLogin],[cobraClient],[cobraVersion],[ProgramDir],[OS],[CPU],[Monitor]) VALUES ('" + pcname?.Replace("'", "''") + "','',GETDATE(),'" + myprogramname?.Replace("'", "''") + "','" + myprogramversion?.Replace("'", "''") + "','" + myfilepath?.Replace("'", "''") + "','" + mymyos?.Replace("'", "''") + "','" + processorName?.Replace("'", "''") + "','" + mymonitor?.Replace("'", "''") + "')", 60);
+                uoWSys.ExecuteSql("INSERT INTO [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName + "] ([PcName],[PcIP],[LastLogin],[cobraClient],[cobraVersion],[ProgramDir],[OS],[CPU],[Monitor]) VALUES ('" + pcname?.Replace("'", "''") + "','',GETDATE(),'" + myprogramname?.Replace("'", "''") + "','" + myprogramversion?.Replace("'", "''") + "','" + myfilepath?.Replace("'", "''") + "','" + myos?.Replace("'", "''") + "','" + processorName?.Replace("'", "''") + "','" + mymonitor?.Replace("'", "''") + "')", 60);
 
             }
             else
             {
 
                 // Every column is overwritten with the current values, which also clears PcIP.
-                uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName + "] SET [PcIP]='', [LastLogin] = GETDATE(), [cobraClient]='" + myprogramname?.Replace("'", "''") + "',[cobraVersion]='" + myprogramversion?.Replace("'", "''") + "',[ProgramDir]='" + myfilepath?.Replace("'", "''") + "',[OS]='" + mymyos?.Replace("'", "''") + "',[CPU]='" + processorName?.Replace("'", "''") + "',[Monitor]='" + mymonitor?.Replace("'", "''") + "' WHERE [PcName]='" + pcname?.Replace("'", "''") + "'", 60);
+                uoWSys.ExecuteSql("UPDATE [" + CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName + "].[dbo].[" + tableName + "] SET [PcIP]='', [LastLogin] = GETDATE(), [cobraClient]='" + myprogramname?.Replace("'", "''") + "',[cobraVersion]='" + myprogramversion?.Replace("'", "''") + "',[ProgramDir]='" + myfilepath?.Replace("'", "''") + "',[OS]='" + myos?.Replace("'", "''") + "',[CPU]='" + processorName?.Replace("'", "''") + "',[Monitor]='" + mymonitor?.Replace("'", "''") + "' WHERE [PcName]='" + pcname?.Replace("'", "''") + "'", 60);
 
             }//Ende Prüfung ob Datensatz vorhanden ist
 
