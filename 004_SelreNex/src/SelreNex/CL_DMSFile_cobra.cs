@@ -116,7 +116,7 @@ namespace SelreNex
                 // Single quotes are doubled because the ID is placed inside a quoted SQL literal.
                 string possibleId = parts[1].Replace("'", "''");
 
-                // Original logic: skip if baseString starts with "["
+                // Skip if baseString starts with "["
                 if (baseString.StartsWith("["))
                     return false;
 
