@@ -865,8 +865,7 @@ namespace LanvaRia.Communications
                     if (restResponse.StatusCode == HttpStatusCode.OK)
                     {
 
-                        var content = restResponse.Content;
-                        JObject response = JObject.Parse(content);
+                        JObject response = JObject.Parse(restResponse.Content);
                         final.importResponse = response.ToObject<SelreNex.LanvaRia.Libraries.Raidmail.ImportResponse>();
                     }
                     else if (restResponse.StatusCode == HttpStatusCode.ServiceUnavailable)
@@ -931,8 +930,7 @@ namespace LanvaRia.Communications
                     if (restResponse.StatusCode == HttpStatusCode.OK)
                     {
 
-                        var content = restResponse.Content;
-                        JObject response = JObject.Parse(content);
+                        JObject response = JObject.Parse(restResponse.Content);
                         final.ImportResponse = response.ToObject<InxmailImportResponse>();
                     }
                     else if (restResponse.StatusCode == HttpStatusCode.ServiceUnavailable)
@@ -1775,8 +1773,7 @@ namespace LanvaRia.Communications
                         }
                         else
                         {
-                            InxmailRecipientReceive recipient = response.ToObject<InxmailRecipientReceive>();
-                            final.Recipient = recipient;
+                            final.Recipient = response.ToObject<InxmailRecipientReceive>();
                             break;
                         }
 
@@ -1900,8 +1897,7 @@ namespace LanvaRia.Communications
                         }
                         else
                         {
-                            InxmailLists list = response.ToObject<InxmailLists>();
-                            final.List = list;
+                            final.List = response.ToObject<InxmailLists>();
                             break;
                         }
 

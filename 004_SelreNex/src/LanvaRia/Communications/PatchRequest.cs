@@ -185,8 +185,7 @@ namespace LanvaRia.Communications
 
                 }
 
-                var i = client.Execute(request);
-                return i;
+                return client.Execute(request);
             }
             catch (Exception e)
             {

@@ -167,8 +167,7 @@ namespace LanvaRia.Communications
                 }
                 request.UseDefaultCredentials = true;
 
-                IRestResponse reponse = ExecuteRequest(method);
-                return reponse;
+                return ExecuteRequest(method);
             }
             catch (Exception ex)
             {
@@ -194,9 +193,7 @@ namespace LanvaRia.Communications
 
                 request.UseDefaultCredentials = true;
 
-                IRestResponse reponse = ExecuteRequest(method);
-
-                return reponse;
+                return ExecuteRequest(method);
             }
             catch (Exception ex)
             {
@@ -293,14 +290,12 @@ namespace LanvaRia.Communications
         /// </summary>
         protected APIInformation SetNoConnection()
         {
-            APIInformation aPIInformation =
-                           new APIInformation()
-                           {
-                               title = "keine Internetverbindung",
-                               detail = "es konnte keine Verbindung zum Newsletter hergestellt werden",
-                               status = "0"
-                           };
-            return aPIInformation;
+            return new APIInformation()
+            {
+                title = "keine Internetverbindung",
+                detail = "es konnte keine Verbindung zum Newsletter hergestellt werden",
+                status = "0"
+            };
         }
 
         protected object ProcessResponse<T>(IRestResponse response, RAMAPIResponse aPIRepsonse, object @object) where T : class
