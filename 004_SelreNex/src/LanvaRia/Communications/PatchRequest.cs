@@ -84,11 +84,11 @@ namespace LanvaRia.Communications
 
 
             // Inxmail addresses the recipient by e-mail address.
-            IRestResponse responseString = PatchData($"{Endpoints.recipients}/{recipient.Email}", API.Inxmail, Type.Recipients, recipient);
+            IRestResponse restResponse = PatchData($"{Endpoints.recipients}/{recipient.Email}", API.Inxmail, Type.Recipients, recipient);
 
             // A null reply means PatchData caught an exception; status 0 means no HTTP response
             // arrived. Both are reported as a lost connection.
-            if (responseString == null || responseString.StatusCode == 0)
+            if (restResponse == null || restResponse.StatusCode == 0)
             {
                  response.aPIInformation = SetNoConnection();
                 return response;
@@ -96,8 +96,8 @@ namespace LanvaRia.Communications
 
             try
             {
-                var resJObject = JObject.Parse(responseString.Content);
-                response.Recipient = responseString.StatusCode == System.Net.HttpStatusCode.OK ? resJObject.ToObject<InxmailRecipientReceive>() : null;
+                var resJObject = JObject.Parse(restResponse.Content);
+                response.Recipient = restResponse.StatusCode == System.Net.HttpStatusCode.OK ? resJObject.ToObject<InxmailRecipientReceive>() : null;
                 // When the status is an error (any JSON object maps to a recipient), the body is
                 // read as error information instead.
                 if (response.Recipient == null)
@@ -124,9 +124,9 @@ namespace LanvaRia.Communications
             RapidMailAPIResponse response = new RapidMailAPIResponse();
 
             // RapidMail addresses the recipient by its numeric id.
-            IRestResponse responseString = PatchData($"{Endpoints.recipients}/{recipient_id}", API.Rapidmail, Type.Recipients, recipient);
+            IRestResponse restResponse = PatchData($"{Endpoints.recipients}/{recipient_id}", API.Rapidmail, Type.Recipients, recipient);
 
-            if (responseString == null || responseString.StatusCode == 0)
+            if (restResponse == null || restResponse.StatusCode == 0)
             {
                 response.aPIInformation = SetNoConnection();
                 return response;
@@ -134,8 +134,8 @@ namespace LanvaRia.Communications
 
             try
             {
-                var resJObject = JObject.Parse(responseString.Content);
-                response.recipientReceive = responseString.StatusCode == System.Net.HttpStatusCode.OK ? resJObject.ToObject<RecipientReceive>() : null;
+                var resJObject = JObject.Parse(restResponse.Content);
+                response.recipientReceive = restResponse.StatusCode == System.Net.HttpStatusCode.OK ? resJObject.ToObject<RecipientReceive>() : null;
                 if (response.recipientReceive == null)
                 {
                     response.aPIInformation = resJObject.ToObject<APIInformation>();
@@ -272,7 +272,7 @@ namespace LanvaRia.Communications
           
             
             try {
-                int repet = 0;
+                int attempts = 0;
                 do
                 {
                     var data = PatchData(EndPoint, API.RAM, Type.Dummy, @object);
@@ -284,9 +284,9 @@ namespace LanvaRia.Communications
                     {
                         break;
                     }
-                    repet++;
+                    attempts++;
 
-                } while ((responseObject.aPIInformation.detail.Equals("Service Unavailable") && repet <= 10));
+                } while ((responseObject.aPIInformation.detail.Equals("Service Unavailable") && attempts <= 10));
 
 
             }
