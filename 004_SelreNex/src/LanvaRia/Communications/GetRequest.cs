@@ -1100,11 +1100,11 @@ namespace LanvaRia.Communications
 
                             final.Sendings.AddRange(sendings);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // Setting the status to 503 by hand is what carries the paging on.
                                 // The do-while repeats only while the status is
                                 // ServiceUnavailable, so a page with a next link makes the loop
@@ -1213,11 +1213,11 @@ namespace LanvaRia.Communications
 
                             final.SendingProtocols.AddRange(protocols);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 keeps the do-while running for the next protocol
                                 // page. Without it the loop would stop after the first page even
                                 // when a next link exists.
@@ -1323,11 +1323,11 @@ namespace LanvaRia.Communications
 
                             final.Unsubsciptions.AddRange(unsubsciptions);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 makes the do-while fetch the next page of
                                 // unsubscription events. The last page keeps status 200 and ends
                                 // the loop.
@@ -1421,11 +1421,11 @@ namespace LanvaRia.Communications
 
                             final.Subscriptions.AddRange(subscriptions);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
                             
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 makes the do-while request the next page. A page
                                 // without a next link leaves status 200, and the loop stops.
                                 restResponse.StatusCode = HttpStatusCode.ServiceUnavailable;
@@ -1519,11 +1519,11 @@ namespace LanvaRia.Communications
                             attributes.AddRange(FillList<InxmailRecipientAttributesReceive>(toks));
                             final.Attributes = attributes;
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 makes the do-while request the next page.
                                 restResponse.StatusCode = HttpStatusCode.ServiceUnavailable;
                             }
@@ -1631,11 +1631,11 @@ namespace LanvaRia.Communications
                             }
                             final.RegularMailings.AddRange(regulars);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 repeats the do-while for the next page of
                                 // mailings. nextUrl set just above is picked up by the
                                 // single-argument RequestData call.
@@ -1758,10 +1758,10 @@ namespace LanvaRia.Communications
                             recipients = FillList<InxmailRecipientReceive>(toks);
                             final.Recipients.AddRange(recipients);
 
-                            var content2 = response["_links"].ToObject<Links>();
-                            if (content2.Next != null)
+                            var links = response["_links"].ToObject<Links>();
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 nextRequestTriggered = true;
                                 // The forced 503 and the flag work together. The loop repeats
                                 // because of the status, and the flag makes the next pass use
@@ -1884,11 +1884,11 @@ namespace LanvaRia.Communications
                    
                             final.Lists.AddRange(lists);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 makes the do-while fetch the next page of lists.
                                 restResponse.StatusCode = HttpStatusCode.ServiceUnavailable;
                             }
@@ -2046,11 +2046,11 @@ namespace LanvaRia.Communications
 
                             final.Clicks.AddRange(clicks);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 keeps the do-while going for the next page of
                                 // clicks.
                                 restResponse.StatusCode = HttpStatusCode.ServiceUnavailable;
@@ -2154,11 +2154,11 @@ namespace LanvaRia.Communications
 
                             final.Bounces.AddRange(bounces);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 keeps the do-while going for the next page of
                                 // bounces.
                                 restResponse.StatusCode = HttpStatusCode.ServiceUnavailable;
@@ -2262,11 +2262,11 @@ namespace LanvaRia.Communications
 
                             final.Opens.AddRange(opens);
 
-                            var content2 = response["_links"].ToObject<Links>();
+                            var links = response["_links"].ToObject<Links>();
 
-                            if (content2.Next != null)
+                            if (links.Next != null)
                             {
-                                nextUrl = content2.Next.Href;
+                                nextUrl = links.Next.Href;
                                 // The forced 503 keeps the do-while going for the next page of
                                 // opens.
                                 restResponse.StatusCode = HttpStatusCode.ServiceUnavailable;
@@ -2520,10 +2520,10 @@ namespace LanvaRia.Communications
                     {
                         if (id == null)
                         {
-                            var tempprod = JObject.Parse(restResponse.Content)["content"].ToObject<List<Product>>();
+                            var pageProducts = JObject.Parse(restResponse.Content)["content"].ToObject<List<Product>>();
                             // The first empty page ends the paging.
-                            if (tempprod == null || tempprod.Count == 0) break;
-                            final.Products.AddRange(tempprod);
+                            if (pageProducts == null || pageProducts.Count == 0) break;
+                            final.Products.AddRange(pageProducts);
 
                             // The page value is stored untyped, so it is converted before being
                             // raised by one. For example, page 1 becomes 2 after the first full
@@ -2666,21 +2666,21 @@ namespace LanvaRia.Communications
                             // A token that fails to convert is skipped inside FillList. An empty
                             // list therefore means nothing could be read, not only that the page
                             // was empty.
-                            var tempObjs = FillList<T>(toks).ToList();
+                            var pageObjects = FillList<T>(toks).ToList();
 
                             // An empty page marks the end of the listing and stops the paging.
-                            if (tempObjs == null || tempObjs.Count == 0) break;
+                            if (pageObjects == null || pageObjects.Count == 0) break;
 
-                            final.ResponseObjects.AddRange(tempObjs);
+                            final.ResponseObjects.AddRange(pageObjects);
 
 
                             //when the responseobject has pagable response the whole data needs to be fetched
                             if (!parameters.Any(p => p.Name == "page")) break;
-                            var temp = parameters.First(p => p.Name == "page");
+                            var pageParameter = parameters.First(p => p.Name == "page");
                             // This raises the page value in the caller's list. When paging ends,
                             // the list is left at the empty page's number. For example, three
                             // filled pages leave it at 4.
-                            temp.Value = Convert.ToInt32(temp.Value) + 1;
+                            pageParameter.Value = Convert.ToInt32(pageParameter.Value) + 1;
 
                             // Resetting the counter after each full page keeps a long listing from
                             // using up the retry budget.
