@@ -398,7 +398,7 @@ namespace LanvaRia.Communications
                 if (response.StatusCode == HttpStatusCode.Conflict)
                 {
                     aPIResponse.Faliure = recipient.email;
-                    aPIResponse.recipientReceive = (object)recipient as RecipientReceive;
+                    aPIResponse.recipientReceive = recipient as RecipientReceive;
                     aPIResponse.aPIInformation = new APIInformation() { detail = "Empfänger bereits in Listeenthalten" };
                 }
                 
@@ -529,17 +529,13 @@ namespace LanvaRia.Communications
                 // content writes an empty file.
                 if (api.Equals(Request.API.Inxmail) && type.Equals(Request.Type.Import))
                 {
-                    SelreNex.LanvaRia.Libraries.Raidmail.File content = obj as SelreNex.LanvaRia.Libraries.Raidmail.File;
-                    String cnt = null;
-                    if (content.content != null)
-                    {
-                        cnt = content.content.ToString();
-                    }
+                    SelreNex.LanvaRia.Libraries.Raidmail.File file = obj as SelreNex.LanvaRia.Libraries.Raidmail.File;
+                    string csv = file.content;
                     string tempdir = Path.GetTempPath();
                     string uniqueFileName = System.Guid.NewGuid().ToString() + ".csv";
                     string path = Path.Combine(tempdir, uniqueFileName);
 
-                    System.IO.File.WriteAllText(path, cnt);
+                    System.IO.File.WriteAllText(path, csv);
                     request.AddFile("file", path, "multipart/form-data");
                 }
                 else if(api.Equals(Request.API.RAM) && type.Equals(Request.Type.Authentication))
@@ -563,11 +559,11 @@ namespace LanvaRia.Communications
                         {
                             if (api.Equals(Request.API.Inxmail))
                             {
-                                request.AddParameter(parameter.Name.ToString(), parameter.Value.ToString());
+                                request.AddParameter(parameter.Name, parameter.Value.ToString());
                             }
                             else if(api.Equals(Request.API.Rapidmail) || api.Equals(Request.API.RAM))
                             {
-                                request.AddQueryParameter(parameter.Name.ToString(), parameter.Value.ToString());
+                                request.AddQueryParameter(parameter.Name, parameter.Value.ToString());
                             }
                         }
                     }
