@@ -865,46 +865,46 @@ namespace SelreNex.CL_Newsletter
                 // configured, so missing parameters are skipped instead of throwing. Duplicate
                 // display names still throw in Add.
                 Dictionary<string, object> dict = new Dictionary<string, object>();
-                var emailParameter = newsletter.parametersObject.Find(x => x.Name.Equals("email"));
-                if (emailParameter != null)
+                var parameter = newsletter.parametersObject.Find(x => x.Name.Equals("email"));
+                if (parameter != null)
                 {
-                    dict.Add(emailParameter.DisplayName, email);
+                    dict.Add(parameter.DisplayName, email);
                 }
 
-                emailParameter = newsletter.parametersObject.Find(x => x.Name.Equals("datum"));
-                if (emailParameter != null)
+                parameter = newsletter.parametersObject.Find(x => x.Name.Equals("datum"));
+                if (parameter != null)
                 {
-                    dict.Add(emailParameter.DisplayName, date.ToShortDateString());
+                    dict.Add(parameter.DisplayName, date.ToShortDateString());
                 }
 
-                emailParameter = newsletter.parametersObject.Find(x => x.Name.Equals("newsletter"));
-                if (emailParameter != null)
+                parameter = newsletter.parametersObject.Find(x => x.Name.Equals("newsletter"));
+                if (parameter != null)
                 {
-                    dict.Add(emailParameter.DisplayName, mailing);
+                    dict.Add(parameter.DisplayName, mailing);
                 }
 
-                emailParameter = newsletter.parametersObject.Find(x => x.Name.Equals("grund"));
-                if (emailParameter != null)
+                parameter = newsletter.parametersObject.Find(x => x.Name.Equals("grund"));
+                if (parameter != null)
                 {
-                    dict.Add(emailParameter.DisplayName, reason);
+                    dict.Add(parameter.DisplayName, reason);
                 }
 
-                emailParameter = newsletter.parametersObject.Find(x => x.Name.Equals("listen"));
-                if (emailParameter != null)
+                parameter = newsletter.parametersObject.Find(x => x.Name.Equals("listen"));
+                if (parameter != null)
                 {
-                    dict.Add(emailParameter.DisplayName, listName);
+                    dict.Add(parameter.DisplayName, listName);
                 }
 
-                emailParameter = newsletter.parametersObject.Find(x => x.Name.Equals("gruppen"));
-                if (emailParameter != null)
+                parameter = newsletter.parametersObject.Find(x => x.Name.Equals("gruppen"));
+                if (parameter != null)
                 {
-                    dict.Add(emailParameter.DisplayName, listName);
+                    dict.Add(parameter.DisplayName, listName);
                 }
 
-                emailParameter = newsletter.parametersObject.Find(x => x.Name.Equals("typ"));
-                if (emailParameter != null)
+                parameter = newsletter.parametersObject.Find(x => x.Name.Equals("typ"));
+                if (parameter != null)
                 {
-                    dict.Add(emailParameter.DisplayName, typ);
+                    dict.Add(parameter.DisplayName, typ);
                 }
 
                 contact.SetMemberValue("NOTES0", setnoteText(dict, storeString));
@@ -925,11 +925,11 @@ namespace SelreNex.CL_Newsletter
             {
                 string activityID = readSetting(key + "_Activity");
                 string CampaignID = readSetting(key + "_Campaign");
-                Cobra.Common.Campaign.Campaign campaignCampaign = uow.GetObjectByKey<Cobra.Common.Campaign.Campaign>(Guid.Parse(CampaignID));
+                Cobra.Common.Campaign.Campaign campaign = uow.GetObjectByKey<Cobra.Common.Campaign.Campaign>(Guid.Parse(CampaignID));
                 Cobra.Common.Campaign.Activity activity = uow.GetObjectByKey<Cobra.Common.Campaign.Activity>(Guid.Parse(activityID));
 
                 Cobra.Common.Campaign.AdressActivity adrActiv = new Cobra.Common.Campaign.AdressActivity(uow);
-                adrActiv.Campaign = campaignCampaign;
+                adrActiv.Campaign = campaign;
                 adrActiv.Activity = activity;
                 adrActiv.Deadline = DateTime.Now;
                 // The campaign activity is attached to the address that the contact's SUPERID
