@@ -2666,7 +2666,7 @@ namespace LanvaRia.Communications
                             // A token that fails to convert is skipped inside FillList. An empty
                             // list therefore means nothing could be read, not only that the page
                             // was empty.
-                            var pageObjects = FillList<T>(toks).ToList();
+                            var pageObjects = FillList<T>(toks);
 
                             // An empty page marks the end of the listing and stops the paging.
                             if (pageObjects == null || pageObjects.Count == 0) break;
