@@ -1623,8 +1623,7 @@ namespace LanvaRia.Communications
                             {
                                 toks.Add(jToken);
                             }
-                            List<InxmailMailingsRegular> regulars = new List<InxmailMailingsRegular>();
-                            regulars = FillList<InxmailMailingsRegular>(toks);
+                            List<InxmailMailingsRegular> regulars = FillList<InxmailMailingsRegular>(toks);
                             if (content == true)
                             {
                                 InxmailGetMailingHTMLFile(regulars);
@@ -1754,8 +1753,7 @@ namespace LanvaRia.Communications
                             {
                                 toks.Add(jToken);
                             }
-                            List<InxmailRecipientReceive> recipients = new List<InxmailRecipientReceive>();
-                            recipients = FillList<InxmailRecipientReceive>(toks);
+                            List<InxmailRecipientReceive> recipients = FillList<InxmailRecipientReceive>(toks);
                             final.Recipients.AddRange(recipients);
 
                             var links = response["_links"].ToObject<Links>();
@@ -1879,8 +1877,7 @@ namespace LanvaRia.Communications
                             {
                                 toks.Add(jToken);
                             }
-                            List<InxmailLists> lists = new List<InxmailLists>();
-                            lists = FillList<InxmailLists>(toks);
+                            List<InxmailLists> lists = FillList<InxmailLists>(toks);
                    
                             final.Lists.AddRange(lists);
 
