@@ -39,7 +39,7 @@ namespace LanvaRia.Communications
         /// All Rapidmail paging loops on an instance share this field. Each loop sets it to true
         /// before starting, so calls on one instance must not run in parallel.
         /// </summary>
-        bool page = true;
+        bool morePages = true;
 
 
         /// <summary>
@@ -351,8 +351,8 @@ namespace LanvaRia.Communications
 
                 do
                 {
-                    page = true;
-                    while (page)
+                    morePages = true;
+                    while (morePages)
                     {
                         restResponse = RequestData(Endpoints.mailings, API.Rapidmail, Type.Mailings, parameters);
                         // RestSharp reports status 0 when no HTTP response arrived at all, so this
@@ -367,7 +367,7 @@ namespace LanvaRia.Communications
 
                         else if (restResponse.StatusCode == HttpStatusCode.ServiceUnavailable)
                         {
-                            // Inside while(page) this retries the same page, because the page
+                            // Inside while(morePages) this retries the same page, because the page
                             // counter has not moved yet.
                             continue;
                         }
@@ -405,7 +405,7 @@ namespace LanvaRia.Communications
                         int pageCnt = (int)response["page_count"];
                         if (pageNr == pageCnt)
                         {
-                            page = false;
+                            morePages = false;
                         }
 
                         // The counter is raised after the last page too, which only affects this
@@ -552,12 +552,12 @@ namespace LanvaRia.Communications
                 IRestResponse restResponse = null;
                 do
                 {
-                    page = true;
+                    morePages = true;
                     // The paging entry is reset to page 1 so a reused list starts from the first
                     // page. The caller must pass a non-empty list whose first entry is the paging
                     // parameter.
                     parameters[0].page = 1;
-                    while (page)
+                    while (morePages)
                     {
                         /*REQUEST*/
                         restResponse = RequestData(Endpoints.recipients, API.Rapidmail, Type.Recipients, parameters);
@@ -607,7 +607,7 @@ namespace LanvaRia.Communications
                             int pageCnt = (int)response["page_count"];
                             if (pageNr == pageCnt)
                             {
-                                page = false;
+                                morePages = false;
                             }
                             // After the call the caller's paging entry stands one past the last
                             // page. For example, two pages leave it at 3.
@@ -651,8 +651,8 @@ namespace LanvaRia.Communications
             {
                 do
                 {
-                    page = true;
-                    while (page)
+                    morePages = true;
+                    while (morePages)
                     {
                         /*REQUEST*/
                         restResponse = RequestData($"{Endpoints.mailings}/{mailings.id}/stats/activity", API.Rapidmail, Type.Recipients, parameters);
@@ -699,7 +699,7 @@ namespace LanvaRia.Communications
                             int pageCnt = (int)response["page_count"];
                             if (pageNr == pageCnt)
                             {
-                                page = false;
+                                morePages = false;
                             }
                             parameters[0].page++;
 
@@ -776,8 +776,8 @@ namespace LanvaRia.Communications
             {
                 do
                 {
-                    page = true;
-                    while (page)
+                    morePages = true;
+                    while (morePages)
                     {
                         /*REQUEST*/
                         response = RequestData(RapidmailEndpoints.recipientlists, API.Rapidmail, Type.RecipientLists, new List<APIParameters> { parameters });
@@ -810,7 +810,7 @@ namespace LanvaRia.Communications
                             int pageCnt = (int)content["page_count"];
                             if (pageNr == pageCnt)
                             {
-                                page = false;
+                                morePages = false;
                             }
                             parameters.page++;
                         }
