@@ -211,11 +211,11 @@ namespace LannoVio.Modules
                 System.Data.SqlClient.SqlDataReader reader = this.uow.ExecuteReader("SELECT ID,logicalName,userlevelName,type FROM CL_" + ProgramInfo.databaseName + "_Fields order by userlevelName");
                 while (reader.Read())
                 {
-                    int num = reader.GetInt32(reader.GetOrdinal("ID"));
-                    string str1 = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
-                    string str2 = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
-                    string str3 = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
-                    snapAddyMappingList.Add(new SnapAddyMapping(account, new CobraField(), new Field(str2, str1, Functions.SetDatataype(str3))));
+                    int id = reader.GetInt32(reader.GetOrdinal("ID"));
+                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
+                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
+                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
+                    snapAddyMappingList.Add(new SnapAddyMapping(account, new CobraField(), new Field(userlevelName, logicalName, Functions.SetDatataype(dataType))));
                 }
                 reader.Close();
                 // If _subFields has no entry named NOENTRY, Find returns null and null is added to
@@ -272,14 +272,14 @@ namespace LannoVio.Modules
                 System.Data.SqlClient.SqlDataReader reader = this.uow.ExecuteReader("SELECT AP.LOGICAL_NAME as logicalName, AP.USERLEVEL_NAME as userlevelName, I.DATA_TYPE as type, AP.ID AS ID FROM [dbo].[AP_FIELDINFOS] AP left JOIN INFORMATION_SCHEMA.COLUMNS I on AP.LOGICAL_NAME = I.COLUMN_NAME AND I.TABLE_NAME = 'ADDRESSES' WHERE TABLE_ID in (SELECT ID FROM [dbo].[AP_TABLES] WHERE [LOGICAL_NAME] = 'ADDRESSES') AND I.DATA_TYPE IS NOT NULL ");
                 while (reader.Read())
                 {
-                    int num = reader.GetInt32(reader.GetOrdinal("ID"));
-                    string str1 = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
-                    string str2 = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
-                    string str3 = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
+                    int id = reader.GetInt32(reader.GetOrdinal("ID"));
+                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
+                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
+                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
                     // System and ownership columns are never offered for mapping. USERGROUP is
                     // matched anywhere in the name, the others only exactly.
-                    if (!str1.Equals("ID") && !str1.Equals("GUID") && (!str1.Contains("USERGROUP") && !str1.Equals("MAINSUBMARK")) && (!str1.Equals("MAINID") && !str1.Equals("PRIVATEMARK") && (!str1.Equals("PRIVATEMARK") && !str1.Equals("OWNER"))) && !str1.Equals("ISPALM"))
-                        mappings.Add(new SnapAddyMapping(account, new CobraField(num, str2, str1, Functions.SetDatataype(str3)), new Field()));
+                    if (!logicalName.Equals("ID") && !logicalName.Equals("GUID") && (!logicalName.Contains("USERGROUP") && !logicalName.Equals("MAINSUBMARK")) && (!logicalName.Equals("MAINID") && !logicalName.Equals("PRIVATEMARK") && (!logicalName.Equals("PRIVATEMARK") && !logicalName.Equals("OWNER"))) && !logicalName.Equals("ISPALM"))
+                        mappings.Add(new SnapAddyMapping(account, new CobraField(id, userlevelName, logicalName, Functions.SetDatataype(dataType)), new Field()));
                 }
                 reader.Close();
                 SubField noEntry = _subFields.Find((Predicate<SubField>)(i => i.logicalName.Equals("NOENTRY")));
@@ -610,9 +610,9 @@ FROM
             int result = 0;
             // A missing or empty setting gives 0. A non-numeric value makes Convert.ToInt32 throw
             // FormatException to the caller.
-            string str = Functions.readSetting("CL_" + ProgramInfo.databaseName + "_LoadAllReports");
-            if (!string.IsNullOrEmpty(str))
-                result = Convert.ToInt32(str);
+            string setting = Functions.readSetting("CL_" + ProgramInfo.databaseName + "_LoadAllReports");
+            if (!string.IsNullOrEmpty(setting))
+                result = Convert.ToInt32(setting);
             return result;
         }
 
@@ -633,13 +633,13 @@ FROM
 
         public DateTime? LoadLastStart()
         {
-            DateTime? nullable = new DateTime?();
+            DateTime? lastStart = new DateTime?();
             // Parsed with the current culture, so it must match the culture that wrote it. The
             // result has Kind Unspecified but holds UTC.
-            string str = Functions.readSetting("CL_" + ProgramInfo.databaseName + "_laststart");
-            if (!string.IsNullOrEmpty(str))
-                nullable = new DateTime?(Convert.ToDateTime(str));
-            return nullable;
+            string setting = Functions.readSetting("CL_" + ProgramInfo.databaseName + "_laststart");
+            if (!string.IsNullOrEmpty(setting))
+                lastStart = new DateTime?(Convert.ToDateTime(setting));
+            return lastStart;
         }
 
         public void StoreLastStart()
@@ -786,11 +786,11 @@ FROM
                 System.Data.SqlClient.SqlDataReader reader = this.uow.ExecuteReader("Select FI.ID as ID,FI.USERLEVEL_NAME as userlevelName,FI.LOGICAL_NAME as logicalName, 'nvarchar' as type From AP_FIELDINFOS FI left join AP_TABLES TA ON FI.TABLE_ID = TA.ID WHERE TA.LOGICAL_NAME = 'CONTACTS' AND FI.LOGICAL_NAME LIKE 'TEXT%'");
                 while (reader.Read())
                 {
-                    int num = reader.GetInt32(reader.GetOrdinal("ID"));
-                    string str1 = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
-                    string str2 = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
-                    string str3 = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
-                    fields.Add(new CobraField(num, str2, str1, Functions.SetDatataype(str3)));
+                    int id = reader.GetInt32(reader.GetOrdinal("ID"));
+                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
+                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
+                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
+                    fields.Add(new CobraField(id, userlevelName, logicalName, Functions.SetDatataype(dataType)));
                 }
                 reader.Close();
             }
