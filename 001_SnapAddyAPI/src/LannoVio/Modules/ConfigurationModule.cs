@@ -154,13 +154,13 @@ namespace LannoVio.Modules
                 column.OptionsColumn.ShowInCustomizationForm = false;
             }
 
-            foreach (string columnn in columns)
+            foreach (string columnName in columns)
             {
-                if (gridView.Columns[columnn] != null)
+                if (gridView.Columns[columnName] != null)
                 {
-                    gridView.Columns[columnn].Visible = true;
-                    gridView.Columns[columnn].OptionsColumn.AllowFocus = false;
-                    gridView.Columns[columnn].OptionsColumn.ShowInCustomizationForm = true;
+                    gridView.Columns[columnName].Visible = true;
+                    gridView.Columns[columnName].OptionsColumn.AllowFocus = false;
+                    gridView.Columns[columnName].OptionsColumn.ShowInCustomizationForm = true;
                 }
             }
         }

@@ -175,10 +175,10 @@ namespace LannoVio.Modules
         private void ProcesscheckandFix(DatabaseTable table)
         {
             // Überprüfen, ob die Tabelle existiert
-            var integer = (int)uow.ExecuteScalar("IF EXISTS (SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tableName) SELECT 1 ELSE SELECT 0", new string[] { "@tableName" }, new object[] { table.Name });
+            var tableExists = (int)uow.ExecuteScalar("IF EXISTS (SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tableName) SELECT 1 ELSE SELECT 0", new string[] { "@tableName" }, new object[] { table.Name });
             // Existence is matched on TABLE_NAME alone, so a table of that name in any schema
             // counts.
-            if (integer == 1)
+            if (tableExists == 1)
             {
                 // Die Tabelle existiert:  Überprüfen, ob die Felder vorhanden sind
                 var tableFields = GetTableFields(table);
@@ -310,11 +310,11 @@ namespace LannoVio.Modules
         {
             var query = new StringBuilder();
             var counter = 0;
-            var findPrimaryKeyToCheckIfGreaterOneOfInSameTable = fields.FindAll(x => x.PrimaryKey);
+            var primaryKeyFields = fields.FindAll(x => x.PrimaryKey);
             var identity = true;
             // With more than one primary-key field no column gets IDENTITY, since the composite
             // key is added separately after CREATE TABLE.
-            if (findPrimaryKeyToCheckIfGreaterOneOfInSameTable.Count > 1)
+            if (primaryKeyFields.Count > 1)
             {
 
                 identity = false;
