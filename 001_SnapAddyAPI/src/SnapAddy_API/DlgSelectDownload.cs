@@ -138,7 +138,7 @@ namespace SnapAddy_API
 
         private void CcbeAccount_ItemCheck(object sender, DevExpress.XtraEditors.Controls.ItemCheckEventArgs e)
         {
-            DevExpress.XtraEditors.CheckedComboBoxEdit CCBE = sender as DevExpress.XtraEditors.CheckedComboBoxEdit;
+            DevExpress.XtraEditors.CheckedComboBoxEdit checkedComboBox = sender as DevExpress.XtraEditors.CheckedComboBoxEdit;
 
             try
             {
@@ -160,18 +160,18 @@ namespace SnapAddy_API
                 {
                     // The other check indices are shifted down by one to reach the matching entry
                     // in Items.
-                    var temo = CCBE.Properties.Items[e.Index - 1];
+                    var item = checkedComboBox.Properties.Items[e.Index - 1];
 
-                    var checkedITem = temo.Value;
+                    var accountId = item.Value;
                     // The item's stored state is read here, not e.State. An item still marked
                     // Unchecked is added and any other state is removed.
-                    if (temo.CheckState == CheckState.Unchecked)
+                    if (item.CheckState == CheckState.Unchecked)
                     {
-                        SelectedAccount.Add(accountPool.Find(x => x.ID.Equals(checkedITem)));
+                        SelectedAccount.Add(accountPool.Find(x => x.ID.Equals(accountId)));
                     }
                     else
                     {
-                        SelectedAccount.Remove(accountPool.Find(x => x.ID.Equals(checkedITem)));
+                        SelectedAccount.Remove(accountPool.Find(x => x.ID.Equals(accountId)));
                     }
                 }
             }
