@@ -70,11 +70,11 @@ namespace SnapAddy_API.Commands
                 // aborts the download.
                 DialogResult result = DialogResult.Yes;
                 ProgramInfo.permissionSystem = manager.PermissionHandler.GetPermissionSetting(ProgramInfo.databaseName);
-                bool documentFieldIsSet = Functions.checkDMSInUse();
+                bool dmsInUse = Functions.checkDMSInUse();
                 bool documentFieldFilled = visitreport.LoadDocumentFieldSetting().Equals("") ? false: true;
                 bool contacttypeFieldFilled = visitreport.LoadContactTypeSetting().Equals("") ? false : true;
 
-                if (!documentFieldIsSet)
+                if (!dmsInUse)
                 {
                     result = XtraMessageBox.Show("Es ist keine Dokumentenverwaltung in cobra eingerichtet.\n" +
                       "Möchten Sie trotzdem fortfahren? Der Visitreport wird in diesem Fall keinem Kontakt zugewiesen.",
@@ -171,7 +171,7 @@ namespace SnapAddy_API.Commands
                     bAccountsHasMapping.Add(bAccountHasMapping);
                     if (bAccountHasMapping)
                     {
-                        List<Address> loaded = visitreport.LoadVisitreports(account, Zeitraum, documentFieldIsSet, documentFieldFilled);
+                        List<Address> loaded = visitreport.LoadVisitreports(account, Zeitraum, dmsInUse, documentFieldFilled);
                         if (loaded == null)
                             failedAccounts.Add(account);
                         else
