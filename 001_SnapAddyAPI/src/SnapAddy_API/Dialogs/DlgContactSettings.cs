@@ -96,7 +96,7 @@ namespace SnapAddy_API.Dialogs
                     lueDocumentField.EditValue = settings.CobraField;
                 }
                 lueContactType.Properties.Buttons.Add(new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Plus));
-                lueContactType.ButtonClick += LookupEdit1_ButtonClick;
+                lueContactType.ButtonClick += LueContactType_ButtonClick;
                 notes = ManagerWrapper.DatabaseManager.GetallContactNotesFields();
                 lueNotes.Properties.DataSource = notes;
                 snapaddyField = ManagerWrapper.DatabaseManager.LoadAllSimplesnapaddyFields();
@@ -125,7 +125,7 @@ namespace SnapAddy_API.Dialogs
 
         }
 
-        private void LookupEdit1_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
+        private void LueContactType_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
         {
             // Index 0 is the designer's Combo button and index 1 is the Plus button added at load,
             // so only Plus opens the new-type dialog.
@@ -141,15 +141,15 @@ namespace SnapAddy_API.Dialogs
             Dialogs.DlgNewContactType dlg = new Dialogs.DlgNewContactType();
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                ContactType data = dlg.newcontactType;
+                ContactType contactType = dlg.newcontactType;
 
-                contactTypes.Add(data);
+                contactTypes.Add(contactType);
           
                 // Clearing the data source first makes the lookup rebind and show the added entry
                 // before it is selected.
                 lueContactType.Properties.DataSource = null;
                 lueContactType.Properties.DataSource = contactTypes;
-                lueContactType.EditValue = data;
+                lueContactType.EditValue = contactType;
 
             }
         }
