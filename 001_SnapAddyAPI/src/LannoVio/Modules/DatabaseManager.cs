@@ -52,7 +52,7 @@ namespace LannoVio.Modules
             {
                 DlgError dlgError = new DlgError(ex, "Benutzerkonten laden");
                 dlgError.Show();
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
             return list;
         }
@@ -86,7 +86,7 @@ namespace LannoVio.Modules
             {
                 DlgError dlgError = new DlgError(ex, "Benutzerkonten laden");
                 dlgError.Show();
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 return list;
             }
 
@@ -119,7 +119,7 @@ namespace LannoVio.Modules
             {
                 DlgError dlgError = new DlgError(ex, "Benutzerkonten speichern");
                 dlgError.Show();
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
             return accounts;
         }
@@ -146,7 +146,7 @@ namespace LannoVio.Modules
             {
                 DlgError dlgError = new DlgError(ex, "Benutzerkonten speichern");
                 dlgError.Show();
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
             return mappings;
         }
@@ -194,7 +194,7 @@ namespace LannoVio.Modules
                 // ShowDialog blocks until the error dialog is closed, unlike the Show calls in the
                 // account methods.
                 new DlgError(ex, "Benutzerkonten speichern").ShowDialog();
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
         }
 
@@ -212,15 +212,15 @@ namespace LannoVio.Modules
                 while (reader.Read())
                 {
                     int id = reader.GetInt32(reader.GetOrdinal("ID"));
-                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
-                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
-                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
+                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? null : reader.GetString(reader.GetOrdinal("logicalName"));
+                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? null : reader.GetString(reader.GetOrdinal("userlevelName"));
+                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? null : reader.GetString(reader.GetOrdinal("type"));
                     snapAddyMappingList.Add(new SnapAddyMapping(account, new CobraField(), new Field(userlevelName, logicalName, Functions.SetDatataype(dataType))));
                 }
                 reader.Close();
                 // If _subFields has no entry named NOENTRY, Find returns null and null is added to
                 // every field's choices.
-                SubField noEntry = _subFields.Find((Predicate<SubField>)(i => i.logicalName.Equals("NOENTRY")));
+                SubField noEntry = _subFields.Find(i => i.logicalName.Equals("NOENTRY"));
 
                 foreach (SnapAddyMapping mapping in snapAddyMappingList)
                 {
@@ -232,8 +232,8 @@ namespace LannoVio.Modules
                     // field with no known type offers only NOENTRY.
                     if (mapping.snapaddyField.type == typeof(string))
                         mapping.snapaddyField.Subfields = _subFields;
-                    else if (mapping.snapaddyField.type != (Type)null)
-                        mapping.snapaddyField.Subfields.AddRange((IEnumerable<SubField>)_subFields.Where<SubField>((Func<SubField, bool>)(i => i.type.Equals(mapping.snapaddyField.type))).ToList<SubField>());
+                    else if (mapping.snapaddyField.type != null)
+                        mapping.snapaddyField.Subfields.AddRange(_subFields.Where<SubField>(i => i.type.Equals(mapping.snapaddyField.type)).ToList<SubField>());
                     first.Add(mapping.snapaddyField);
                     // This runs one query per field. Single quotes are doubled so the name can sit
                     // inside the literal. When several rows match, the last row read sets
@@ -241,10 +241,10 @@ namespace LannoVio.Modules
                     reader = this.uow.ExecuteReader("SELECT MA.ID as MappingID, AP.USERLEVEL_NAME,AP.LOGICAL_NAME as cobraName,Fi.userlevelName,FI.logicalName FROM [" + this.uow.DatabaseName + "].[dbo].[CL_" + ProgramInfo.databaseName + "_Mapping] MA left join [CL_" + ProgramInfo.databaseName + "_Fields] FI ON MA." + ProgramInfo.databaseName + "Field = FI.ID LEFT JOIN AP_FIELDINFOS AP on MA.cobraField = AP.ID WHERE FI.logicalName = '" + mapping.snapaddyField.logicalName?.Replace("'", "''") + "'");
                     while (reader.Read())
                     {
-                        string logicalName = reader.IsDBNull(reader.GetOrdinal("cobraName")) ? (string)null : reader.GetString(reader.GetOrdinal("cobraName"));
+                        string logicalName = reader.IsDBNull(reader.GetOrdinal("cobraName")) ? null : reader.GetString(reader.GetOrdinal("cobraName"));
                         int _id = reader.GetInt32(reader.GetOrdinal("MappingID"));
                         // Find returns null when the mapped CRM field is not among _subFields.
-                        mapping.cobraField = (CobraField)_subFields.Find((Predicate<SubField>)(x => x.logicalName.Equals(logicalName)));
+                        mapping.cobraField = _subFields.Find(x => x.logicalName.Equals(logicalName));
                         mapping.ID = _id;
                     }
                     reader.Close();
@@ -253,7 +253,7 @@ namespace LannoVio.Modules
             catch (Exception ex)
             {
                 new DlgError(ex, "Mapping").ShowDialog();
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
             return snapAddyMappingList;
         }
@@ -273,16 +273,16 @@ namespace LannoVio.Modules
                 while (reader.Read())
                 {
                     int id = reader.GetInt32(reader.GetOrdinal("ID"));
-                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
-                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
-                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
+                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? null : reader.GetString(reader.GetOrdinal("logicalName"));
+                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? null : reader.GetString(reader.GetOrdinal("userlevelName"));
+                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? null : reader.GetString(reader.GetOrdinal("type"));
                     // System and ownership columns are never offered for mapping. USERGROUP is
                     // matched anywhere in the name, the others only exactly.
                     if (!logicalName.Equals("ID") && !logicalName.Equals("GUID") && (!logicalName.Contains("USERGROUP") && !logicalName.Equals("MAINSUBMARK")) && (!logicalName.Equals("MAINID") && !logicalName.Equals("PRIVATEMARK") && (!logicalName.Equals("PRIVATEMARK") && !logicalName.Equals("OWNER"))) && !logicalName.Equals("ISPALM"))
                         mappings.Add(new SnapAddyMapping(account, new CobraField(id, userlevelName, logicalName, Functions.SetDatataype(dataType)), new Field()));
                 }
                 reader.Close();
-                SubField noEntry = _subFields.Find((Predicate<SubField>)(i => i.logicalName.Equals("NOENTRY")));
+                SubField noEntry = _subFields.Find(i => i.logicalName.Equals("NOENTRY"));
                 foreach (SnapAddyMapping mapping in mappings)
                 {
                     // Built the same way as in SetinitMappingtosnapAddyField: NOENTRY first, then
@@ -290,26 +290,26 @@ namespace LannoVio.Modules
                     mapping.cobraField.Subfields.Add(noEntry);
                     if (mapping.cobraField.type == typeof(string))
                         mapping.cobraField.Subfields = _subFields;
-                    else if (mapping.cobraField.type != (Type)null)
-                        mapping.cobraField.Subfields.AddRange((IEnumerable<SubField>)_subFields.Where<SubField>((Func<SubField, bool>)(i => i.type.Equals(mapping.cobraField.type))).ToList<SubField>());
+                    else if (mapping.cobraField.type != null)
+                        mapping.cobraField.Subfields.AddRange(_subFields.Where<SubField>(i => i.type.Equals(mapping.cobraField.type)).ToList<SubField>());
                     // Date fields can also take the Created and Updated values. Find adds null for
                     // either one that is missing from _subFields.
                     if (mapping.cobraField.type == typeof(DateTime))
                     {
-                        mapping.cobraField.Subfields.Add(_subFields.Find((Predicate<SubField>)(x => x.logicalName.Equals("Created"))));
-                        mapping.cobraField.Subfields.Add(_subFields.Find((Predicate<SubField>)(x => x.logicalName.Equals("Updated"))));
+                        mapping.cobraField.Subfields.Add(_subFields.Find(x => x.logicalName.Equals("Created")));
+                        mapping.cobraField.Subfields.Add(_subFields.Find(x => x.logicalName.Equals("Updated")));
                     }
-                    snapaddyfields.Add((Field)mapping.cobraField);
+                    snapaddyfields.Add(mapping.cobraField);
                 }
                 // The account ID is formatted into the SQL as a quoted literal. Rows whose CRM
                 // field name is null or empty are skipped below.
-                reader = this.uow.ExecuteReader(string.Format("SELECT MA.ID as MappingID, AP.USERLEVEL_NAME,AP.LOGICAL_NAME as cobraName,FI.userlevelName,FI.logicalName as snapaddyfield FROM [{0}].[dbo].[CL_{1}_Mapping] MA left join [CL_{2}_Fields] FI ON MA.{3}Field = FI.ID LEFT JOIN AP_FIELDINFOS AP on MA.cobraField = AP.ID WHERE accountid = '{4}'", (object)this.uow.DatabaseName, (object)ProgramInfo.databaseName, (object)ProgramInfo.databaseName, (object)ProgramInfo.databaseName, (object)account.ID));
+                reader = this.uow.ExecuteReader(string.Format("SELECT MA.ID as MappingID, AP.USERLEVEL_NAME,AP.LOGICAL_NAME as cobraName,FI.userlevelName,FI.logicalName as snapaddyfield FROM [{0}].[dbo].[CL_{1}_Mapping] MA left join [CL_{2}_Fields] FI ON MA.{3}Field = FI.ID LEFT JOIN AP_FIELDINFOS AP on MA.cobraField = AP.ID WHERE accountid = '{4}'", this.uow.DatabaseName, ProgramInfo.databaseName, ProgramInfo.databaseName, ProgramInfo.databaseName, account.ID));
                 while (reader.Read())
                 {
                     try
                     {
-                        string snapaddy = reader.IsDBNull(reader.GetOrdinal("snapaddyfield")) ? (string)null : reader.GetString(reader.GetOrdinal("snapaddyfield"));
-                        string cobraField = reader.IsDBNull(reader.GetOrdinal("cobraName")) ? (string)null : reader.GetString(reader.GetOrdinal("cobraName"));
+                        string snapaddy = reader.IsDBNull(reader.GetOrdinal("snapaddyfield")) ? null : reader.GetString(reader.GetOrdinal("snapaddyfield"));
+                        string cobraField = reader.IsDBNull(reader.GetOrdinal("cobraName")) ? null : reader.GetString(reader.GetOrdinal("cobraName"));
                         int _id = reader.GetInt32(reader.GetOrdinal("MappingID"));
                         if (!string.IsNullOrEmpty(cobraField))
                         {
@@ -317,23 +317,23 @@ namespace LannoVio.Modules
                             // the name filter above or no longer exists. The next line then
                             // throws, and the inner catch logs it so the remaining rows still
                             // load.
-                            SnapAddyMapping snapAddyMapping = mappings.FirstOrDefault<SnapAddyMapping>((Func<SnapAddyMapping, bool>)(x => x.cobraField.logicalName.Equals(cobraField)));
+                            SnapAddyMapping snapAddyMapping = mappings.FirstOrDefault<SnapAddyMapping>(x => x.cobraField.logicalName.Equals(cobraField));
                             // If the stored field name is not in _subFields, Find returns null and
                             // the mapping is left without a field.
-                            snapAddyMapping.snapaddyField = (Field)_subFields.Find((Predicate<SubField>)(x => x.logicalName.Equals(snapaddy)));
+                            snapAddyMapping.snapaddyField = _subFields.Find(x => x.logicalName.Equals(snapaddy));
                             snapAddyMapping.ID = _id;
                         }
                     }
                     catch (Exception ex)
                     {
-                        ProgramInfo.Logger.Error((object)ex);
+                        ProgramInfo.Logger.Error(ex);
                     }
                 }
                 reader.Close();
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
             return mappings;
         }
@@ -372,25 +372,25 @@ FROM
                     // returns only the rows read so far.
                     int _snapID = reader.GetInt32(reader.GetOrdinal("SnapID"));
 
-                    string snapLog = reader.IsDBNull(reader.GetOrdinal("snapLog")) ? (string)null : reader.GetString(reader.GetOrdinal("snapLog"));
-                    string snapUser = reader.IsDBNull(reader.GetOrdinal("snapUser")) ? (string)null : reader.GetString(reader.GetOrdinal("snapUser"));
+                    string snapLog = reader.IsDBNull(reader.GetOrdinal("snapLog")) ? null : reader.GetString(reader.GetOrdinal("snapLog"));
+                    string snapUser = reader.IsDBNull(reader.GetOrdinal("snapUser")) ? null : reader.GetString(reader.GetOrdinal("snapUser"));
                     bool snapCustom = (!reader.IsDBNull(reader.GetOrdinal("snapCustom")) ? 1 : 0) != 0 ? reader.GetBoolean(reader.GetOrdinal("snapCustom")) : false;
 
                     // Same as SnapID: a mapping whose CRM field info row is gone stops the whole
                     // load here.
                     int _cobraID = reader.GetInt32(reader.GetOrdinal("cobraID"));
-                    string cobraLog = reader.IsDBNull(reader.GetOrdinal("cobraLog")) ? (string)null : reader.GetString(reader.GetOrdinal("cobraLog"));
-                    string cobraUser = reader.IsDBNull(reader.GetOrdinal("cobraUser")) ? (string)null : reader.GetString(reader.GetOrdinal("cobraUser"));
+                    string cobraLog = reader.IsDBNull(reader.GetOrdinal("cobraLog")) ? null : reader.GetString(reader.GetOrdinal("cobraLog"));
+                    string cobraUser = reader.IsDBNull(reader.GetOrdinal("cobraUser")) ? null : reader.GetString(reader.GetOrdinal("cobraUser"));
 
 
                     // Both sides are typed as string whatever their real column type.
-                    list.Add(new SnapAddyMapping(account, new CobraField(_cobraID, cobraUser, cobraLog, typeof(string)), (Field)new CobraField(snapUser, snapLog, typeof(string), snapCustom), _mapID));
+                    list.Add(new SnapAddyMapping(account, new CobraField(_cobraID, cobraUser, cobraLog, typeof(string)), new CobraField(snapUser, snapLog, typeof(string), snapCustom), _mapID));
                 }
                 reader.Close();
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
             return list;
         }
@@ -419,7 +419,7 @@ FROM
 
                         SubField sub = new SubField(logicalName, userlevelName, Functions.SetDatataype(dataType), ID) { currentLogicalName = userlevelName};
 
-                        if (sub.type != (Type)null)
+                        if (sub.type != null)
                         {
                             fields.Add(sub);
                         }
@@ -432,7 +432,7 @@ FROM
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 new DlgError(ex, "Adressenfelder laden").ShowDialog();
             }
             return fields;
@@ -475,7 +475,7 @@ FROM
 
                         SubField sub = new SubField(logicalName, userlevelName, Functions.SetDatataype(dataType), ID, currentLogicalName, customField);
 
-                        if (sub.type != (Type)null)
+                        if (sub.type != null)
                         {
                             fields.Add(sub);
                         }
@@ -488,7 +488,7 @@ FROM
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 new DlgError(ex, "Adressenfelder laden").ShowDialog();
             }
             return fields;
@@ -527,7 +527,7 @@ FROM
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 new DlgError(ex, "Adressenfelder laden").ShowDialog();
             }
             return fields;
@@ -554,7 +554,7 @@ FROM
 
                         SubField sub = new SubField(logicalName, userlevelName, Functions.SetDatataype(dataType), ID) { currentLogicalName = userlevelName };
 
-                        if (sub.type != (Type)null)
+                        if (sub.type != null)
                         {
                             fields.Add(sub);
                         }
@@ -567,7 +567,7 @@ FROM
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 new DlgError(ex, "Adressenfelder laden").ShowDialog();
             }
             return fields;
@@ -600,7 +600,7 @@ FROM
             catch (Exception ex)
             {
                 new DlgError(ex, "Bemerkungsfelder laden").ShowDialog();
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
             return fields;
         }
@@ -638,7 +638,7 @@ FROM
             // result has Kind Unspecified but holds UTC.
             string setting = Functions.readSetting("CL_" + ProgramInfo.databaseName + "_laststart");
             if (!string.IsNullOrEmpty(setting))
-                lastStart = new DateTime?(Convert.ToDateTime(setting));
+                lastStart = Convert.ToDateTime(setting);
             return lastStart;
         }
 
@@ -681,7 +681,7 @@ FROM
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 return false;
             }
         }
@@ -698,7 +698,7 @@ FROM
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 new DlgError(ex, "Account Löschen").ShowDialog();
                 return false;
             }
@@ -771,7 +771,7 @@ FROM
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
             }
             return null;
         }
@@ -787,16 +787,16 @@ FROM
                 while (reader.Read())
                 {
                     int id = reader.GetInt32(reader.GetOrdinal("ID"));
-                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? (string)null : reader.GetString(reader.GetOrdinal("logicalName"));
-                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? (string)null : reader.GetString(reader.GetOrdinal("userlevelName"));
-                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? (string)null : reader.GetString(reader.GetOrdinal("type"));
+                    string logicalName = reader.IsDBNull(reader.GetOrdinal("logicalName")) ? null : reader.GetString(reader.GetOrdinal("logicalName"));
+                    string userlevelName = reader.IsDBNull(reader.GetOrdinal("userlevelName")) ? null : reader.GetString(reader.GetOrdinal("userlevelName"));
+                    string dataType = reader.IsDBNull(reader.GetOrdinal("type")) ? null : reader.GetString(reader.GetOrdinal("type"));
                     fields.Add(new CobraField(id, userlevelName, logicalName, Functions.SetDatataype(dataType)));
                 }
                 reader.Close();
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 new DlgError(ex, "").ShowDialog();
             }
             return fields;
@@ -814,7 +814,7 @@ FROM
             }
             catch (Exception ex)
             {
-                ProgramInfo.Logger.Error((object)ex);
+                ProgramInfo.Logger.Error(ex);
                 return new bool?();
             }
         }
