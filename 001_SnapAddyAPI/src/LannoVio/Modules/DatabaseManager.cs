@@ -233,7 +233,7 @@ namespace LannoVio.Modules
                     if (mapping.snapaddyField.type == typeof(string))
                         mapping.snapaddyField.Subfields = _subFields;
                     else if (mapping.snapaddyField.type != null)
-                        mapping.snapaddyField.Subfields.AddRange(_subFields.Where<SubField>(i => i.type.Equals(mapping.snapaddyField.type)).ToList<SubField>());
+                        mapping.snapaddyField.Subfields.AddRange(_subFields.Where(i => i.type.Equals(mapping.snapaddyField.type)).ToList());
                     first.Add(mapping.snapaddyField);
                     // This runs one query per field. Single quotes are doubled so the name can sit
                     // inside the literal. When several rows match, the last row read sets
@@ -291,7 +291,7 @@ namespace LannoVio.Modules
                     if (mapping.cobraField.type == typeof(string))
                         mapping.cobraField.Subfields = _subFields;
                     else if (mapping.cobraField.type != null)
-                        mapping.cobraField.Subfields.AddRange(_subFields.Where<SubField>(i => i.type.Equals(mapping.cobraField.type)).ToList<SubField>());
+                        mapping.cobraField.Subfields.AddRange(_subFields.Where(i => i.type.Equals(mapping.cobraField.type)).ToList());
                     // Date fields can also take the Created and Updated values. Find adds null for
                     // either one that is missing from _subFields.
                     if (mapping.cobraField.type == typeof(DateTime))
@@ -317,7 +317,7 @@ namespace LannoVio.Modules
                             // the name filter above or no longer exists. The next line then
                             // throws, and the inner catch logs it so the remaining rows still
                             // load.
-                            SnapAddyMapping snapAddyMapping = mappings.FirstOrDefault<SnapAddyMapping>(x => x.cobraField.logicalName.Equals(cobraField));
+                            SnapAddyMapping snapAddyMapping = mappings.FirstOrDefault(x => x.cobraField.logicalName.Equals(cobraField));
                             // If the stored field name is not in _subFields, Find returns null and
                             // the mapping is left without a field.
                             snapAddyMapping.snapaddyField = _subFields.Find(x => x.logicalName.Equals(snapaddy));
