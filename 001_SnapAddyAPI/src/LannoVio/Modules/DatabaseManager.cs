@@ -374,7 +374,7 @@ FROM
 
                     string snapLog = reader.IsDBNull(reader.GetOrdinal("snapLog")) ? null : reader.GetString(reader.GetOrdinal("snapLog"));
                     string snapUser = reader.IsDBNull(reader.GetOrdinal("snapUser")) ? null : reader.GetString(reader.GetOrdinal("snapUser"));
-                    bool snapCustom = (!reader.IsDBNull(reader.GetOrdinal("snapCustom")) ? 1 : 0) != 0 ? reader.GetBoolean(reader.GetOrdinal("snapCustom")) : false;
+                    bool snapCustom = !reader.IsDBNull(reader.GetOrdinal("snapCustom")) && reader.GetBoolean(reader.GetOrdinal("snapCustom"));
 
                     // Same as SnapID: a mapping whose CRM field info row is gone stops the whole
                     // load here.
@@ -461,7 +461,7 @@ FROM
                         string dataType = reader.GetString(3);
                         int ID = reader.GetInt32(0);
                         // A NULL custom flag counts as not custom.
-                        bool customField = (!reader.IsDBNull(reader.GetOrdinal("custom")) ? 1 : 0) != 0 ? reader.GetBoolean(reader.GetOrdinal("custom")) : false;
+                        bool customField = !reader.IsDBNull(reader.GetOrdinal("custom")) && reader.GetBoolean(reader.GetOrdinal("custom"));
                         string currentLogicalName = userlevelName;
 
                         // Non-custom fields are shown with their user-level name in angle
