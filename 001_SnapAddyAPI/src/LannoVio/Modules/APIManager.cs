@@ -27,7 +27,6 @@ namespace LannoVio.Modules
               
         public bool TestApiConnection(SnapAddyAccount account)
         {
-            bool result = false;
             try
             {                  
                 // An empty decrypted key counts as a failed test, and no request is sent.
@@ -51,14 +50,13 @@ namespace LannoVio.Modules
                 ProgramInfo.Logger.Error(ex);
                 return false;
             }
-            return result;
+            return false;
         }
 
         public List<Questionnaire> LoadAllLiveQuestionnare()
         {
             if(getRequest == null)
                 throw new Exception("Api nicht konfiguriert");
-            List<Questionnaire> questionnaires = new List<Questionnaire>();
             List<APIParameters> parameters = new List<APIParameters>();
 
             SplashScreenManager.Default?.SetWaitFormDescription("Fragebögen laden");
@@ -79,8 +77,6 @@ namespace LannoVio.Modules
         {
             if (getRequest == null)
                 throw new Exception("Api nicht konfiguriert");
-            List<Questionnaire> questionnaires = new List<Questionnaire>();
-            List<APIParameters> parametersBuffer = new List<APIParameters>();
 
             SplashScreenManager.Default?.SetWaitFormDescription("Fragebögen laden");
             //Request Quesionnaire

@@ -43,8 +43,7 @@ namespace LannoVio.Modules
                             ? new DateTime?()
                             : reader.GetDateTime(reader.GetOrdinal("lastDownload"));
 
-                    SnapAddyAccount obj = new SnapAddyAccount(id, name, key, date);
-                    list.Add(obj);
+                    list.Add(new SnapAddyAccount(id, name, key, date));
                 }
                 reader.Close();
             }
@@ -77,8 +76,7 @@ namespace LannoVio.Modules
                             ? new DateTime?()
                             : reader.GetDateTime(reader.GetOrdinal("lastDownload"));
 
-                    SnapAddyAccount obj = new SnapAddyAccount(id, name, key, date);
-                    list.Add(obj);
+                    list.Add(new SnapAddyAccount(id, name, key, date));
                 }
                 reader.Close();
             }
@@ -204,7 +202,6 @@ namespace LannoVio.Modules
         /// </summary>
         public List<SnapAddyMapping> SetinitMappingtosnapAddyField(SnapAddyAccount account, List<SubField> _subFields)
         {
-            List<Field> first = new List<Field>();
             List<SnapAddyMapping> snapAddyMappingList = new List<SnapAddyMapping>();
             try
             {
@@ -234,7 +231,6 @@ namespace LannoVio.Modules
                         mapping.snapaddyField.Subfields = _subFields;
                     else if (mapping.snapaddyField.type != null)
                         mapping.snapaddyField.Subfields.AddRange(_subFields.Where(i => i.type.Equals(mapping.snapaddyField.type)).ToList());
-                    first.Add(mapping.snapaddyField);
                     // This runs one query per field. Single quotes are doubled so the name can sit
                     // inside the literal. When several rows match, the last row read sets
                     // cobraField and ID.
@@ -260,7 +256,6 @@ namespace LannoVio.Modules
 
         public List<SnapAddyMapping> SetinitMappingtoCobraField(SnapAddyAccount account, List<SubField> _subFields)
         {
-            List<Field> snapaddyfields = new List<Field>();
             List<SnapAddyMapping> mappings = new List<SnapAddyMapping>();
             // A null account yields an empty list and no query is run.
             if (account == null)
@@ -299,7 +294,6 @@ namespace LannoVio.Modules
                         mapping.cobraField.Subfields.Add(_subFields.Find(x => x.logicalName.Equals("Created")));
                         mapping.cobraField.Subfields.Add(_subFields.Find(x => x.logicalName.Equals("Updated")));
                     }
-                    snapaddyfields.Add(mapping.cobraField);
                 }
                 // The account ID is formatted into the SQL as a quoted literal. Rows whose CRM
                 // field name is null or empty are skipped below.
@@ -515,8 +509,7 @@ FROM
                         string userlevelName = reader.GetString(2);
                         int ID = reader.GetInt32(0);
 
-                        Field first = new Field(userlevelName, logicalName, typeof(string));
-                        fields.Add(first);
+                        fields.Add(new Field(userlevelName, logicalName, typeof(string)));
                        
                     }
                     catch
@@ -591,9 +584,7 @@ FROM
                     string userlevelName = reader.GetString(1);
                     int ID = reader.GetInt32(0);
               
-                    Field field = new Field(userlevelName, logicalName, typeof(string));
-
-                    fields.Add(field);
+                    fields.Add(new Field(userlevelName, logicalName, typeof(string)));
                 }
                 reader.Close();
             }

@@ -76,10 +76,9 @@ namespace LannoVio.Modules
             };
 
             UpdatedTable = new List<DatabaseTable>();
-            var list = BaseDatabaseConfiguration;
             // Deep copies keep BaseDatabaseConfiguration at its four tables while the two
             // permission tables below are appended to UpdatedTable only.
-            UpdatedTable = list.Select(x => x.DeepCopy()).ToList();
+            UpdatedTable = BaseDatabaseConfiguration.Select(x => x.DeepCopy()).ToList();
             var DT = new DatabaseTable($"CL_{ProgramInfo.databaseName}_Permissions_Group",null, new List<DatabaseFields>
                     {
                         new DatabaseFields("ID","int",-1,true,true),
@@ -486,7 +485,7 @@ namespace LannoVio.Modules
                     }
                     query.Append(")");
 
-                    var result = uow.ExecuteNonQuery(query.ToString());
+                    uow.ExecuteNonQuery(query.ToString());
 
                     ProgramInfo.Logger.Debug($"RibbonExtension: Primärschlüssel in Tabelle {table.Name} erfolgreich hinzugefügt.\n");
                 }
