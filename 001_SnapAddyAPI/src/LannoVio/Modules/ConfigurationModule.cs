@@ -85,7 +85,7 @@ namespace LannoVio.Modules
                 SplashScreenManager.ShowForm(activeForm, typeof(Loading), false, false);
             // The no-account exit closes any open splash form, even when splashOverride is set.
             // The normal exit leaves it open in that case.
-            SplashScreenManager.Default?.SetWaitFormDescription(string.Format(@"Account wird geladen"));
+            SplashScreenManager.Default?.SetWaitFormDescription("Account wird geladen");
             account = LuePermissionAccounts.EditValue as Account;
             if (account == null)
             {

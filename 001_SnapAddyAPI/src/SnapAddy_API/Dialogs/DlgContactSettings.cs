@@ -300,7 +300,7 @@ namespace SnapAddy_API.Dialogs
                         else if (this.meNotes.Text.Count(f => f == '>') != this.meNotes.Text.Count(f => f == '<'))
                             sb.Append("In Anzeigeformaten sind spitze Klammern (<,>) für die Kennzeichnung von Feldnamen\nreserviert und können daher nicht verwendet werden");
                         else
-                            sb.Append("Das angegebene Format ist fehlerhaft.\n"); ;
+                            sb.Append("Das angegebene Format ist fehlerhaft.\n");
                         ic = System.Drawing.SystemIcons.Warning;
                         close = false;
                     }
@@ -315,7 +315,7 @@ namespace SnapAddy_API.Dialogs
                         }
                     }
                     var args = new XtraMessageBoxArgs();
-                    args.Caption = string.Format("");
+                    args.Caption = "";
                     args.Text = sb.ToString();
                     args.Icon = ic;
                     XtraMessageBox.Show(args);
