@@ -345,11 +345,11 @@ namespace LannoVio.Modules
                     // attached to the address.
                     var collection = address.GetMemberValue("CONTACTS") as XPCollection;
 
-                    ContactType con = CL_Newsletter_Functions.GetContactTypeByID(contactType);
+                    ContactType type = CL_Newsletter_Functions.GetContactTypeByID(contactType);
 
-                    if (con != null)
+                    if (type != null)
                     {
-                        contact.SetMemberValue("ART", con.ShortName);
+                        contact.SetMemberValue("ART", type.ShortName);
                     }
 
                     contact.SetMemberValue("CREATEDBY", uow.CurrentUser.Shortname);
