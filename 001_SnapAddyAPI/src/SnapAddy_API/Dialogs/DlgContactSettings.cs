@@ -287,7 +287,7 @@ namespace SnapAddy_API.Dialogs
                 {
                     var selectedFields = ValidateColumns(snapaddyField, currentNotes);
                     StringBuilder sb = new StringBuilder();
-                    Icon ic = System.Drawing.SystemIcons.Information;
+                    Icon icon = System.Drawing.SystemIcons.Information;
                     // Both tests must pass. "<Name> a > b" has two '>' and one '<', so it is
                     // rejected even when every placeholder resolves.
                     if ((!selectedFields.Key || this.meNotes.Text.Count(f => f == '>') != this.meNotes.Text.Count(f => f == '<')))
@@ -301,7 +301,7 @@ namespace SnapAddy_API.Dialogs
                             sb.Append("In Anzeigeformaten sind spitze Klammern (<,>) für die Kennzeichnung von Feldnamen\nreserviert und können daher nicht verwendet werden");
                         else
                             sb.Append("Das angegebene Format ist fehlerhaft.\n");
-                        ic = System.Drawing.SystemIcons.Warning;
+                        icon = System.Drawing.SystemIcons.Warning;
                         close = false;
                     }
 
@@ -317,7 +317,7 @@ namespace SnapAddy_API.Dialogs
                     var args = new XtraMessageBoxArgs();
                     args.Caption = "";
                     args.Text = sb.ToString();
-                    args.Icon = ic;
+                    args.Icon = icon;
                     XtraMessageBox.Show(args);
                 }
             }
