@@ -16,9 +16,9 @@ namespace LannoVio.Modules
         public PermissionHandler PermissionHandler { get; set; }
 
 
-        public ManagerWrapper(APIManager aPIManager, CobraManager cobraManager, DatabaseManager databaseManager, PermissionHandler permissionHandler, DatabaseHandler databaseHandler)
+        public ManagerWrapper(APIManager apiManager, CobraManager cobraManager, DatabaseManager databaseManager, PermissionHandler permissionHandler, DatabaseHandler databaseHandler)
         {
-            APIManager = aPIManager;
+            APIManager = apiManager;
             CobraManager = cobraManager;
             DatabaseManager = databaseManager;
             PermissionHandler = permissionHandler;
