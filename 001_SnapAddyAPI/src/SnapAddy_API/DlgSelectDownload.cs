@@ -43,12 +43,12 @@ namespace SnapAddy_API
 
             if (startDate.HasValue)
             {
-                deStart.DateTime = Convert.ToDateTime(this.startDate);
+                deStart.DateTime = this.startDate.Value;
             }
 
             if (endDate.HasValue)
             {
-                deEnd.DateTime = Convert.ToDateTime(this.endDate);
+                deEnd.DateTime = this.endDate.Value;
             }
         }
 
