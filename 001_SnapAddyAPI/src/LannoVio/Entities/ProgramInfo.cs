@@ -254,9 +254,7 @@ namespace LannoVio.Entities
                 "falsch",
             };
 
-            var enteredValueString = enteredValue.ToString();
-
-            return BoolString.Contains(enteredValueString);
+            return BoolString.Contains(enteredValue.ToString());
         }
 
         private static IARXLogger logger = null;
