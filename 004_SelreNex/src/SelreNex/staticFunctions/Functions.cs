@@ -76,12 +76,12 @@ namespace SelreNex.staticFunctions
         try
         {
           if (Functions.logger == null)
-            Functions.logger = (IARXLogger) new GALROZALogger(Functions.loggerSettingsPath, Functions.loggerName);
+            Functions.logger = new GALROZALogger(Functions.loggerSettingsPath, Functions.loggerName);
           return Functions.logger;
         }
         catch (Exception ex)
         {
-          return (IARXLogger) null;
+          return null;
         }
       }
     }
@@ -96,7 +96,7 @@ namespace SelreNex.staticFunctions
       if (string.IsNullOrEmpty(query))
         return query;
       query = query?.Replace("{SHORTNAME}", "'" + uow.UserShortName?.Replace("'", "''") + "'");
-      query = query?.Replace("{ID}", string.Format("'{0}'", (object) id));
+      query = query?.Replace("{ID}", string.Format("'{0}'", id));
       return query;
     }
 
@@ -106,7 +106,7 @@ namespace SelreNex.staticFunctions
         throw new ArgumentNullException(nameof (img));
       using (MemoryStream memoryStream = new MemoryStream())
       {
-        img.Save((Stream) memoryStream, format ?? ImageFormat.Png);
+        img.Save(memoryStream, format ?? ImageFormat.Png);
         return memoryStream.ToArray();
       }
     }
@@ -115,7 +115,7 @@ namespace SelreNex.staticFunctions
     {
       using (MemoryStream memoryStream = new MemoryStream())
       {
-        svgImage.Save((Stream) memoryStream);
+        svgImage.Save(memoryStream);
         return memoryStream.ToArray();
       }
     }
@@ -127,7 +127,7 @@ namespace SelreNex.staticFunctions
     public static Bitmap RenderSvgToBitmap(SvgImage svgImage, int width, int height)
     {
       Bitmap svgToBitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
-      using (Graphics graphics = Graphics.FromImage((Image) svgToBitmap))
+      using (Graphics graphics = Graphics.FromImage(svgToBitmap))
       {
         graphics.CompositingMode = CompositingMode.SourceCopy;
         graphics.Clear(Color.Transparent);
@@ -176,12 +176,12 @@ namespace SelreNex.staticFunctions
       {
         Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
         int result;
-        return int.TryParse(((Session) Functions.uow).ExecuteScalar("IF EXISTS (SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tableName) SELECT 1 ELSE SELECT 0", new string[1]
+        return int.TryParse(Functions.uow.ExecuteScalar("IF EXISTS (SELECT * FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tableName) SELECT 1 ELSE SELECT 0", new string[1]
         {
           "@tableName"
         }, new object[1]
         {
-          (object) tableName
+          tableName
         })?.ToString(), out result) && result == 1;
       }
       catch
@@ -197,12 +197,12 @@ namespace SelreNex.staticFunctions
     public static bool DoesProcedureExists(string procedureName)
     {
       Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-      return Convert.ToInt32(((Session) Functions.uow).ExecuteScalar("SELECT \r\n    CASE \r\n        WHEN OBJECT_ID('dbo.' + @procedureName, 'P') IS NOT NULL THEN CAST(1 AS BIT) \r\n        ELSE CAST(0 AS BIT) \r\n    END AS ProcedureExists;", new string[1]
+      return Convert.ToInt32(Functions.uow.ExecuteScalar("SELECT \r\n    CASE \r\n        WHEN OBJECT_ID('dbo.' + @procedureName, 'P') IS NOT NULL THEN CAST(1 AS BIT) \r\n        ELSE CAST(0 AS BIT) \r\n    END AS ProcedureExists;", new string[1]
       {
         "@procedureName"
       }, new object[1]
       {
-        (object) procedureName
+        procedureName
       })) == 1;
     }
 
@@ -261,7 +261,7 @@ namespace SelreNex.staticFunctions
         case "sql_variant":
           return typeof (object);
         default:
-          return (Type) null;
+          return null;
       }
     }
 
@@ -363,19 +363,19 @@ namespace SelreNex.staticFunctions
     public static object ReadSetting(string key)
     {
       Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-      return !(((Session) Functions.uow).ExecuteScalar("SELECT COUNT(*) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key AND PROPERTY_VALUE is not null", new string[1]
+      return !(Functions.uow.ExecuteScalar("SELECT COUNT(*) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key AND PROPERTY_VALUE is not null", new string[1]
       {
         "@key"
       }, new object[1]
       {
-        (object) key
-      }).ToString() == "0") ? ((Session) Functions.uow).ExecuteScalar("SELECT PROPERTY_VALUE FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
+        key
+      }).ToString() == "0") ? Functions.uow.ExecuteScalar("SELECT PROPERTY_VALUE FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
       {
         "@key"
       }, new object[1]
       {
-        (object) key
-      }) : (object) null;
+        key
+      }) : null;
     }
 
     public static void SaveSetting(string key, string value) => Functions.saveSetting(key, value);
@@ -390,23 +390,23 @@ namespace SelreNex.staticFunctions
       {
         Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
         string empty = string.Empty;
-        return !(((Session) Functions.uow).ExecuteScalar("SELECT COUNT(*) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key AND PROPERTY_VALUE is not null", new string[1]
+        return !(Functions.uow.ExecuteScalar("SELECT COUNT(*) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key AND PROPERTY_VALUE is not null", new string[1]
         {
           "@key"
         }, new object[1]
         {
-          (object) key
-        }).ToString() == "0") ? ((Session) Functions.uow).ExecuteScalar("SELECT PROPERTY_VALUE FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
+          key
+        }).ToString() == "0") ? Functions.uow.ExecuteScalar("SELECT PROPERTY_VALUE FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
         {
           "@key"
         }, new object[1]
         {
-          (object) key
+          key
         }).ToString() : empty;
       }
       catch
       {
-        return (string) null;
+        return null;
       }
     }
 
@@ -417,31 +417,31 @@ namespace SelreNex.staticFunctions
     public static void saveSetting(string key, string value)
     {
       Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-      if (!Convert.ToBoolean(((Session) Functions.uow).ExecuteScalar("SELECT Count([ID]) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
+      if (!Convert.ToBoolean(Functions.uow.ExecuteScalar("SELECT Count([ID]) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key", new string[1]
       {
         "@key"
       }, new object[1]
       {
-        (object) key
+        key
       })))
-        ((Session) Functions.uow).ExecuteQuery("INSERT INTO [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] (PROPERTY_NAME, PROPERTY_VALUE, SCOPE) values (@key, @value, 'Database')", new string[2]
+        Functions.uow.ExecuteQuery("INSERT INTO [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] (PROPERTY_NAME, PROPERTY_VALUE, SCOPE) values (@key, @value, 'Database')", new string[2]
         {
           "@key",
           "@value"
         }, new object[2]
         {
-          (object) key,
-          (object) value
+          key,
+          value
         });
       else
-        ((Session) Functions.uow).ExecuteQuery("UPDATE [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] set PROPERTY_VALUE = @value WHERE PROPERTY_NAME = @key", new string[2]
+        Functions.uow.ExecuteQuery("UPDATE [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] set PROPERTY_VALUE = @value WHERE PROPERTY_NAME = @key", new string[2]
         {
           "@key",
           "@value"
         }, new object[2]
         {
-          (object) key,
-          (object) value
+          key,
+          value
         });
     }
 
@@ -474,11 +474,11 @@ namespace SelreNex.staticFunctions
     {
       try
       {
-        CobraMain.Container.ResolveType<ICobraProtocolParser>().ProceedCobraURL(string.Format("cobra://goto/ADDRESSES/ID={0}", (object) addressID));
+        CobraMain.Container.ResolveType<ICobraProtocolParser>().ProceedCobraURL(string.Format("cobra://goto/ADDRESSES/ID={0}", addressID));
       }
       catch (Exception ex)
       {
-        CobraMain.Logger.Error((object) ex);
+        CobraMain.Logger.Error(ex);
       }
     }
 
@@ -570,7 +570,7 @@ namespace SelreNex.staticFunctions
             if ((int) response.StatusCode != 429)
             {
               await response.Content.ReadAsStringAsync();
-              return (Throttle) null;
+              return null;
             }
           }
           int currentRemaining;
@@ -585,7 +585,7 @@ namespace SelreNex.staticFunctions
         }
         catch (Exception ex)
         {
-          return (Throttle) null;
+          return null;
         }
       }
     }
@@ -649,9 +649,9 @@ namespace SelreNex.staticFunctions
           }
           // With an empty list nothing succeeds and FirstOrDefault is null, so the Content read
           // throws into the catch below and false is returned.
-          if (valid.Any<APiValidation>((Func<APiValidation, bool>) (x => x.Success)))
+          if (valid.Any<APiValidation>(x => x.Success))
             return true;
-          APiValidation invalid = valid.FirstOrDefault<APiValidation>((Func<APiValidation, bool>) (x => !x.Success));
+          APiValidation invalid = valid.FirstOrDefault<APiValidation>(x => !x.Success);
           Functions.SetInfoBox(silent, invalid.Content);
           return false;
         }
@@ -750,16 +750,16 @@ namespace SelreNex.staticFunctions
     public static TableInfo GetTableByLogicalName(string logicalName)
     {
       if (string.IsNullOrEmpty(logicalName))
-        return (TableInfo) null;
+        return null;
       CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-      object obj = ((Session) uow).ExecuteScalar("SELECT ID FROM [AP_TABLES] WHERE LOGICAL_NAME = @logicalName", new string[1]
+      object obj = uow.ExecuteScalar("SELECT ID FROM [AP_TABLES] WHERE LOGICAL_NAME = @logicalName", new string[1]
       {
         "@logicalName"
       }, new object[1]
       {
-        (object) logicalName
+        logicalName
       });
-      return obj == null ? (TableInfo) null : ((Session) uow).GetObjectByKey<TableInfo>(obj);
+      return obj == null ? null : uow.GetObjectByKey<TableInfo>(obj);
     }
 
     /// <summary>
@@ -771,18 +771,18 @@ namespace SelreNex.staticFunctions
       string tableName)
     {
       if (string.IsNullOrEmpty(logicalName) || string.IsNullOrEmpty(tableName))
-        return (FieldInfo) null;
+        return null;
       CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-      object obj = ((Session) uow).ExecuteScalar("SELECT ID  FROM [AP_FIELDINFOS] where LOGICAL_NAME = @logicaName and TABLE_ID = (SELECT TOP 1 ID FROM AP_TABLES WHERE LOGICAL_NAME = @tableName)", new string[2]
+      object obj = uow.ExecuteScalar("SELECT ID  FROM [AP_FIELDINFOS] where LOGICAL_NAME = @logicaName and TABLE_ID = (SELECT TOP 1 ID FROM AP_TABLES WHERE LOGICAL_NAME = @tableName)", new string[2]
       {
         "@logicaName",
         "@tableName"
       }, new object[2]
       {
-        (object) logicalName,
-        (object) tableName
+        logicalName,
+        tableName
       });
-      return obj == null ? (FieldInfo) null : ((Session) uow).GetObjectByKey<FieldInfo>(obj);
+      return obj == null ? null : uow.GetObjectByKey<FieldInfo>(obj);
     }
 
     /// <summary>
@@ -805,7 +805,7 @@ namespace SelreNex.staticFunctions
             string objectIdAsString = sqlDataReader["ID"].ToString();
             if (!string.IsNullOrEmpty(objectIdAsString))
             {
-              FieldInfo objectByKey = ((Session) uow).GetObjectByKey<FieldInfo>((object) objectIdAsString);
+              FieldInfo objectByKey = uow.GetObjectByKey<FieldInfo>(objectIdAsString);
               if (objectByKey != null)
                 fieldListByLogicalTableName.Add(objectByKey);
             }
@@ -837,7 +837,7 @@ namespace SelreNex.staticFunctions
       {
         txtAutoSyncUserName.Text = _autoSyncXml.UserName;
         if (!string.IsNullOrEmpty(_autoSyncXml.password))
-          beAutoSyncPassword.EditValue = (object) CL_Secure_Password.Decrypt(_autoSyncXml.password);
+          beAutoSyncPassword.EditValue = CL_Secure_Password.Decrypt(_autoSyncXml.password);
         cbAdlogin.Checked = _autoSyncXml.Adlogin;
       }
       catch
@@ -868,7 +868,7 @@ namespace SelreNex.staticFunctions
           // The result is the number of edits that hold text, including text set before this call,
           // not the counter above. For ["s1", "", "s2"] and three empty edits, edits 0 and 1 get
           // s1 and s2, and 2 is returned.
-          databaseCount = serverList.Where<ButtonEdit>((Func<ButtonEdit, bool>) (x => !string.IsNullOrEmpty(x.Text))).Count<ButtonEdit>();
+          databaseCount = serverList.Where<ButtonEdit>(x => !string.IsNullOrEmpty(x.Text)).Count<ButtonEdit>();
         }
         catch
         {
@@ -893,27 +893,27 @@ namespace SelreNex.staticFunctions
       bool flag = false;
       if (PermissionSettings != null)
       {
-        List<PermissionMapping> permissionMappingList = (List<PermissionMapping>) null;
+        List<PermissionMapping> permissionMappingList = null;
         if (PermissionSettings is Dictionary<CL_Newsletter.CL_Newsletter, PermissionMapping> permissionSettings)
           permissionMappingList = permissionSettings.Values.ToList<PermissionMapping>();
         else if (PermissionSettings is List<PermissionMapping> permissionMappingList1)
           permissionMappingList = permissionMappingList1;
         try
         {
-          List<PermissionGroup> list = (permissionMappingList != null ? permissionMappingList.Where<PermissionMapping>((Func<PermissionMapping, bool>) (mapping => mapping?.permissionGroups != null)).SelectMany<PermissionMapping, PermissionGroup>((Func<PermissionMapping, IEnumerable<PermissionGroup>>) (mapping => mapping.permissionGroups)).ToList<PermissionGroup>() : (List<PermissionGroup>) null) ?? new List<PermissionGroup>();
-          flag = list.Any<PermissionGroup>((Func<PermissionGroup, bool>) (x => x.Name.Equals("Konfigurator"))) && list.FirstOrDefault<PermissionGroup>((Func<PermissionGroup, bool>) (x => x.Name.Equals("Konfigurator"))).Selected;
+          List<PermissionGroup> list = (permissionMappingList != null ? permissionMappingList.Where<PermissionMapping>(mapping => mapping?.permissionGroups != null).SelectMany<PermissionMapping, PermissionGroup>(mapping => mapping.permissionGroups).ToList<PermissionGroup>() : null) ?? new List<PermissionGroup>();
+          flag = list.Any<PermissionGroup>(x => x.Name.Equals("Konfigurator")) && list.FirstOrDefault<PermissionGroup>(x => x.Name.Equals("Konfigurator")).Selected;
         }
         catch (Exception ex)
         {
           // A group with a null Name throws in Equals and ends here, leaving the flag false.
-          logger.Debug((object) ex);
+          logger.Debug(ex);
         }
       }
       // The flag is computed even without a ribbon group, but nothing is changed then.
       if (grpSettings == null)
         return;
-      logger.Debug((object) "Newsletter Ribbon wird eingeblendet:");
-      logger.Debug((object) ("Benutzer: " + Uow.UserShortName + ", Datenbank: " + Uow.DatabaseName));
+      logger.Debug("Newsletter Ribbon wird eingeblendet:");
+      logger.Debug("Benutzer: " + Uow.UserShortName + ", Datenbank: " + Uow.DatabaseName);
       foreach (IExternalCommand externalCommand in grpSettings.Commands.ToList<IExternalCommand>())
       {
         // Commands are enabled when there are no permission settings, the user is a system
@@ -934,29 +934,29 @@ namespace SelreNex.staticFunctions
     {
       if (string.IsNullOrWhiteSpace(input))
         return true;
-      List<string> list1 = ((IEnumerable<string>) input.Split(new char[1]
+      List<string> list1 = input.Split(new char[1]
       {
         ','
-      }, StringSplitOptions.RemoveEmptyEntries)).Select<string, string>((Func<string, string>) (x => x.Trim())).ToList<string>();
+      }, StringSplitOptions.RemoveEmptyEntries).Select<string, string>(x => x.Trim()).ToList<string>();
       // RemoveEmptyEntries runs before Trim, so a whitespace-only entry, such as the middle one in
       // "a, ,b", survives splitting and is caught here as empty.
-      if (list1.Count == 0 || list1.Any<string>(new Func<string, bool>(string.IsNullOrEmpty)))
+      if (list1.Count == 0 || list1.Any<string>(string.IsNullOrEmpty))
       {
         XtraMessageBox.Show("Bitte geben Sie mindestens einen Benutzernamen ein, getrennt durch Kommas.", "Ungültige Eingabe", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         return false;
       }
-      List<string> list2 = list1.GroupBy<string, string>((Func<string, string>) (x => x), (IEqualityComparer<string>) StringComparer.OrdinalIgnoreCase).Where<IGrouping<string, string>>((Func<IGrouping<string, string>, bool>) (g => g.Count<string>() > 1)).Select<IGrouping<string, string>, string>((Func<IGrouping<string, string>, string>) (g => g.Key)).ToList<string>();
+      List<string> list2 = list1.GroupBy<string, string>(x => x, StringComparer.OrdinalIgnoreCase).Where<IGrouping<string, string>>(g => g.Count<string>() > 1).Select<IGrouping<string, string>, string>(g => g.Key).ToList<string>();
       if (list2.Any<string>())
       {
-        XtraMessageBox.Show("Folgende Einträge sind doppelt vorhanden: " + string.Join(", ", (IEnumerable<string>) list2), "Doppelte Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        XtraMessageBox.Show("Folgende Einträge sind doppelt vorhanden: " + string.Join(", ", list2), "Doppelte Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         return false;
       }
       // Allows ASCII letters, digits, '.', ä ö ü in both cases, and ß. For example, "ab.c" passes
       // and "ab-c" fails.
-      List<string> list3 = list1.Where<string>((Func<string, bool>) (x => x.Contains(" ") || !Regex.IsMatch(x, "^[A-Za-z0-9.äöüÄÖÜß]+$"))).ToList<string>();
+      List<string> list3 = list1.Where<string>(x => x.Contains(" ") || !Regex.IsMatch(x, "^[A-Za-z0-9.äöüÄÖÜß]+$")).ToList<string>();
       if (list3.Any<string>())
       {
-        XtraMessageBox.Show("Folgende Einträge enthalten Leerzeichen oder unerlaubte Zeichen (nur Buchstaben, Zahlen, Punkt sowie ä, ö, ü sind erlaubt): " + string.Join(", ", (IEnumerable<string>) list3), "Ungültige Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        XtraMessageBox.Show("Folgende Einträge enthalten Leerzeichen oder unerlaubte Zeichen (nur Buchstaben, Zahlen, Punkt sowie ä, ö, ü sind erlaubt): " + string.Join(", ", list3), "Ungültige Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         return false;
       }
       return true;
@@ -977,14 +977,14 @@ namespace SelreNex.staticFunctions
         using (SqlDataReader sqlDataReader = Functions.uow.ExecuteReader("SELECT [ID]\r\n                                        ,[DisplayName]\r\n                                        ,[ShortName]\r\n                                        ,[IconImage]\r\n                                    FROM [" + Functions.uowSDB.DatabaseName + "].[dbo].[ContactTypes]\r\n                                    where IsEnable = 1"))
           while (sqlDataReader.Read())
           {
-            ContactType objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+            ContactType objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
             contactTypes.Add(objectByKey);
           }
         return contactTypes;
       }
       catch
       {
-        return (List<ContactType>) null;
+        return null;
       }
     }
 
@@ -1003,14 +1003,14 @@ namespace SelreNex.staticFunctions
         using (SqlDataReader sqlDataReader = uowAddressDatabase.ExecuteReader("SELECT [ID]\r\n                          ,[DisplayName]\r\n                          ,[ShortName]\r\n                          ,[IconImage]\r\n                      FROM [" + uowSystemDatabase.DatabaseName + "].[dbo].[ContactTypes]\r\n                      where IsEnable = 1"))
           while (sqlDataReader.Read())
           {
-            ContactType objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+            ContactType objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
             contactTypes.Add(objectByKey);
           }
         return contactTypes;
       }
       catch
       {
-        return (List<ContactType>) null;
+        return null;
       }
     }
 
@@ -1022,16 +1022,16 @@ namespace SelreNex.staticFunctions
     {
       Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
       Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
-      ContactType objectByKey = (ContactType) null;
+      ContactType objectByKey = null;
       try
       {
-        using (SqlDataReader sqlDataReader = Functions.uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ID = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''"))))
+        using (SqlDataReader sqlDataReader = Functions.uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ID = '{1}'", CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, key?.ToString()?.Replace("'", "''"))))
           while (sqlDataReader.Read())
-            objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+            objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
       }
       catch
       {
-        return (ContactType) null;
+        return null;
       }
       return objectByKey;
     }
@@ -1039,16 +1039,16 @@ namespace SelreNex.staticFunctions
     public static ContactType GetContactTypeByID(object key, CobraUnitOfWork uow)
     {
       Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
-      ContactType objectByKey = (ContactType) null;
+      ContactType objectByKey = null;
       try
       {
-        using (SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                              ,[DisplayName]\r\n                              ,[ShortName]\r\n                              ,[IconImage]\r\n                          FROM [{0}].[dbo].[ContactTypes]\r\n                          where IsEnable = 1 AND ID = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''"))))
+        using (SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                              ,[DisplayName]\r\n                              ,[ShortName]\r\n                              ,[IconImage]\r\n                          FROM [{0}].[dbo].[ContactTypes]\r\n                          where IsEnable = 1 AND ID = '{1}'", CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, key?.ToString()?.Replace("'", "''"))))
           while (sqlDataReader.Read())
-            objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+            objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
       }
       catch
       {
-        return (ContactType) null;
+        return null;
       }
       return objectByKey;
     }
@@ -1059,16 +1059,16 @@ namespace SelreNex.staticFunctions
     public static ContactType GetContactTypeByShortName(object key, CobraUnitOfWork uow)
     {
       Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
-      ContactType objectByKey = (ContactType) null;
+      ContactType objectByKey = null;
       try
       {
-        using (SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ShortName = '{1}'", (object) CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, (object) key?.ToString()?.Replace("'", "''"))))
+        using (SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ShortName = '{1}'", CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, key?.ToString()?.Replace("'", "''"))))
           while (sqlDataReader.Read())
-            objectByKey = ((Session) Functions.uowSDB).GetObjectByKey<ContactType>((object) sqlDataReader.GetInt32(0));
+            objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
       }
       catch
       {
-        return (ContactType) null;
+        return null;
       }
       return objectByKey;
     }
@@ -1100,12 +1100,12 @@ namespace SelreNex.staticFunctions
     {
       string restrictions1 = "";
       if (restrictions == null)
-        return (string) null;
+        return null;
       if (restrictions.Count == 0)
         restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk und inaktive Adressen in der Adress-Tabelle an.";
-      else if (!((IEnumerable<Functions.RestrictionField>) restrictions.Keys).Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_NoMail))
+      else if (!restrictions.Keys.Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_NoMail))
         restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk in der Adress-Tabelle an.";
-      else if (!((IEnumerable<Functions.RestrictionField>) restrictions.Keys).Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_Inactiv))
+      else if (!restrictions.Keys.Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_Inactiv))
         restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für inaktive Adressen in der Adress-Tabelle an.";
       return restrictions1;
     }
@@ -1145,7 +1145,7 @@ namespace SelreNex.staticFunctions
     public static bool IstDienstInstalliert(string dienstName)
     {
       ServiceController[] services = ServiceController.GetServices();
-      return ((IEnumerable<ServiceController>) services).FirstOrDefault<ServiceController>((Func<ServiceController, bool>) (x => x.ServiceName.Equals(dienstName, StringComparison.OrdinalIgnoreCase))) != null;
+      return services.FirstOrDefault<ServiceController>(x => x.ServiceName.Equals(dienstName, StringComparison.OrdinalIgnoreCase)) != null;
     }
 
     /// <summary>
@@ -1176,7 +1176,7 @@ namespace SelreNex.staticFunctions
       string path4 = programPath;
       string str7 = new AssemblyName(args.Name).Name + ".dll";
       string str8 = Path.Combine(path4, str7);
-      return File.Exists(str8) ? Assembly.UnsafeLoadFrom(str8) : (Assembly) null;
+      return File.Exists(str8) ? Assembly.UnsafeLoadFrom(str8) : null;
     }
 
     /// <summary>
@@ -1186,8 +1186,8 @@ namespace SelreNex.staticFunctions
     /// </summary>
     public static (string programPath, string systemPath) LoadcobraPaths()
     {
-      string programPath = (string) null;
-      string path2 = (string) null;
+      string programPath = null;
+      string path2 = null;
       using (RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\cobra"))
       {
         if (registryKey != null)
@@ -1236,7 +1236,7 @@ namespace SelreNex.staticFunctions
     public static bool ServiceExists(string serviceName)
     {
       ServiceController[] services = ServiceController.GetServices();
-      return ((IEnumerable<ServiceController>) services).Any<ServiceController>((Func<ServiceController, bool>) (s => s.ServiceName.Equals(serviceName, StringComparison.OrdinalIgnoreCase)));
+      return services.Any<ServiceController>(s => s.ServiceName.Equals(serviceName, StringComparison.OrdinalIgnoreCase));
     }
 
     /// <summary>
@@ -1273,14 +1273,14 @@ namespace SelreNex.staticFunctions
           else
           {
             serviceController.Start();
-            serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds((double) timeoutSeconds));
+            serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(timeoutSeconds));
             Console.WriteLine("Dienst gestartet.");
           }
         }
       }
       catch (Exception ex)
       {
-        Console.WriteLine((object) ex);
+        Console.WriteLine(ex);
       }
     }
 
@@ -1303,14 +1303,14 @@ namespace SelreNex.staticFunctions
               return;
             }
             serviceController.Stop();
-            serviceController.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds((double) timeoutSeconds));
+            serviceController.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(timeoutSeconds));
             Console.WriteLine("Dienst gestoppt.");
           }
         }
       }
       catch (Exception ex)
       {
-        Console.WriteLine((object) ex);
+        Console.WriteLine(ex);
       }
     }
 
@@ -1339,7 +1339,7 @@ namespace SelreNex.staticFunctions
         using (Process process = Process.Start(startInfo))
         {
           process?.WaitForExit();
-          Console.WriteLine(string.Format("Exitcode: {0}", (object) process?.ExitCode));
+          Console.WriteLine(string.Format("Exitcode: {0}", process?.ExitCode));
         }
       }
       catch (Exception ex) when (ex is System.ComponentModel.Win32Exception)
