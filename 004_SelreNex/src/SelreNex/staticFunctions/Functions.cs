@@ -126,15 +126,15 @@ namespace SelreNex.staticFunctions
     /// </summary>
     public static Bitmap RenderSvgToBitmap(SvgImage svgImage, int width, int height)
     {
-      Bitmap svgToBitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
-      using (Graphics graphics = Graphics.FromImage(svgToBitmap))
+      Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+      using (Graphics graphics = Graphics.FromImage(bitmap))
       {
         graphics.CompositingMode = CompositingMode.SourceCopy;
         graphics.Clear(Color.Transparent);
         graphics.CompositingMode = CompositingMode.SourceOver;
         svgImage.RenderToGraphics(graphics, (ISvgPaletteProvider) null, 0.5, DefaultBoolean.Default);
       }
-      return svgToBitmap;
+      return bitmap;
     }
 
     /// <summary>
@@ -147,16 +147,16 @@ namespace SelreNex.staticFunctions
     {
       // ProgramPath is joined without a separator, so it must end with one. A ProductVersion that
       // Version cannot parse throws here.
-      Version version1 = new Version(FileVersionInfo.GetVersionInfo(CobraMain.ProgramPath + "cobra.exe").ProductVersion);
+      Version cobraVersion = new Version(FileVersionInfo.GetVersionInfo(CobraMain.ProgramPath + "cobra.exe").ProductVersion);
       foreach (KeyValuePair<Version, bool> keyValuePair in versions)
       {
-        if (keyValuePair.Key.Major == version1.Major)
+        if (keyValuePair.Key.Major == cobraVersion.Major)
         {
           if (keyValuePair.Value)
           {
             // A minor mismatch keeps searching, so a later entry with the same major can still
             // match.
-            if (keyValuePair.Key.Minor != version1.Minor)
+            if (keyValuePair.Key.Minor != cobraVersion.Minor)
               continue;
             return true;
           }
@@ -537,18 +537,18 @@ namespace SelreNex.staticFunctions
     /// </summary>
     private static HttpClient SetCredentials(string authType, string credentials)
     {
-      HttpClient credentials1 = new HttpClient();
+      HttpClient httpClient = new HttpClient();
       if (authType == "Bearer" || authType == "Basic")
       {
-        credentials1.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(authType, credentials);
-        credentials1.DefaultRequestHeaders.Accept.Clear();
-        credentials1.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+        httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(authType, credentials);
+        httpClient.DefaultRequestHeaders.Accept.Clear();
+        httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
       }
       else if (authType == "api-key")
-        credentials1.DefaultRequestHeaders.Add("api-key", credentials);
+        httpClient.DefaultRequestHeaders.Add("api-key", credentials);
       else if (authType == "X-API-Token")
-        credentials1.DefaultRequestHeaders.Add("X-API-Token", credentials);
-      return credentials1;
+        httpClient.DefaultRequestHeaders.Add("X-API-Token", credentials);
+      return httpClient;
     }
 
     /// <summary>
@@ -717,9 +717,9 @@ namespace SelreNex.staticFunctions
     {
       if (!(e.Column.FieldName == columnName))
         return;
-      int int32_1 = Convert.ToInt32(e.Value1);
-      int int32_2 = Convert.ToInt32(e.Value2);
-      e.Result = int32_1.CompareTo(int32_2);
+      int value1 = Convert.ToInt32(e.Value1);
+      int value2 = Convert.ToInt32(e.Value2);
+      e.Result = value1.CompareTo(value2);
       e.Handled = true;
     }
 
@@ -752,14 +752,14 @@ namespace SelreNex.staticFunctions
       if (string.IsNullOrEmpty(logicalName))
         return null;
       CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-      object obj = uow.ExecuteScalar("SELECT ID FROM [AP_TABLES] WHERE LOGICAL_NAME = @logicalName", new string[1]
+      object id = uow.ExecuteScalar("SELECT ID FROM [AP_TABLES] WHERE LOGICAL_NAME = @logicalName", new string[1]
       {
         "@logicalName"
       }, new object[1]
       {
         logicalName
       });
-      return obj == null ? null : uow.GetObjectByKey<TableInfo>(obj);
+      return id == null ? null : uow.GetObjectByKey<TableInfo>(id);
     }
 
     /// <summary>
@@ -773,7 +773,7 @@ namespace SelreNex.staticFunctions
       if (string.IsNullOrEmpty(logicalName) || string.IsNullOrEmpty(tableName))
         return null;
       CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-      object obj = uow.ExecuteScalar("SELECT ID  FROM [AP_FIELDINFOS] where LOGICAL_NAME = @logicaName and TABLE_ID = (SELECT TOP 1 ID FROM AP_TABLES WHERE LOGICAL_NAME = @tableName)", new string[2]
+      object id = uow.ExecuteScalar("SELECT ID  FROM [AP_FIELDINFOS] where LOGICAL_NAME = @logicaName and TABLE_ID = (SELECT TOP 1 ID FROM AP_TABLES WHERE LOGICAL_NAME = @tableName)", new string[2]
       {
         "@logicaName",
         "@tableName"
@@ -782,7 +782,7 @@ namespace SelreNex.staticFunctions
         logicalName,
         tableName
       });
-      return obj == null ? null : uow.GetObjectByKey<FieldInfo>(obj);
+      return id == null ? null : uow.GetObjectByKey<FieldInfo>(id);
     }
 
     /// <summary>
@@ -792,9 +792,9 @@ namespace SelreNex.staticFunctions
     public static List<FieldInfo> GetFieldListByLogicalTableName(
       string tableName)
     {
-      List<FieldInfo> fieldListByLogicalTableName = new List<FieldInfo>();
+      List<FieldInfo> fields = new List<FieldInfo>();
       if (string.IsNullOrEmpty(tableName))
-        return fieldListByLogicalTableName;
+        return fields;
       CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
       try
       {
@@ -805,9 +805,9 @@ namespace SelreNex.staticFunctions
             string objectIdAsString = sqlDataReader["ID"].ToString();
             if (!string.IsNullOrEmpty(objectIdAsString))
             {
-              FieldInfo objectByKey = uow.GetObjectByKey<FieldInfo>(objectIdAsString);
-              if (objectByKey != null)
-                fieldListByLogicalTableName.Add(objectByKey);
+              FieldInfo field = uow.GetObjectByKey<FieldInfo>(objectIdAsString);
+              if (field != null)
+                fields.Add(field);
             }
           }
         }
@@ -815,7 +815,7 @@ namespace SelreNex.staticFunctions
       catch
       {
       }
-      return fieldListByLogicalTableName;
+      return fields;
     }
 
     /// <summary>
@@ -824,39 +824,39 @@ namespace SelreNex.staticFunctions
     /// </summary>
     public static int SetAutoSyncSettingsEdits(
       int databaseCount,
-      AutoSyncXML _autoSyncXml,
+      AutoSyncXML autoSyncXml,
       List<ButtonEdit> serverList,
       TextEdit txtAutoSyncUserName,
       ButtonEdit beAutoSyncPassword,
       CheckEdit cbAdlogin)
     {
-      if (_autoSyncXml == null)
+      if (autoSyncXml == null)
         return 1;
       // A failing Decrypt skips the remaining assignments, leaving cbAdlogin untouched.
       try
       {
-        txtAutoSyncUserName.Text = _autoSyncXml.UserName;
-        if (!string.IsNullOrEmpty(_autoSyncXml.password))
-          beAutoSyncPassword.EditValue = CL_Secure_Password.Decrypt(_autoSyncXml.password);
-        cbAdlogin.Checked = _autoSyncXml.Adlogin;
+        txtAutoSyncUserName.Text = autoSyncXml.UserName;
+        if (!string.IsNullOrEmpty(autoSyncXml.password))
+          beAutoSyncPassword.EditValue = CL_Secure_Password.Decrypt(autoSyncXml.password);
+        cbAdlogin.Checked = autoSyncXml.Adlogin;
       }
       catch
       {
       }
       databaseCount = 1;
       int index = 0;
-      if (_autoSyncXml.DataBase.Count != 0)
+      if (autoSyncXml.DataBase.Count != 0)
       {
         try
         {
-          foreach (string str in _autoSyncXml.DataBase)
+          foreach (string databaseName in autoSyncXml.DataBase)
           {
             // The slot index only advances for non-empty entries, so an empty entry's edit is
             // reused by the next entry. Entries beyond serverList throw
             // ArgumentOutOfRangeException into the empty catch, which also skips the recount
             // below.
             ButtonEdit server = serverList[index];
-            server.Text = str;
+            server.Text = databaseName;
             if (!string.IsNullOrEmpty(server.Text))
             {
               server.Visible = true;
@@ -879,8 +879,8 @@ namespace SelreNex.staticFunctions
 
     /// <summary>
     /// PermissionSettings may be a Dictionary keyed by CL_Newsletter or a List of
-    /// PermissionMapping; any other type yields no groups. The flag is true only when the first
-    /// group named "Konfigurator" (case-sensitive) is Selected.
+    /// PermissionMapping; any other type yields no groups. configuratorSelected is true only when
+    /// the first group named "Konfigurator" (case-sensitive) is Selected.
     /// </summary>
     public static void ShowSettingsCMD(
       object PermissionSettings,
@@ -890,26 +890,26 @@ namespace SelreNex.staticFunctions
       IARXLogger logger,
       bool permissionSystem)
     {
-      bool flag = false;
+      bool configuratorSelected = false;
       if (PermissionSettings != null)
       {
         List<PermissionMapping> permissionMappingList = null;
         if (PermissionSettings is Dictionary<CL_Newsletter.CL_Newsletter, PermissionMapping> permissionSettings)
           permissionMappingList = permissionSettings.Values.ToList<PermissionMapping>();
-        else if (PermissionSettings is List<PermissionMapping> permissionMappingList1)
-          permissionMappingList = permissionMappingList1;
+        else if (PermissionSettings is List<PermissionMapping> mappings)
+          permissionMappingList = mappings;
         try
         {
-          List<PermissionGroup> list = (permissionMappingList != null ? permissionMappingList.Where<PermissionMapping>(mapping => mapping?.permissionGroups != null).SelectMany<PermissionMapping, PermissionGroup>(mapping => mapping.permissionGroups).ToList<PermissionGroup>() : null) ?? new List<PermissionGroup>();
-          flag = list.Any<PermissionGroup>(x => x.Name.Equals("Konfigurator")) && list.FirstOrDefault<PermissionGroup>(x => x.Name.Equals("Konfigurator")).Selected;
+          List<PermissionGroup> groups = (permissionMappingList != null ? permissionMappingList.Where<PermissionMapping>(mapping => mapping?.permissionGroups != null).SelectMany<PermissionMapping, PermissionGroup>(mapping => mapping.permissionGroups).ToList<PermissionGroup>() : null) ?? new List<PermissionGroup>();
+          configuratorSelected = groups.Any<PermissionGroup>(x => x.Name.Equals("Konfigurator")) && groups.FirstOrDefault<PermissionGroup>(x => x.Name.Equals("Konfigurator")).Selected;
         }
         catch (Exception ex)
         {
-          // A group with a null Name throws in Equals and ends here, leaving the flag false.
+          // A group with a null Name throws in Equals and ends here, leaving configuratorSelected false.
           logger.Debug(ex);
         }
       }
-      // The flag is computed even without a ribbon group, but nothing is changed then.
+      // configuratorSelected is computed even without a ribbon group, but nothing is changed then.
       if (grpSettings == null)
         return;
       logger.Debug("Newsletter Ribbon wird eingeblendet:");
@@ -919,7 +919,7 @@ namespace SelreNex.staticFunctions
         // Commands are enabled when there are no permission settings, the user is a system
         // administrator, Konfigurator is selected, or the permission system is off. Otherwise they
         // are disabled.
-        if (PermissionSettings == null | isSysAdmin | flag || !permissionSystem)
+        if (PermissionSettings == null | isSysAdmin | configuratorSelected || !permissionSystem)
           externalCommand.Enabled = true;
         else
           externalCommand.Enabled = false;
@@ -934,29 +934,29 @@ namespace SelreNex.staticFunctions
     {
       if (string.IsNullOrWhiteSpace(input))
         return true;
-      List<string> list1 = input.Split(new char[1]
+      List<string> entries = input.Split(new char[1]
       {
         ','
       }, StringSplitOptions.RemoveEmptyEntries).Select<string, string>(x => x.Trim()).ToList<string>();
       // RemoveEmptyEntries runs before Trim, so a whitespace-only entry, such as the middle one in
       // "a, ,b", survives splitting and is caught here as empty.
-      if (list1.Count == 0 || list1.Any<string>(string.IsNullOrEmpty))
+      if (entries.Count == 0 || entries.Any<string>(string.IsNullOrEmpty))
       {
         XtraMessageBox.Show("Bitte geben Sie mindestens einen Benutzernamen ein, getrennt durch Kommas.", "Ungültige Eingabe", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         return false;
       }
-      List<string> list2 = list1.GroupBy<string, string>(x => x, StringComparer.OrdinalIgnoreCase).Where<IGrouping<string, string>>(g => g.Count<string>() > 1).Select<IGrouping<string, string>, string>(g => g.Key).ToList<string>();
-      if (list2.Any<string>())
+      List<string> duplicates = entries.GroupBy<string, string>(x => x, StringComparer.OrdinalIgnoreCase).Where<IGrouping<string, string>>(g => g.Count<string>() > 1).Select<IGrouping<string, string>, string>(g => g.Key).ToList<string>();
+      if (duplicates.Any<string>())
       {
-        XtraMessageBox.Show("Folgende Einträge sind doppelt vorhanden: " + string.Join(", ", list2), "Doppelte Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        XtraMessageBox.Show("Folgende Einträge sind doppelt vorhanden: " + string.Join(", ", duplicates), "Doppelte Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         return false;
       }
       // Allows ASCII letters, digits, '.', ä ö ü in both cases, and ß. For example, "ab.c" passes
       // and "ab-c" fails.
-      List<string> list3 = list1.Where<string>(x => x.Contains(" ") || !Regex.IsMatch(x, "^[A-Za-z0-9.äöüÄÖÜß]+$")).ToList<string>();
-      if (list3.Any<string>())
+      List<string> invalidEntries = entries.Where<string>(x => x.Contains(" ") || !Regex.IsMatch(x, "^[A-Za-z0-9.äöüÄÖÜß]+$")).ToList<string>();
+      if (invalidEntries.Any<string>())
       {
-        XtraMessageBox.Show("Folgende Einträge enthalten Leerzeichen oder unerlaubte Zeichen (nur Buchstaben, Zahlen, Punkt sowie ä, ö, ü sind erlaubt): " + string.Join(", ", list3), "Ungültige Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        XtraMessageBox.Show("Folgende Einträge enthalten Leerzeichen oder unerlaubte Zeichen (nur Buchstaben, Zahlen, Punkt sowie ä, ö, ü sind erlaubt): " + string.Join(", ", invalidEntries), "Ungültige Einträge", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         return false;
       }
       return true;
@@ -977,8 +977,8 @@ namespace SelreNex.staticFunctions
         using (SqlDataReader sqlDataReader = Functions.uow.ExecuteReader("SELECT [ID]\r\n                                        ,[DisplayName]\r\n                                        ,[ShortName]\r\n                                        ,[IconImage]\r\n                                    FROM [" + Functions.uowSDB.DatabaseName + "].[dbo].[ContactTypes]\r\n                                    where IsEnable = 1"))
           while (sqlDataReader.Read())
           {
-            ContactType objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
-            contactTypes.Add(objectByKey);
+            ContactType contactType = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
+            contactTypes.Add(contactType);
           }
         return contactTypes;
       }
@@ -1003,8 +1003,8 @@ namespace SelreNex.staticFunctions
         using (SqlDataReader sqlDataReader = uowAddressDatabase.ExecuteReader("SELECT [ID]\r\n                          ,[DisplayName]\r\n                          ,[ShortName]\r\n                          ,[IconImage]\r\n                      FROM [" + uowSystemDatabase.DatabaseName + "].[dbo].[ContactTypes]\r\n                      where IsEnable = 1"))
           while (sqlDataReader.Read())
           {
-            ContactType objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
-            contactTypes.Add(objectByKey);
+            ContactType contactType = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
+            contactTypes.Add(contactType);
           }
         return contactTypes;
       }
@@ -1022,35 +1022,35 @@ namespace SelreNex.staticFunctions
     {
       Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
       Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
-      ContactType objectByKey = null;
+      ContactType contactType = null;
       try
       {
         using (SqlDataReader sqlDataReader = Functions.uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ID = '{1}'", CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, key?.ToString()?.Replace("'", "''"))))
           while (sqlDataReader.Read())
-            objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
+            contactType = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
       }
       catch
       {
         return null;
       }
-      return objectByKey;
+      return contactType;
     }
 
     public static ContactType GetContactTypeByID(object key, CobraUnitOfWork uow)
     {
       Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
-      ContactType objectByKey = null;
+      ContactType contactType = null;
       try
       {
         using (SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                              ,[DisplayName]\r\n                              ,[ShortName]\r\n                              ,[IconImage]\r\n                          FROM [{0}].[dbo].[ContactTypes]\r\n                          where IsEnable = 1 AND ID = '{1}'", CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, key?.ToString()?.Replace("'", "''"))))
           while (sqlDataReader.Read())
-            objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
+            contactType = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
       }
       catch
       {
         return null;
       }
-      return objectByKey;
+      return contactType;
     }
 
     /// <summary>
@@ -1059,18 +1059,18 @@ namespace SelreNex.staticFunctions
     public static ContactType GetContactTypeByShortName(object key, CobraUnitOfWork uow)
     {
       Functions.uowSDB = CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB;
-      ContactType objectByKey = null;
+      ContactType contactType = null;
       try
       {
         using (SqlDataReader sqlDataReader = uow.ExecuteReader(string.Format("SELECT [ID]\r\n                                      ,[DisplayName]\r\n                                      ,[ShortName]\r\n                                      ,[IconImage]\r\n                                  FROM [{0}].[dbo].[ContactTypes]\r\n                                  where IsEnable = 1 AND ShortName = '{1}'", CobraMain.UnitOfWorkProvider.UnitOfWorkSystemDB.DatabaseName, key?.ToString()?.Replace("'", "''"))))
           while (sqlDataReader.Read())
-            objectByKey = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
+            contactType = Functions.uowSDB.GetObjectByKey<ContactType>(sqlDataReader.GetInt32(0));
       }
       catch
       {
         return null;
       }
-      return objectByKey;
+      return contactType;
     }
 
     /// <summary>
@@ -1098,16 +1098,16 @@ namespace SelreNex.staticFunctions
     /// </summary>
     public static string CheckRestrictions(Dictionary<Functions.RestrictionField, string> restrictions)
     {
-      string restrictions1 = "";
+      string message = "";
       if (restrictions == null)
         return null;
       if (restrictions.Count == 0)
-        restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk und inaktive Adressen in der Adress-Tabelle an.";
+        message = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk und inaktive Adressen in der Adress-Tabelle an.";
       else if (!restrictions.Keys.Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_NoMail))
-        restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk in der Adress-Tabelle an.";
+        message = "Bitte legen Sie ein Ja/Nein Feld für E-Mail Sperrvermerk in der Adress-Tabelle an.";
       else if (!restrictions.Keys.Contains<Functions.RestrictionField>(Functions.RestrictionField.Field_Inactiv))
-        restrictions1 = "Bitte legen Sie ein Ja/Nein Feld für inaktive Adressen in der Adress-Tabelle an.";
-      return restrictions1;
+        message = "Bitte legen Sie ein Ja/Nein Feld für inaktive Adressen in der Adress-Tabelle an.";
+      return message;
     }
 
     public static RepositoryItemButtonEdit CreateButtonEdit(SvgImage image, int sizeX, int sizeY)
@@ -1158,25 +1158,25 @@ namespace SelreNex.staticFunctions
       string systemPath,
       string programPath)
     {
-      string path1 = systemPath + "\\RenraNex";
-      string str1 = new AssemblyName(args.Name).Name + ".dll";
-      string str2 = Path.Combine(path1, str1);
-      if (File.Exists(str2))
-        return Assembly.UnsafeLoadFrom(str2);
-      string path2 = systemPath + "\\RenraNex\\AutoSyncFiles";
-      string str3 = new AssemblyName(args.Name).Name + ".dll";
-      string str4 = Path.Combine(path2, str3);
-      if (File.Exists(str4))
-        return Assembly.UnsafeLoadFrom(str4);
-      string path3 = systemPath + "\\RenraNex\\Newsletter_API";
-      string str5 = new AssemblyName(args.Name).Name + ".dll";
-      string str6 = Path.Combine(path3, str5);
-      if (File.Exists(str6))
-        return Assembly.UnsafeLoadFrom(str6);
-      string path4 = programPath;
-      string str7 = new AssemblyName(args.Name).Name + ".dll";
-      string str8 = Path.Combine(path4, str7);
-      return File.Exists(str8) ? Assembly.UnsafeLoadFrom(str8) : null;
+      string renraNexFolder = systemPath + "\\RenraNex";
+      string renraNexFileName = new AssemblyName(args.Name).Name + ".dll";
+      string renraNexFile = Path.Combine(renraNexFolder, renraNexFileName);
+      if (File.Exists(renraNexFile))
+        return Assembly.UnsafeLoadFrom(renraNexFile);
+      string autoSyncFolder = systemPath + "\\RenraNex\\AutoSyncFiles";
+      string autoSyncFileName = new AssemblyName(args.Name).Name + ".dll";
+      string autoSyncFile = Path.Combine(autoSyncFolder, autoSyncFileName);
+      if (File.Exists(autoSyncFile))
+        return Assembly.UnsafeLoadFrom(autoSyncFile);
+      string newsletterApiFolder = systemPath + "\\RenraNex\\Newsletter_API";
+      string newsletterApiFileName = new AssemblyName(args.Name).Name + ".dll";
+      string newsletterApiFile = Path.Combine(newsletterApiFolder, newsletterApiFileName);
+      if (File.Exists(newsletterApiFile))
+        return Assembly.UnsafeLoadFrom(newsletterApiFile);
+      string programFolder = programPath;
+      string programFileName = new AssemblyName(args.Name).Name + ".dll";
+      string programFile = Path.Combine(programFolder, programFileName);
+      return File.Exists(programFile) ? Assembly.UnsafeLoadFrom(programFile) : null;
     }
 
     /// <summary>
@@ -1187,29 +1187,29 @@ namespace SelreNex.staticFunctions
     public static (string programPath, string systemPath) LoadcobraPaths()
     {
       string programPath = null;
-      string path2 = null;
+      string systemPath = null;
       using (RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\cobra"))
       {
         if (registryKey != null)
         {
-          object obj = registryKey.GetValue("ProgramDir");
-          if (obj != null)
+          object registryValue = registryKey.GetValue("ProgramDir");
+          if (registryValue != null)
           {
-            programPath = obj.ToString();
-            string path = programPath + "\\Winplus.sys";
+            programPath = registryValue.ToString();
+            string winplusFile = programPath + "\\Winplus.sys";
             programPath += "\\Module\\";
-            if (File.Exists(path))
+            if (File.Exists(winplusFile))
             {
-              foreach (string readAllLine in File.ReadAllLines(path))
+              foreach (string line in File.ReadAllLines(winplusFile))
               {
-                if (readAllLine.StartsWith("Sys-Path="))
+                if (line.StartsWith("Sys-Path="))
                 {
                   // Takes only the text between the first and second '=', so a value containing
                   // '=' is cut there. If no Sys-Path line exists, systemPath stays null.
-                  path2 = readAllLine.Split('=')[1].Trim();
-                  if (!path2.EndsWith("\\"))
+                  systemPath = line.Split('=')[1].Trim();
+                  if (!systemPath.EndsWith("\\"))
                   {
-                    path2 += "\\";
+                    systemPath += "\\";
                     break;
                   }
                   break;
@@ -1220,8 +1220,8 @@ namespace SelreNex.staticFunctions
             {
               Console.WriteLine("Die Datei Winplus.sys wurde nicht gefunden.");
               // The registry fallback is used as stored, without adding a trailing backslash.
-              obj = registryKey.GetValue("SystemDir");
-              path2 = obj.ToString();
+              registryValue = registryKey.GetValue("SystemDir");
+              systemPath = registryValue.ToString();
             }
           }
           else
@@ -1229,7 +1229,7 @@ namespace SelreNex.staticFunctions
         }
         else
           Console.WriteLine("cobra nicht gefunden.");
-        return (programPath, path2);
+        return (programPath, systemPath);
       }
     }
 
