@@ -389,7 +389,6 @@ namespace SelreNex.staticFunctions
       try
       {
         Functions.uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork;
-        string empty = string.Empty;
         return !(Functions.uow.ExecuteScalar("SELECT COUNT(*) FROM [" + Functions.uow.DatabaseName + "].[dbo].[AP_SETTINGS] where PROPERTY_NAME = @key AND PROPERTY_VALUE is not null", new string[1]
         {
           "@key"
@@ -402,7 +401,7 @@ namespace SelreNex.staticFunctions
         }, new object[1]
         {
           key
-        }).ToString() : empty;
+        }).ToString() : string.Empty;
       }
       catch
       {
