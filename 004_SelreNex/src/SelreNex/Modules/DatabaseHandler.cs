@@ -498,9 +498,9 @@ namespace SelreNex.Modules
             {
                 return null;
             }
-            if (users is List<User> us)
+            if (users is List<User> userList)
             {
-                user = us.Find(x => x.Shortname.ToLower() == ((IPrincipal)uow.CurrentUser).Shortname.ToLower());
+                user = userList.Find(x => x.Shortname.ToLower() == ((IPrincipal)uow.CurrentUser).Shortname.ToLower());
                 if (user == null)
                     return permission;
                 permission = new PermissionMapping
@@ -509,9 +509,9 @@ namespace SelreNex.Modules
                     permissionGroups = new List<PermissionGroup>()
                 };
             }
-            else if (users is List<AdUser> aus)
+            else if (users is List<AdUser> adUserList)
             {
-                aduser = aus.Find(x => x.Name.ToLower() == ((IPrincipal)uow.CurrentUser).Shortname.ToLower());
+                aduser = adUserList.Find(x => x.Name.ToLower() == ((IPrincipal)uow.CurrentUser).Shortname.ToLower());
                 if (aduser == null)
                     return permission;
                 permission = new PermissionMapping
@@ -520,29 +520,29 @@ namespace SelreNex.Modules
                     permissionGroups = new List<PermissionGroup>()
                 };
             }
-            List<Account> dbList = new List<Account>();
-            List<Database> realDbList = new List<Database>();
+            List<Account> accountList = new List<Account>();
+            List<Database> databaseList = new List<Database>();
             List<int> accountIDList = new List<int>();
             #region Define Accounts
             if (accounts is List<NewsletterAccount> newsletterAccounts)
             {
-                dbList = newsletterAccounts.Cast<Account>().ToList();
+                accountList = newsletterAccounts.Cast<Account>().ToList();
                 accountIDList = newsletterAccounts.Select(x => x.ID).ToList();
             }
-            else if (accounts is List<Account> _dbList)
+            else if (accounts is List<Account> plainAccounts)
             {
-                dbList = _dbList;
-                accountIDList = _dbList.Select(x => x.ID).ToList();
+                accountList = plainAccounts;
+                accountIDList = plainAccounts.Select(x => x.ID).ToList();
             }
-            else if (accounts is List<SnapAddyAccount> snapAddyAccount)
+            else if (accounts is List<SnapAddyAccount> snapAddyAccounts)
             {
-                dbList = snapAddyAccount.Cast<Account>().ToList();
-                accountIDList = snapAddyAccount.Select(x => x.ID).ToList();
+                accountList = snapAddyAccounts.Cast<Account>().ToList();
+                accountIDList = snapAddyAccounts.Select(x => x.ID).ToList();
             }
-            else if (accounts is List<Database> __dbList)
+            else if (accounts is List<Database> databases)
             {
-                realDbList = __dbList;
-                accountIDList = __dbList.Select(x => x.Id).ToList();
+                databaseList = databases;
+                accountIDList = databases.Select(x => x.Id).ToList();
             }
             #endregion
             #region Init Mapping
@@ -592,21 +592,21 @@ namespace SelreNex.Modules
 
                         //Zusatz nach Account
                         //182092
-                        if (dbList.Count() != 0)
+                        if (accountList.Count() != 0)
                             permission.permissionGroups.Add(new PermissionGroup
                             {
                                 ID = id,
                                 Name = name,
                                 Selected = true,
-                                Account = dbList.FirstOrDefault(x => x.ID == entityID)
+                                Account = accountList.FirstOrDefault(x => x.ID == entityID)
                             });
-                        else if (realDbList.Count() != 0)
+                        else if (databaseList.Count() != 0)
                             permission.permissionGroups.Add(new PermissionGroup
                             {
                                 ID = id,
                                 Name = name,
                                 Selected = true,
-                                Database = realDbList.FirstOrDefault(x => x.Id == entityID)
+                                Database = databaseList.FirstOrDefault(x => x.Id == entityID)
                             });
                     }
                 }
@@ -1499,7 +1499,7 @@ PK_CL_" + table.Name + @" PRIMARY KEY CLUSTERED (
                     while (reader.Read())
                     {
                         int id = reader.GetInt32(reader.GetOrdinal("ID"));
-                        string reader_name = reader.GetString(reader.GetOrdinal("Name"));
+                        string name = reader.GetString(reader.GetOrdinal("Name"));
                         bool system = reader.GetBoolean(reader.GetOrdinal("System"));
                         bool recurring = reader.GetBoolean(reader.GetOrdinal("Recurrinf"));
                         DateTime? lastRun_raw = !reader.IsDBNull(reader.GetOrdinal("LastRun")) ? reader.GetDateTime(reader.GetOrdinal("LastRun")) : (DateTime?)null;
@@ -1510,7 +1510,7 @@ PK_CL_" + table.Name + @" PRIMARY KEY CLUSTERED (
                         AutoSyncTask scheduleTask = new AutoSyncTask
                         {
                             ID = id,
-                            Name = reader_name,
+                            Name = name,
                             SystemTask = system,
                             Recurring = recurring,
                             LastRun = lastrun,
