@@ -1502,8 +1502,7 @@ PK_CL_" + table.Name + @" PRIMARY KEY CLUSTERED (
                         string name = reader.GetString(reader.GetOrdinal("Name"));
                         bool system = reader.GetBoolean(reader.GetOrdinal("System"));
                         bool recurring = reader.GetBoolean(reader.GetOrdinal("Recurrinf"));
-                        DateTime? lastRun_raw = !reader.IsDBNull(reader.GetOrdinal("LastRun")) ? reader.GetDateTime(reader.GetOrdinal("LastRun")) : (DateTime?)null;
-                        DateTime? lastrun = lastRun_raw;
+                        DateTime? lastRun = !reader.IsDBNull(reader.GetOrdinal("LastRun")) ? reader.GetDateTime(reader.GetOrdinal("LastRun")) : (DateTime?)null;
                         bool active = reader.GetBoolean(reader.GetOrdinal("Active"));
                         string status = reader.GetString(reader.GetOrdinal("Status"));
                         string taskdetails = reader.IsDBNull(reader.GetOrdinal("TaskDetails")) ? null : reader.GetString(reader.GetOrdinal("TaskDetails"));
@@ -1513,7 +1512,7 @@ PK_CL_" + table.Name + @" PRIMARY KEY CLUSTERED (
                             Name = name,
                             SystemTask = system,
                             Recurring = recurring,
-                            LastRun = lastrun,
+                            LastRun = lastRun,
                             Active = active,
                             Status = status,
                             ModuleName = moduleName
@@ -1523,8 +1522,7 @@ PK_CL_" + table.Name + @" PRIMARY KEY CLUSTERED (
                         {
                             try
                             {
-                                object td = JsonConvert.DeserializeObject(taskdetails);
-                                scheduleTask.TaskData = td;
+                                scheduleTask.TaskData = JsonConvert.DeserializeObject(taskdetails);
                             }
                             catch
                             {
@@ -1596,8 +1594,7 @@ PK_CL_" + table.Name + @" PRIMARY KEY CLUSTERED (
                         {
                             try
                             {
-                                object td = JsonConvert.DeserializeObject(taskdetails);
-                                task.TaskData = td;
+                                task.TaskData = JsonConvert.DeserializeObject(taskdetails);
                             }
                             catch
                             {
