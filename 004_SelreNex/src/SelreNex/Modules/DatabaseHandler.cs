@@ -82,9 +82,9 @@ namespace SelreNex.Modules
                 {
                     accountID = account.ID;
                 }
-                else if (entity is Database _database)
+                else if (entity is Database database)
                 {
-                    accountID = _database.Id;
+                    accountID = database.Id;
                 }
                 else
                 {
@@ -136,15 +136,15 @@ namespace SelreNex.Modules
                 List<PermissionMapping> permissionMappings = new List<PermissionMapping>();
                 if (user == null)
                     return permissionMappings;
-                if (user is User u)
+                if (user is User crmUser)
                 {
-                    string query = SetMappingQuery(u.Id, newsletter);
+                    string query = SetMappingQuery(crmUser.Id, newsletter);
                     PermissionMapping permission = new PermissionMapping
                     {
-                        User = u,
+                        User = crmUser,
                         permissionGroups = new List<PermissionGroup>()
                     };
-                    permissionMappings = GetUserPermissionMappings(permission, permissionMappings, query, u.Shortname);
+                    permissionMappings = GetUserPermissionMappings(permission, permissionMappings, query, crmUser.Shortname);
                 }
                 else if (user is AdUser adUser)
                 {
@@ -430,13 +430,13 @@ namespace SelreNex.Modules
         {
             int? account;
             account = null;
-            if (entity is Account a)
+            if (entity is Account accountEntity)
             {
-                account = a.ID;
+                account = accountEntity.ID;
             }
-            else if (entity is Database _db)
+            else if (entity is Database database)
             {
-                account = _db.Id;
+                account = database.Id;
             }
             else
             {
@@ -943,11 +943,11 @@ WHERE OBJECT_NAME(fk.parent_object_id) = '" + table.Name + "';";
 
                 if (update)
                 {
-                    using (SqlDataReader executedquery = uow.ExecuteReader(query))
-                    while (executedquery.Read())
+                    using (SqlDataReader reader = uow.ExecuteReader(query))
+                    while (reader.Read())
                     {
-                        string foreignKeyName = executedquery["ForeignKeyName"]?.ToString();
-                        string referencedTableName = executedquery["ReferencedTable"]?.ToString();
+                        string foreignKeyName = reader["ForeignKeyName"]?.ToString();
+                        string referencedTableName = reader["ReferencedTable"]?.ToString();
                         existingForeignKeys.Add(foreignKeyName, referencedTableName);
                     }
 
