@@ -72,7 +72,6 @@ namespace SelreNex.Modules
             object accountPermissionList = new List<Account>();
             try
             {
-                CobraUnitOfWork uow = CobraMain.UnitOfWorkProvider.DefaultUnitOfWork as CobraUnitOfWork;
                 // Without both of the module's tables the result is empty, or the full list when
                 // permissions are switched off.
                 if (!databaseHandler.PermissionTablesExist())
