@@ -35,8 +35,7 @@ namespace SelreNex.staticFunctions
 
             // At 96 DPI the 159 pixel height ends before the error box at y 165, so the details
             // stay hidden.
-            var scaledHeight = System.Convert.ToInt32(159 * this.scaleFactor);
-            this.Height = scaledHeight;
+            this.Height = System.Convert.ToInt32(159 * this.scaleFactor);
 
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.richTxtError.Text = err;
@@ -50,8 +49,7 @@ namespace SelreNex.staticFunctions
             TopMost = true;
 
             scaleFactor = ((float)DeviceDpi) / 96f;
-            var scaledHeight = System.Convert.ToInt32(159 * scaleFactor);
-            this.Height = scaledHeight;
+            this.Height = System.Convert.ToInt32(159 * scaleFactor);
 
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             // ToString includes the type, the message, any inner exceptions and the stack trace
@@ -65,8 +63,7 @@ namespace SelreNex.staticFunctions
             if (this.richTxtError.Visible == true)
             {
 
-                var scaledHeight = System.Convert.ToInt32(159 * this.scaleFactor);
-                this.Height = scaledHeight;
+                this.Height = System.Convert.ToInt32(159 * this.scaleFactor);
 
 
                 this.richTxtError.Visible = false;
@@ -76,8 +73,7 @@ namespace SelreNex.staticFunctions
             else
             {
                 // Expanded height; at a factor of 1.5, 311 becomes 466.
-                var scaledHeight = System.Convert.ToInt32(311 * this.scaleFactor);
-                this.Height = scaledHeight;
+                this.Height = System.Convert.ToInt32(311 * this.scaleFactor);
 
                 this.richTxtError.Visible = true;
 
