@@ -15,7 +15,7 @@ namespace SelreNex.staticFunctions
         /// <summary>
         /// Static, so they are shared by all instances and overwritten on each query.
         /// </summary>
-        static IGridController gc;
+        static IGridController gridController;
         static IGridControl gridControl;
         private readonly int newAddressCount;
         private readonly int allAddresses;
@@ -62,14 +62,14 @@ namespace SelreNex.staticFunctions
         private void QueryGo(object sender, EventArgs e)
         {
             newQuery = new List<Address>();
-            gc = CobraMain.Container.ResolveType<IGridController>();
-            IGridControllerBridge g = CobraMain.Container.ResolveType<IGridControllerBridge>();
-            gridControl = gc.GetGridControl(X => X.TableLogicalName == "ADDRESSES");
+            gridController = CobraMain.Container.ResolveType<IGridController>();
+            IGridControllerBridge gridBridge = CobraMain.Container.ResolveType<IGridControllerBridge>();
+            gridControl = gridController.GetGridControl(X => X.TableLogicalName == "ADDRESSES");
             if (ceAll.Checked)
             {
                 foreach (Address address in Addresses)
                 {
-                    g.AddToQuery(gridControl.DataSourceInfo, address.ID);
+                    gridBridge.AddToQuery(gridControl.DataSourceInfo, address.ID);
                     newQuery.Add(address);
                 }
             }
@@ -84,13 +84,13 @@ namespace SelreNex.staticFunctions
                     newQuery.AddRange(newAddresses);
                 }
                 // Must run after newQuery is filled.
-                SetQuery(g);
+                SetQuery(gridBridge);
                 // Removes every imported address that was not selected, so the grid query keeps
                 // only the chosen ones. If nothing is checked, newQuery stays empty, all imported
                 // addresses are removed and the result window opens empty.
                 foreach (Address address in Addresses.Where(address => newQuery.All(x => x.ID != address.ID)))
                 {
-                    g.RemoveFromQuery(gridControl.DataSourceInfo, address.ID);
+                    gridBridge.RemoveFromQuery(gridControl.DataSourceInfo, address.ID);
                 }
             }
 
@@ -100,11 +100,11 @@ namespace SelreNex.staticFunctions
             }
         }
 
-        private void SetQuery(IGridControllerBridge gcb)
+        private void SetQuery(IGridControllerBridge gridBridge)
         {
             foreach (Address address in newQuery)
             {
-                gcb.AddToQuery(gridControl.DataSourceInfo, address.ID);
+                gridBridge.AddToQuery(gridControl.DataSourceInfo, address.ID);
             }
         }
 

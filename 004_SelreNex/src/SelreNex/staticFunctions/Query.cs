@@ -63,9 +63,9 @@ namespace SelreNex.staticFunctions
         {
             Close();
 
-            var gridControlCon = CobraMain.Container.ResolveType<IGridController>();
+            var gridController = CobraMain.Container.ResolveType<IGridController>();
             var bridge = CobraMain.Container.ResolveType<IGridControllerBridge>();
-            var gridControl = gridControlCon.GetGridControl(X => X.TableLogicalName == "ADDRESSES");
+            var gridControl = gridController.GetGridControl(X => X.TableLogicalName == "ADDRESSES");
                                 
 
             // The options are matched by the position of each item in the radio group, so the
