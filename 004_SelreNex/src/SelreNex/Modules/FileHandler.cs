@@ -125,16 +125,16 @@ namespace SelreNex.Modules
             {
                 if (item.Text != null && item.Text != "" && item.Text != ".adl")
                 {
-                    string suffix;
+                    string databaseName;
                     if (!item.Text.EndsWith(".adl", StringComparison.Ordinal))
                     {
-                        suffix = item.Text + ".adl";
+                        databaseName = item.Text + ".adl";
                     }
                     else
                     {
-                        suffix = item.Text;
+                        databaseName = item.Text;
                     }
-                    autoSync.DataBase.Add(suffix);
+                    autoSync.DataBase.Add(databaseName);
                 }
             }
             autoSync.UserName = userName;
@@ -188,16 +188,16 @@ namespace SelreNex.Modules
             {
                 if (item.Text != null && item.Text != "" && item.Text != ".adl")
                 {
-                    string suffix;
+                    string databaseName;
                     if (!item.Text.EndsWith(".adl", StringComparison.Ordinal))
                     {
-                        suffix = item.Text + ".adl";
+                        databaseName = item.Text + ".adl";
                     }
                     else
                     {
-                        suffix = item.Text;
+                        databaseName = item.Text;
                     }
-                    autoSync.DataBase.Add(suffix);
+                    autoSync.DataBase.Add(databaseName);
                 }
             }
             autoSync.UserName = userName;
