@@ -634,23 +634,23 @@ namespace SelreNex.staticFunctions
       {
         try
         {
-          List<APiValidation> valid = new List<APiValidation>();
-          foreach (string URL in validationUrls)
+          List<APiValidation> validations = new List<APiValidation>();
+          foreach (string url in validationUrls)
           {
-            HttpResponseMessage response = await client.GetAsync(URL);
+            HttpResponseMessage response = await client.GetAsync(url);
             string content = await response.Content.ReadAsStringAsync();
-            valid.Add(new APiValidation()
+            validations.Add(new APiValidation()
             {
-              Url = URL,
+              Url = url,
               Success = response.IsSuccessStatusCode,
               Content = content
             });
           }
           // With an empty list nothing succeeds and FirstOrDefault is null, so the Content read
           // throws into the catch below and false is returned.
-          if (valid.Any<APiValidation>(x => x.Success))
+          if (validations.Any<APiValidation>(x => x.Success))
             return true;
-          APiValidation invalid = valid.FirstOrDefault<APiValidation>(x => !x.Success);
+          APiValidation invalid = validations.FirstOrDefault<APiValidation>(x => !x.Success);
           Functions.SetInfoBox(silent, invalid.Content);
           return false;
         }
