@@ -612,8 +612,8 @@ namespace SelreNex.Modules
                 }
                 catch (Exception ex)
                 {
-                    string data = staticFunctions.Functions.adActive ? aduser?.Name : user?.Shortname;
-                    logger.Error("Load Permission User: " + data, ex);
+                    string userName = staticFunctions.Functions.adActive ? aduser?.Name : user?.Shortname;
+                    logger.Error("Load Permission User: " + userName, ex);
                 }
             }
             #endregion
