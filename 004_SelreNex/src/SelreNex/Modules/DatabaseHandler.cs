@@ -500,7 +500,7 @@ namespace SelreNex.Modules
             }
             if (users is List<User> userList)
             {
-                user = userList.Find(x => x.Shortname.ToLower() == ((IPrincipal)uow.CurrentUser).Shortname.ToLower());
+                user = userList.Find(x => x.Shortname.ToLower() == uow.CurrentUser.Shortname.ToLower());
                 if (user == null)
                     return permission;
                 permission = new PermissionMapping
@@ -511,7 +511,7 @@ namespace SelreNex.Modules
             }
             else if (users is List<AdUser> adUserList)
             {
-                aduser = adUserList.Find(x => x.Name.ToLower() == ((IPrincipal)uow.CurrentUser).Shortname.ToLower());
+                aduser = adUserList.Find(x => x.Name.ToLower() == uow.CurrentUser.Shortname.ToLower());
                 if (aduser == null)
                     return permission;
                 permission = new PermissionMapping
