@@ -63,7 +63,7 @@ namespace LannoVio.Modules
             {
                 // Start is inclusive and end is exclusive. The dates go as parameters, so no
                 // culture formats them.
-                SelectedData data = ((DevExpress.Xpo.Session)uow).ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE >= @start AND CO.DATECREATE < @end;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@start", "@end" }, new object[] { questionnaire.Id, start, End });
+                SelectedData data = uow.ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE >= @start AND CO.DATECREATE < @end;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@start", "@end" }, new object[] { questionnaire.Id, start, End });
                 foreach (SelectStatementResultRow row in data.ResultSet[0].Rows)
                 {
                     addresses.Add(uow.GetObjectByKey<Address>(Convert.ToInt32(row.Values[0])));
@@ -76,7 +76,7 @@ namespace LannoVio.Modules
             List<Address> addresses = new List<Address>();
             foreach (Questionnaire questionnaire in questionnaires)
             {
-                SelectedData data = ((DevExpress.Xpo.Session)uow).ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE >= @start;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@start" }, new object[] { questionnaire.Id, start });
+                SelectedData data = uow.ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE >= @start;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@start" }, new object[] { questionnaire.Id, start });
                 foreach (SelectStatementResultRow row in data.ResultSet[0].Rows)
                 {
                     addresses.Add(uow.GetObjectByKey<Address>(Convert.ToInt32(row.Values[0])));
@@ -90,7 +90,7 @@ namespace LannoVio.Modules
             foreach (Questionnaire questionnaire in questionnaires)
             {
                 // Unlike the two-date overload, the end date is inclusive here.
-                SelectedData data = ((DevExpress.Xpo.Session)uow).ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE <= @end;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@end" }, new object[] { questionnaire.Id, end });
+                SelectedData data = uow.ExecuteQuery(string.Format("SELECT distinct AD.ID, AD.LASTNAME0, CO.TEXT1 FROM CONTACTS CO left join ADDRESSES AD ON CO.SUPERID = AD.ID WHERE CO.{0} = @id AND Co.DATECREATE <= @end;", QuoteIdentifier(field.logicalName)), new string[] { "@id", "@end" }, new object[] { questionnaire.Id, end });
                 foreach (SelectStatementResultRow row in data.ResultSet[0].Rows)
                 {
                     addresses.Add(uow.GetObjectByKey<Address>(Convert.ToInt32(row.Values[0])));

@@ -106,10 +106,10 @@ namespace LannoVio.Modules
                 {
                     // An ID already in the table is updated. Otherwise the row is inserted and
                     // SCOPE_IDENTITY writes the new identity back into the account's ID.
-                    if (Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT count(*) FROM CL_" + ProgramInfo.databaseName + "_Accounts WHERE ID = @accountID", new string[] { "@accountID" }, new object[] { snapAddyAccount.ID })) > 0)
-                        ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("update CL_" + ProgramInfo.databaseName + "_Accounts SET NAME = @name, apiKey = @apikey, lastDownload = @lastDownload WHERE ID = @accountID", new string[] { "@name", "@apikey", "@lastDownload", "@accountID" }, new object[] { snapAddyAccount.Name, snapAddyAccount.apiKey, snapAddyAccount.lastDownload, snapAddyAccount.ID });
+                    if (Convert.ToInt32(this.uow.ExecuteScalar("SELECT count(*) FROM CL_" + ProgramInfo.databaseName + "_Accounts WHERE ID = @accountID", new string[] { "@accountID" }, new object[] { snapAddyAccount.ID })) > 0)
+                        this.uow.ExecuteNonQuery("update CL_" + ProgramInfo.databaseName + "_Accounts SET NAME = @name, apiKey = @apikey, lastDownload = @lastDownload WHERE ID = @accountID", new string[] { "@name", "@apikey", "@lastDownload", "@accountID" }, new object[] { snapAddyAccount.Name, snapAddyAccount.apiKey, snapAddyAccount.lastDownload, snapAddyAccount.ID });
                     else
-                        snapAddyAccount.ID = Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("insert into CL_" + ProgramInfo.databaseName + "_Accounts (NAME,apiKey,lastDownload) values (@name,@apikey,@lastDownload); SELECT SCOPE_IDENTITY();", new string[] { "@name", "@apikey", "@lastDownload" }, new object[] { snapAddyAccount.Name, snapAddyAccount.apiKey, snapAddyAccount.lastDownload }));
+                        snapAddyAccount.ID = Convert.ToInt32(this.uow.ExecuteScalar("insert into CL_" + ProgramInfo.databaseName + "_Accounts (NAME,apiKey,lastDownload) values (@name,@apikey,@lastDownload); SELECT SCOPE_IDENTITY();", new string[] { "@name", "@apikey", "@lastDownload" }, new object[] { snapAddyAccount.Name, snapAddyAccount.apiKey, snapAddyAccount.lastDownload }));
                 }
 
             }
@@ -133,10 +133,10 @@ namespace LannoVio.Modules
                 foreach (SnapAddyMapping snapAddyMapping in mappings)
                 {
                     SnapAddyAccount account = snapAddyMapping.account;
-                    if (Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT count(*) FROM CL_" + ProgramInfo.databaseName + "_Accounts WHERE ID = @accountID", new string[] { "@accountID" }, new object[] { account.ID })) > 0)
-                        ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("update CL_" + ProgramInfo.databaseName + "_Accounts SET NAME = @name, apiKey = @apikey, lastDownload = @lastDownload WHERE ID = @accountID", new string[] { "@name", "@apikey", "@lastDownload", "@accountID" }, new object[] { account.Name, account.apiKey, account.lastDownload, account.ID });
+                    if (Convert.ToInt32(this.uow.ExecuteScalar("SELECT count(*) FROM CL_" + ProgramInfo.databaseName + "_Accounts WHERE ID = @accountID", new string[] { "@accountID" }, new object[] { account.ID })) > 0)
+                        this.uow.ExecuteNonQuery("update CL_" + ProgramInfo.databaseName + "_Accounts SET NAME = @name, apiKey = @apikey, lastDownload = @lastDownload WHERE ID = @accountID", new string[] { "@name", "@apikey", "@lastDownload", "@accountID" }, new object[] { account.Name, account.apiKey, account.lastDownload, account.ID });
                     else
-                        account.ID = Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("insert into CL_" + ProgramInfo.databaseName + "_Accounts (NAME,apiKey,lastDownload) values (@name,@apikey,@lastDownload); SELECT SCOPE_IDENTITY();", new string[] { "@name", "@apikey", "@lastDownload" }, new object[] { account.Name, account.apiKey, account.lastDownload }));
+                        account.ID = Convert.ToInt32(this.uow.ExecuteScalar("insert into CL_" + ProgramInfo.databaseName + "_Accounts (NAME,apiKey,lastDownload) values (@name,@apikey,@lastDownload); SELECT SCOPE_IDENTITY();", new string[] { "@name", "@apikey", "@lastDownload" }, new object[] { account.Name, account.apiKey, account.lastDownload }));
                 }
 
             }
@@ -161,31 +161,31 @@ namespace LannoVio.Modules
                     // Only a logical name wrapped in angle brackets that has no Fields row yet is
                     // added, typed System.String and keeping the field's custom flag. NOENTRY and
                     // plain names are never inserted here.
-                    if (snapAddyMapping.snapaddyField.logicalName != null && snapAddyMapping.snapaddyField.logicalName.Contains("<") && snapAddyMapping.snapaddyField.logicalName.Contains(">") && !snapAddyMapping.snapaddyField.logicalName.Equals("NOENTRY") && Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT count(*) FROM CL_" + ProgramInfo.databaseName + "_Fields WHERE logicalName = @logicalName", new string[] { "@logicalName" }, new object[] { snapAddyMapping.snapaddyField.logicalName })) == 0)
-                        ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("insert into CL_" + ProgramInfo.databaseName + "_Fields (logicalName,userlevelName,type,custom) VALUES (@logicalName,@userlevelName,'System.String',@custom)", new string[] { "@logicalName", "@userlevelName", "@custom" }, new object[] { snapAddyMapping.snapaddyField.logicalName, snapAddyMapping.snapaddyField.userlevelName, snapAddyMapping.snapaddyField.customField });
+                    if (snapAddyMapping.snapaddyField.logicalName != null && snapAddyMapping.snapaddyField.logicalName.Contains("<") && snapAddyMapping.snapaddyField.logicalName.Contains(">") && !snapAddyMapping.snapaddyField.logicalName.Equals("NOENTRY") && Convert.ToInt32(this.uow.ExecuteScalar("SELECT count(*) FROM CL_" + ProgramInfo.databaseName + "_Fields WHERE logicalName = @logicalName", new string[] { "@logicalName" }, new object[] { snapAddyMapping.snapaddyField.logicalName })) == 0)
+                        this.uow.ExecuteNonQuery("insert into CL_" + ProgramInfo.databaseName + "_Fields (logicalName,userlevelName,type,custom) VALUES (@logicalName,@userlevelName,'System.String',@custom)", new string[] { "@logicalName", "@userlevelName", "@custom" }, new object[] { snapAddyMapping.snapaddyField.logicalName, snapAddyMapping.snapaddyField.userlevelName, snapAddyMapping.snapaddyField.customField });
                     // A mapping row is keyed by account ID plus CRM field ID. If one exists, a
                     // null or NOENTRY choice deletes it and any other name points it at the first
                     // Fields row with that LogicalName.
-                    if (Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT count(*) FROM [" + this.uow.DatabaseName + "].[dbo].[CL_" + ProgramInfo.databaseName + "_Mapping] WHERE accountId = @accountID AND cobraField = @cobraFieldId", new string[] { "@accountID", "@cobraFieldId" }, new object[] { snapAddyMapping.account.ID, snapAddyMapping.cobraField.ID })) > 0)
+                    if (Convert.ToInt32(this.uow.ExecuteScalar("SELECT count(*) FROM [" + this.uow.DatabaseName + "].[dbo].[CL_" + ProgramInfo.databaseName + "_Mapping] WHERE accountId = @accountID AND cobraField = @cobraFieldId", new string[] { "@accountID", "@cobraFieldId" }, new object[] { snapAddyMapping.account.ID, snapAddyMapping.cobraField.ID })) > 0)
                     {
                         if (snapAddyMapping.snapaddyField.logicalName == null || snapAddyMapping.snapaddyField.logicalName.Equals("NOENTRY"))
-                            ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("delete from CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountID AND cobraField = @cobraFieldId", new string[] { "@accountID", "@cobraFieldId" }, new object[] { snapAddyMapping.account.ID, snapAddyMapping.cobraField.ID });
+                            this.uow.ExecuteNonQuery("delete from CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountID AND cobraField = @cobraFieldId", new string[] { "@accountID", "@cobraFieldId" }, new object[] { snapAddyMapping.account.ID, snapAddyMapping.cobraField.ID });
                         else
-                            ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("update CL_" + ProgramInfo.databaseName + "_Mapping SET snapaddyField = (SELECT TOP 1 ID FROM CL_" + ProgramInfo.databaseName + "_Fields WHERE LogicalName = @snapaddyField) WHERE accountId = @accountID AND cobraField = @cobraField", new string[] { "@accountID", "@cobraField", "@snapaddyField" }, new object[] { snapAddyMapping.account.ID, snapAddyMapping.cobraField.ID, snapAddyMapping.snapaddyField.logicalName });
+                            this.uow.ExecuteNonQuery("update CL_" + ProgramInfo.databaseName + "_Mapping SET snapaddyField = (SELECT TOP 1 ID FROM CL_" + ProgramInfo.databaseName + "_Fields WHERE LogicalName = @snapaddyField) WHERE accountId = @accountID AND cobraField = @cobraField", new string[] { "@accountID", "@cobraField", "@snapaddyField" }, new object[] { snapAddyMapping.account.ID, snapAddyMapping.cobraField.ID, snapAddyMapping.snapaddyField.logicalName });
                     }
                     else if (snapAddyMapping.snapaddyField.logicalName != null && snapAddyMapping.snapaddyField.logicalName.Equals("NOENTRY"))
                     {
-                        ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("delete from CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountID AND cobraField = @cobraFieldId", new string[] { "@accountID", "@cobraFieldId" }, new object[] { snapAddyMapping.account.ID, snapAddyMapping.cobraField.ID });
+                        this.uow.ExecuteNonQuery("delete from CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountID AND cobraField = @cobraFieldId", new string[] { "@accountID", "@cobraFieldId" }, new object[] { snapAddyMapping.account.ID, snapAddyMapping.cobraField.ID });
                     }
                     else
                     {
                         // If no row exists and the logical name is null, nothing is written for
                         // this CRM field.
                         if(snapAddyMapping.snapaddyField.logicalName!=null)
-                            ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("insert into CL_" + ProgramInfo.databaseName + "_Mapping (accountId,cobraField,snapaddyField) VALUES (@accountID,@cobraField,(SELECT TOP 1 ID FROM CL_" + ProgramInfo.databaseName + "_Fields WHERE LogicalName = @snapaddyField))", new string[] { "@cobraField", "@snapaddyField", "@accountID" }, new object[] { snapAddyMapping.cobraField.ID, snapAddyMapping.snapaddyField.logicalName, snapAddyMapping.account.ID });
+                            this.uow.ExecuteNonQuery("insert into CL_" + ProgramInfo.databaseName + "_Mapping (accountId,cobraField,snapaddyField) VALUES (@accountID,@cobraField,(SELECT TOP 1 ID FROM CL_" + ProgramInfo.databaseName + "_Fields WHERE LogicalName = @snapaddyField))", new string[] { "@cobraField", "@snapaddyField", "@accountID" }, new object[] { snapAddyMapping.cobraField.ID, snapAddyMapping.snapaddyField.logicalName, snapAddyMapping.account.ID });
                     }
                 }
-                ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("DELETE FROM CL_" + ProgramInfo.databaseName + "_Fields WHERE [custom] = 1 AND ID not in(SELECT snapaddyField FROM CL_" + ProgramInfo.databaseName + "_Mapping)", new string[0], new object[0]);
+                this.uow.ExecuteNonQuery("DELETE FROM CL_" + ProgramInfo.databaseName + "_Fields WHERE [custom] = 1 AND ID not in(SELECT snapaddyField FROM CL_" + ProgramInfo.databaseName + "_Mapping)", new string[0], new object[0]);
             }
             catch (Exception ex)
             {
@@ -668,7 +668,7 @@ FROM
                 // ExecuteScalar returns the first column of the first row, not a count. With no
                 // rows it returns null, which Convert.ToInt32 turns into 0, so the result is
                 // false.
-                return Convert.ToInt32(((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT * FROM CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountId", new string[] { "@accountId" }, new object[] { account.ID })) != 0;
+                return Convert.ToInt32(this.uow.ExecuteScalar("SELECT * FROM CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountId", new string[] { "@accountId" }, new object[] { account.ID })) != 0;
             }
             catch (Exception ex)
             {
@@ -681,11 +681,11 @@ FROM
         {
             try
             {
-                ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountId", new string[] { "@accountId" }, new object[] { account.ID });
-                ((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Permissions_Mapping WHERE AccountID = @accountId", new string[] { "@accountId" }, new object[] { account.ID });
+                this.uow.ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Mapping WHERE accountId = @accountId", new string[] { "@accountId" }, new object[] { account.ID });
+                this.uow.ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Permissions_Mapping WHERE AccountID = @accountId", new string[] { "@accountId" }, new object[] { account.ID });
                 // ExecuteNonQuery returns the affected row count. It is 0, hence false, when no
                 // account has this ID.
-                return Convert.ToBoolean(((DevExpress.Xpo.Session)this.uow).ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Accounts WHERE ID = @id", new string[] { "@id" }, new object[] { account.ID }));
+                return Convert.ToBoolean(this.uow.ExecuteNonQuery("Delete FROM CL_" + ProgramInfo.databaseName + "_Accounts WHERE ID = @id", new string[] { "@id" }, new object[] { account.ID }));
             }
             catch (Exception ex)
             {
@@ -718,7 +718,7 @@ FROM
         public string LoadDatabaseFieldNameByID(string documentFieldID)
         {
             // Null when no field has this ID (no document field configured).
-            return ((DevExpress.Xpo.Session)this.uow).ExecuteScalar("SELECT LOGICAL_NAME FROM AP_FIELDINFOS where ID = @id", new string[] { "@id" }, new object[] { documentFieldID })?.ToString();
+            return this.uow.ExecuteScalar("SELECT LOGICAL_NAME FROM AP_FIELDINFOS where ID = @id", new string[] { "@id" }, new object[] { documentFieldID })?.ToString();
         }
 
         public string LoadNotesText(Field field)
