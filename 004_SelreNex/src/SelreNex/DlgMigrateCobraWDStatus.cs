@@ -186,7 +186,7 @@ namespace SelreNex
 
                 StringBuilder sbLogging = new StringBuilder();
                 //header line
-                string logLine = string.Format("Referenz;Quelle;Ziel");
+                string logLine = "Referenz;Quelle;Ziel";
                 sbLogging.AppendLine(logLine);
 
                 // In T-SQL LIKE, '*' is a literal character and '%' is the wildcard, so this
